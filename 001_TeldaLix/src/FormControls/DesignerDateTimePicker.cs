@@ -1,0 +1,339 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.ComponentModel;
+using TeldaLix.Enumerations;
+
+
+namespace TeldaLix.FormControls
+{
+	public class DesignerDateTimePicker : DateTimePicker
+	{
+		private const int WM_LMOUSEDOWN = 0x0201;
+		private const int WM_LBUTTONDBLCLK = 0x0203;
+		private bool m_CompositeControl = false;
+		private Modifiers m_Modifier = Modifiers.Private;
+		private bool m_Visible = true;
+		private bool m_Enabled = true;
+		
+		private Label m_DummyProperties = new Label(); // used solely for providing browseable properties
+		
+		public DesignerDateTimePicker()
+		{
+			if (Controls.Count > 0)
+			{
+				m_CompositeControl = true;
+			}
+		}
+
+		/// <summary>
+		/// Hides Control.Cursor and stores the value on the label only; the displayed cursor is set
+		/// in OnParentChanged.
+		/// </summary>
+		public Cursor Cursor
+		{
+			set
+			{
+				m_DummyProperties.Cursor = value;
+			}
+			get
+			{
+				return m_DummyProperties.Cursor;
+			}
+		}
+		
+		/// <summary>
+		/// Stored only; the picker stays visible and enabled whatever these are set to.
+		/// </summary>
+		[Category("Appearance"), Description("Determines whether the control is visible")]
+		public bool Visible
+		{
+			set
+			{
+				m_Visible = value;
+			}
+			get
+			{
+				return m_Visible;
+			}
+
+		}
+		[Category("Appearance"), Description("Determines whether the control is visible")]
+		public bool Enabled
+		{
+			set
+			{
+				m_Enabled = value;
+			}
+			get
+			{
+				return m_Enabled;
+			}
+
+		}
+		[Browsable(false)]
+		public new bool UseWaitCursor
+		{
+			set
+			{
+			}
+			get
+			{
+				return base.UseWaitCursor;
+			}
+
+		}
+		[Browsable(false)]
+		public new Size Size
+		{
+			set
+			{
+				base.Size = value;
+			}
+			get
+			{
+				return base.Size;
+			}
+
+		}
+		[Browsable(false)]
+		public new Point Location
+		{
+			set
+			{
+				base.Location = value;
+			}
+			get
+			{
+				return base.Location;
+			}
+
+		}
+		[Browsable(false)]
+		public new ContextMenuStrip ContextMenuStrip
+		{
+			set
+			{
+			}
+			get
+			{
+				return base.ContextMenuStrip;
+			}
+
+		}
+		[Browsable(false)]
+		public new Padding Margin
+		{
+			set
+			{
+			}
+			get
+			{
+				return base.Margin;
+			}
+
+		}
+		[Browsable(false)]
+		public new Size MaximumSize
+		{
+			set
+			{
+			}
+			get
+			{
+				return base.MaximumSize;
+			}
+
+		}
+		[Browsable(false)]
+		public new Size MinimumSize
+		{
+			set
+			{
+			}
+			get
+			{
+				return base.MinimumSize;
+			}
+
+		}
+		[Browsable(false)]
+		public new Padding Padding
+		{
+			set
+			{
+			}
+			get
+			{
+				return base.Padding;
+			}
+
+		}
+		[Browsable(false)]
+		public new bool AutoSize
+		{
+			set
+			{
+			}
+			get
+			{
+				return base.AutoSize;
+			}
+
+		}
+		[Browsable(false)]
+		public new string CustomFormat
+		{
+			// CustomFormat cannot be changed through this property; the assigned value is dropped.
+			set
+			{
+			}
+			get
+			{
+				return base.CustomFormat;
+			}
+
+		}
+		[Browsable(false)]
+		public bool CompositeControl
+		{
+			set
+			{
+				m_CompositeControl = value;
+			}
+			get
+			{
+				return m_CompositeControl;
+			}
+
+		}
+		[Browsable(false)]
+		public new ControlBindingsCollection DataBindings
+		{
+			set
+			{
+			}
+			get
+			{
+				return null;
+			}
+
+		}
+		[Browsable(false)]
+		public new ContextMenu ContextMenu
+		{
+			set
+			{
+				base.ContextMenu = value;
+			}
+			get
+			{
+				return base.ContextMenu;
+			}
+
+		}
+		[Browsable(false)]
+		public new System.DateTime Value
+		{
+			set
+			{
+				base.Value = value;
+			}
+			get
+			{
+				return base.Value;
+			}
+
+		}
+		[Browsable(false)]
+		public new System.DateTime MinDate
+		{
+			set
+			{
+				base.MinDate = value;
+			}
+			get
+			{
+				return base.MinDate;
+			}
+
+		}
+		[Browsable(false)]
+		public new System.DateTime MaxDate
+		{
+			set
+			{
+				base.MaxDate = value;
+			}
+			get
+			{
+				return base.MaxDate;
+			}
+
+		}
+		[Category("Design"), Description("The name of your tool")]
+		public string ToolName
+		{
+			set
+			{
+				this.Name = value;
+			}
+			get
+			{
+				return this.Name;
+			}
+		}
+		[Category("Design"), Description("Your required modifier")]
+		public Modifiers Modifier
+		{
+			set
+			{
+				m_Modifier = value;
+			}
+			get
+			{
+				return m_Modifier;
+			}
+		}
+
+		protected override void OnParentChanged(EventArgs e)
+		{
+			base.Cursor = Cursors.Arrow;
+			base.OnParentChanged (e);
+
+		}
+
+		protected override void WndProc(ref Message m)
+		{
+			switch(m.Msg)
+			{	
+				// Swallowing the press keeps the drop-down calendar from opening when the control
+				// is clicked.
+				case WM_LMOUSEDOWN:
+				{
+					int t_I = (int)m.LParam;
+					// Y is the high word and X the low word of LParam; 0x00140008 yields x 8, y
+					// 20.
+					int yPos = (int)((t_I & 0xffff0000)>>16);
+					int xPos = (int)(t_I & 0x0000ffff);
+					MouseEventArgs t_MouseEvents = new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0);
+					OnMouseDown(t_MouseEvents);
+					break;
+				}
+				case WM_LBUTTONDBLCLK:
+				{
+					break;
+				}
+				default:
+				{
+					base.WndProc(ref m);
+					break;
+				}
+			}			
+		}
+		public override string ToString()
+		{
+			return this.GetType().BaseType.ToString();
+		}
+	}
+}
