@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using TeldaLix;
 using TeldaLix.FormControls;
 using TeldaLix.UserControls;
-using TeldaLix.Support;
 using TeldaLix.Dialogs;
 using TeldaLix.Enumerations;
 

@@ -1120,7 +1120,7 @@ namespace TeldaLix.FormControls
 							else
 							{
 								//The control is acutally the selected tabpage of a Tabcontrol
-								TabControl MTempTabControl = (TabControl)CHitTestControl.Parent.Parent;
+								System.Windows.Forms.TabControl MTempTabControl = (System.Windows.Forms.TabControl)CHitTestControl.Parent.Parent;
 
 								//Adds the control into the TabControls SelectedTab and sets the Childs index
 								MTempTabControl.SelectedTab.Controls.Add(CChild);

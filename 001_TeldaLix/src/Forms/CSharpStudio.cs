@@ -14,7 +14,6 @@ using TeldaLix.FormControls;
 using TeldaLix.Dialogs;
 using TeldaLix.Enumerations;
 using TeldaLix.IO;
-using TeldaLix.APIS;
 using TeldaLix.Managers;
 
 

@@ -945,9 +945,9 @@ namespace TeldaLix.Managers
 			{
 				// The designer tab control keeps the real TabControl as its first child, so
 				// Controls[0] is where its pages are read from.
-				TabControl MyTabControl = (TabControl) ToolControl.Controls[0];
+				System.Windows.Forms.TabControl MyTabControl = (System.Windows.Forms.TabControl) ToolControl.Controls[0];
 
-				foreach(TabPage MyTabPage in MyTabControl.TabPages)
+				foreach(System.Windows.Forms.TabPage MyTabPage in MyTabControl.TabPages)
 				{
 					//If a single image exists then we're going to assume the developer wants to link the images
 					//to the imagelist specified on the form.

@@ -531,10 +531,11 @@ namespace TeldaLix.UserControls
 		} // End of LoadResourceFile function
 
 		/// <summary>
-		/// Saves the current file.
+		/// Saves the current file and returns the number of entries written, 0 when saving fails.
 		/// </summary>
-		public void SaveResourceFile()
+		public int SaveResourceFile()
 		{
+			int iSaved = 0;
 			try
 			{
 				// The whole file is rewritten from the list rows. Modified is cleared only after
@@ -549,11 +550,13 @@ namespace TeldaLix.UserControls
 				} // End of foreach
 				resourceWriter.Close();
 				m_Modified = false;
+				iSaved = m_lvBrowse.Items.Count;
 			}
 			catch (System.Exception exc)
 			{
 				MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			} // End of try-catch block
+			return iSaved;
 		} // End of SaveResourceFile function 
 		#endregion
 

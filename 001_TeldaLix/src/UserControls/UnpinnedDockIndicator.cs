@@ -255,7 +255,7 @@ namespace TeldaLix.UserControls
 			DockableControl tmpCtrl = RetrieveSelectedDockControl(m_CurrentDockControlSelected);
 			m_SlidingControl.Width =  tmpCtrl.Width;
 			
-			if(m_SlidingControl.UnpinnedDockStatus == DockStatus.Left)
+			if(m_SlidingControl.UnpinnedDockStatus == UnpinnedDockIndicatorSelected.Left)
 			{
 				// Places the panel so only 20 pixels show past the left edge, matching the strip
 				// width; a 300-wide panel gets Left -280.
