@@ -238,11 +238,12 @@ namespace TeldaLix.UserControls
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			this.UpdateMeasurements();
-
 			//If the current mode is designer display the tools, otherwise inform the user that the tools are only available in designer mode
 			if(m_Enabled)
 			{
+				// Measured only here: showing the scroll bar while the else branch hides it would
+				// repaint at once on every paint under Mono.
+				this.UpdateMeasurements();
 				this.Controls.Remove(m_CLabel);
 				this.ContextMenu = m_MToolBoxContextMenu;
 				DisplayTools(e.Graphics);
