@@ -707,15 +707,13 @@ namespace IXREMEX.FileInputOutput
 					// remove the current directory from the stack
 					subDirs = (DirectoryInfo[])dirStack.Pop();
 					// StartIndex - 1 is the index of the directory just finished in its parent's
-					// array, and any subfolders still left under it are removed in one call.
+					// array, and any subfolders still left under it are removed in one call; the
+					// bar has already stepped for each of them on the way down.
 					StartIndex = (int)dirStack.Pop(); 
 					
 					// if the finished directory still has sub directories, delete them
 					if(subDirs[StartIndex-1].GetDirectories().Length > 0)
 					{
-						// increment the progress bar
-						prbProgress.Value += subDirs[StartIndex-1].GetDirectories().Length;
-		
 						// delete the current directory and its contents
 						Directory.Delete(subDirs[StartIndex-1].FullName , true);
 					}
