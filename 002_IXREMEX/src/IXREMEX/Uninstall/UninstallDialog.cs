@@ -191,11 +191,19 @@ namespace IXREMEX.Uninstall
 		}
 		
 		/// <summary>
-		/// Called by the main program when the uninstall has completed
+		/// Called by the main program when the uninstall has completed. Waits until StartForm's
+		/// thread has created the window, then closes it on that thread and returns once it is
+		/// closed. Under Mono a Close from another thread disposes the form before its window
+		/// exists, and afterwards only posts WM_CLOSE, which the form ignores once the caller's
+		/// MessageBox is up; Invoke would run here, on the thread that constructed the form.
 		/// </summary>
 		public void KillForm()
 		{
-			Close();
+			while(!IsHandleCreated)
+			{
+				System.Threading.Thread.Sleep(10);
+			}
+			EndInvoke(BeginInvoke(new MethodInvoker(Close)));
 		}
 
 		#endregion
