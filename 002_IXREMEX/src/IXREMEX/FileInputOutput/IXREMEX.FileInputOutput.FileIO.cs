@@ -655,7 +655,7 @@ namespace IXREMEX.FileInputOutput
 							j=-1; 
 							
 							// incremet the progress bar
-							prbProgress.Value ++;
+							ShowProgress(lblFileInfo , prbProgress , null);
 						} 
 						else
 						{
@@ -663,14 +663,12 @@ namespace IXREMEX.FileInputOutput
 							FileInfo[] files = subDirs[j].GetFiles();
 
 							// increment the progress bar
-							prbProgress.Value ++;
+							ShowProgress(lblFileInfo , prbProgress , null);
 
 							foreach(FileInfo files1 in files)
 							{
-								lblFileInfo.Text = files1.FullName;
-								
-								// increment the progress bar
-								prbProgress.Value ++;
+								// show the file and increment the progress bar
+								ShowProgress(lblFileInfo , prbProgress , files1.FullName);
 								File.Delete(files1.FullName);
 							}
 						} 
@@ -695,10 +693,8 @@ namespace IXREMEX.FileInputOutput
 					// delete the files
 					foreach(FileInfo DirFile in DirFiles)
 					{
-						lblFileInfo.Text = DirFile.FullName;
-
-						// increment the progress bar
-						prbProgress.Value ++;
+						// show the file and increment the progress bar
+						ShowProgress(lblFileInfo , prbProgress , DirFile.FullName);
 
 						// delete the file
 						File.Delete(DirFile.FullName);
@@ -723,6 +719,36 @@ namespace IXREMEX.FileInputOutput
 			{
 				// tell the caller that the deletion has finished
 				throw new Exception("Finished");
+			}
+		}
+
+		#endregion
+		#region Private methods
+
+		/// <summary>
+		/// Names FileName in the label, unless it is null, and steps the bar. Once their window
+		/// exists this is done on the thread that shows it, and waited for: under Mono a change
+		/// made from another thread races that thread's painting of the label and the bar.
+		/// </summary>
+		private static void ShowProgress(Label lblFileInfo , ProgressBar prbProgress , string FileName)
+		{
+			MethodInvoker Change = delegate
+			{
+				if(FileName != null)
+				{
+					lblFileInfo.Text = FileName;
+				}
+
+				prbProgress.Value ++;
+			};
+
+			if(prbProgress.IsHandleCreated)
+			{
+				prbProgress.EndInvoke(prbProgress.BeginInvoke(Change));
+			}
+			else
+			{
+				Change();
 			}
 		}
 
