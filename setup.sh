@@ -9,3 +9,17 @@ if [ -n "$missing" ]; then
 	apt-get update -qq
 	DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing
 fi
+
+# Compile and Run (issue 7): the real csc.exe of the NuGet package Microsoft.Net.Compilers.Toolset
+# 4.14.0 (tasks/net472) into Mono's runtime directory, where the IDE looks for it, keeping every
+# file already there; and the stand-in browser where the IDE looks for Internet Explorer.
+runtime=/usr/lib/mono/4.5
+if [ ! -e "$runtime/csc.exe" ]; then
+	fetch=$(mktemp -d)
+	printf '%s' '<Project Sdk="Microsoft.NET.Sdk"><PropertyGroup><TargetFramework>net48</TargetFramework></PropertyGroup><ItemGroup><PackageDownload Include="Microsoft.Net.Compilers.Toolset" Version="[4.14.0]" /></ItemGroup></Project>' > "$fetch/fetch.csproj"
+	dotnet restore "$fetch/fetch.csproj" -p:RestorePackagesPath="$fetch/packages" --verbosity quiet
+	cp -rn "$fetch/packages/microsoft.net.compilers.toolset/4.14.0/tasks/net472/." "$runtime/"
+	rm -rf "$fetch"
+fi
+mkdir -p "/Internet Explorer"
+mcs -nologo -out:"/Internet Explorer/iexplore.exe" "$(dirname "$0")/stubs/iexplore.cs"
