@@ -883,7 +883,7 @@ namespace TeldaLix.Forms
 		{
 			// csc.exe is expected in the runtime directory of the framework currently running.
 			// CompilerPresent checks that the file exists before every build.
-			m_CompilerPath = System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory() + "\\csc.exe";
+			m_CompilerPath = Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "csc.exe");
 			this.Text = "C#Studio - Using Framework Version: " + System.Runtime.InteropServices.RuntimeEnvironment.GetSystemVersion().TrimStart(new char[]{'v'});
 		}
 		#endregion
@@ -3065,7 +3065,7 @@ namespace TeldaLix.Forms
 				}
 				try
 				{
-					RunProject.StartInfo.FileName = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles)+"\\Internet Explorer\\iexplore.exe";
+					RunProject.StartInfo.FileName = (Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles)+"\\Internet Explorer\\iexplore.exe").Replace('\\', Path.DirectorySeparatorChar);
 					if(m_CEditTabControl.TabPages.Count > 1 && m_CEditTabControl.SelectedIndex != 0 && m_CEditTabControl.SelectedTab.Tag.ToString().EndsWith(".aspx"))
 					{
 						// The selected .aspx is opened through localhost by file name only, so the
@@ -3147,7 +3147,7 @@ namespace TeldaLix.Forms
 			Process _cIEProc = new Process();
 			try
 			{
-				_cIEProc.StartInfo.FileName = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles)+"\\Internet Explorer\\iexplore.exe";
+				_cIEProc.StartInfo.FileName = (Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles)+"\\Internet Explorer\\iexplore.exe").Replace('\\', Path.DirectorySeparatorChar);
 				_cIEProc.StartInfo.Arguments = "http://www.product-updates.example";
 				_cIEProc.Start();
 			}

@@ -356,7 +356,8 @@ namespace TeldaLix.UserControls
 			get
 			{
 				IDataObject clipboard = Clipboard.GetDataObject();
-				if (clipboard.GetDataPresent(DataFormats.Text))
+				// Mono gives null for an empty clipboard.
+				if (clipboard != null && clipboard.GetDataPresent(DataFormats.Text))
 				{
 					m_CanPaste = true;
 					return m_CanPaste;
