@@ -134,6 +134,9 @@ namespace TeldaLix.Managers
 			// -3000 parks the shared unpinned panel far off the left edge of the form while it is
 			// hidden.
 			m_UnpinnedDock.Left = -3000;
+			// Borderless as UnpinnedDockStatus makes it, but before it has a handle: Mono recreates
+			// the handle on a border change and stacks the new window above the strip of titles.
+			m_UnpinnedDock.BorderStyle = BorderStyle.None;
 			m_UnpinnedDock.IsPinned = false;
 			m_UnpinnedDock.UserChangedPinStatus += new UserChangedPinStatusEventHandler(UnpinnedDockedBackToApplication);
 			m_UnpinnedDock.Name = "UnpinnedDock";
