@@ -12,6 +12,7 @@ namespace TeldaLix.Forms
 		// Private Variables
 		private const int WM_NCLBUTTONDOWN = 0xA1;
 		private const int WM_NCMOUSEMOVE = 0xA0;
+		private const int WM_CLOSE = 0x10;
 		private DockableControl m_DockCtrl;
 		private DockableFormsManager m_DockMng;
 		private int m_MessageCount;
@@ -125,6 +126,16 @@ namespace TeldaLix.Forms
 							base.WndProc(ref m);
 						}
 					}
+					break;
+				case WM_CLOSE:
+					// Mono draws this caption itself: its close box gives no HTCLOSE click, only
+					// WM_CLOSE. A close while the panel is still here is the user's, so listeners
+					// hear of it as above; they take the panel out and close this window again.
+					if (m_DockCtrl.Parent == this && UserClosed != null) {
+						UserClosed(m_DockCtrl, null);
+						return;
+					}
+					base.WndProc(ref m);
 					break;
 				default:
 					base.WndProc(ref m);
