@@ -1839,6 +1839,18 @@ namespace TeldaLix.Managers
 		/// </summary>
 		public void Reset()
 		{
+			// The strips go first: emptying one re-lays the main control, which may be a dock
+			// control that the loop below takes off the form.
+			if (m_LeftUnpinnedDockIndicator != null)
+			{
+				m_LeftUnpinnedDockIndicator.Reset();
+				m_LeftUnpinnedDockIndicator = null;
+			}
+			if (m_RightUnpinnedDockIndicator != null)
+			{
+				m_RightUnpinnedDockIndicator.Reset();
+				m_RightUnpinnedDockIndicator = null;
+			}
 			foreach (DockableEntry DockEntry in m_DockableControls)
 			{
 				DockableControl DockCtrl = DockEntry.Control;
@@ -1873,16 +1885,6 @@ namespace TeldaLix.Managers
 			{
 				m_UnpinnedDock.Left = -3000;
 				m_UnpinnedDock.RemoveControl();
-			}
-			if (m_LeftUnpinnedDockIndicator != null)
-			{
-				m_LeftUnpinnedDockIndicator.Reset();
-				m_LeftUnpinnedDockIndicator = null;
-			}
-			if (m_RightUnpinnedDockIndicator != null)
-			{
-				m_RightUnpinnedDockIndicator.Reset();
-				m_RightUnpinnedDockIndicator = null;
 			}
 			m_MainApplicationForm.Controls.Clear();
 		}
