@@ -1588,7 +1588,11 @@ namespace TeldaLix.Managers
 			{
 				CreateLeftUnpinnedDockIndicatorStyle2();
 			}
+			int SavedWidth = DockCtrl.Width;
 			m_LeftUnpinnedDockIndicator.AddDockControl(DockCtrl);
+			// AddDockControl gives a newly unpinned panel a third of the form; a restored one keeps
+			// its saved width.
+			DockCtrl.Width = SavedWidth;
 			RemoveDockEntry(DockCtrl);
 			UpdateAllDockEntries(null, null);
 			LockWindowUpdate(System.IntPtr.Zero);
@@ -1604,7 +1608,9 @@ namespace TeldaLix.Managers
 			{
 				CreateRightUnpinnedDockIndicatorStyle2();
 			}
+			int SavedWidth = DockCtrl.Width;
 			m_RightUnpinnedDockIndicator.AddDockControl(DockCtrl);
+			DockCtrl.Width = SavedWidth;
 			RemoveDockEntry(DockCtrl);
 			UpdateAllDockEntries(null, null);
 			LockWindowUpdate(System.IntPtr.Zero);
