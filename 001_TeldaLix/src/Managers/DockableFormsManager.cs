@@ -134,6 +134,9 @@ namespace TeldaLix.Managers
 			// -3000 parks the shared unpinned panel far off the left edge of the form while it is
 			// hidden.
 			m_UnpinnedDock.Left = -3000;
+			// Borderless as UnpinnedDockStatus makes it, but before it has a handle: Mono recreates
+			// the handle on a border change and stacks the new window above the strip of titles.
+			m_UnpinnedDock.BorderStyle = BorderStyle.None;
 			m_UnpinnedDock.IsPinned = false;
 			m_UnpinnedDock.UserChangedPinStatus += new UserChangedPinStatusEventHandler(UnpinnedDockedBackToApplication);
 			m_UnpinnedDock.Name = "UnpinnedDock";
@@ -1585,7 +1588,11 @@ namespace TeldaLix.Managers
 			{
 				CreateLeftUnpinnedDockIndicatorStyle2();
 			}
+			int SavedWidth = DockCtrl.Width;
 			m_LeftUnpinnedDockIndicator.AddDockControl(DockCtrl);
+			// AddDockControl gives a newly unpinned panel a third of the form; a restored one keeps
+			// its saved width.
+			DockCtrl.Width = SavedWidth;
 			RemoveDockEntry(DockCtrl);
 			UpdateAllDockEntries(null, null);
 			LockWindowUpdate(System.IntPtr.Zero);
@@ -1601,7 +1608,9 @@ namespace TeldaLix.Managers
 			{
 				CreateRightUnpinnedDockIndicatorStyle2();
 			}
+			int SavedWidth = DockCtrl.Width;
 			m_RightUnpinnedDockIndicator.AddDockControl(DockCtrl);
+			DockCtrl.Width = SavedWidth;
 			RemoveDockEntry(DockCtrl);
 			UpdateAllDockEntries(null, null);
 			LockWindowUpdate(System.IntPtr.Zero);
@@ -1836,6 +1845,18 @@ namespace TeldaLix.Managers
 		/// </summary>
 		public void Reset()
 		{
+			// The strips go first: emptying one re-lays the main control, which may be a dock
+			// control that the loop below takes off the form.
+			if (m_LeftUnpinnedDockIndicator != null)
+			{
+				m_LeftUnpinnedDockIndicator.Reset();
+				m_LeftUnpinnedDockIndicator = null;
+			}
+			if (m_RightUnpinnedDockIndicator != null)
+			{
+				m_RightUnpinnedDockIndicator.Reset();
+				m_RightUnpinnedDockIndicator = null;
+			}
 			foreach (DockableEntry DockEntry in m_DockableControls)
 			{
 				DockableControl DockCtrl = DockEntry.Control;
@@ -1870,16 +1891,6 @@ namespace TeldaLix.Managers
 			{
 				m_UnpinnedDock.Left = -3000;
 				m_UnpinnedDock.RemoveControl();
-			}
-			if (m_LeftUnpinnedDockIndicator != null)
-			{
-				m_LeftUnpinnedDockIndicator.Reset();
-				m_LeftUnpinnedDockIndicator = null;
-			}
-			if (m_RightUnpinnedDockIndicator != null)
-			{
-				m_RightUnpinnedDockIndicator.Reset();
-				m_RightUnpinnedDockIndicator = null;
 			}
 			m_MainApplicationForm.Controls.Clear();
 		}
