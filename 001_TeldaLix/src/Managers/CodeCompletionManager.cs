@@ -1551,7 +1551,9 @@ namespace TeldaLix.Managers
 		/// Returns the first using namespace whose CCI directory has &lt;Name&gt;.cci, or "" if
 		/// none does. Namespaces starting with "System" are looked up in the shared directory, and
 		/// all others in the project directory. A missing directory throws, and that namespace is
-		/// skipped.
+		/// skipped. The file is matched by name in every letter folder of the namespace: under
+		/// Mono a full name has '/' separators, and a new file goes into whichever of the "S" and
+		/// "s" folders comes first.
 		/// </summary>
 		private string RetrieveNamespace(string Name)
 		{
@@ -1563,34 +1565,26 @@ namespace TeldaLix.Managers
                 {
                     if (Namespace.StartsWith("System"))
                     {
-                        DirectoryInfo DInfo = new DirectoryInfo(m_AutoCompleteDirectory + "\\" + Namespace + "\\" + Name[0]);
-                        string Path = m_AutoCompleteDirectory + "\\" + Namespace + "\\" + Name[0];
+                        DirectoryInfo DInfo = new DirectoryInfo(m_AutoCompleteDirectory + "\\" + Namespace);
 
-                        FileInfo[] FInfo = DInfo.GetFiles();
+                        FileInfo[] FInfo = DInfo.GetFiles(Name + ".cci", SearchOption.AllDirectories);
 
                         foreach (FileInfo Info in FInfo)
                         {
-                            if (Info.FullName == Path + "\\" + Name + ".cci")
-                            {
-                                NameSpace = Namespace;
-                                break;
-                            }
+                            NameSpace = Namespace;
+                            break;
                         }
                     }
                     else
                     {
-                        DirectoryInfo DInfo = new DirectoryInfo(m_AutoCompleteProjectDirectory + "\\" + Namespace + "\\" + Name[0]);
-                        string Path = m_AutoCompleteProjectDirectory + "\\" + Namespace + "\\" + Name[0];
+                        DirectoryInfo DInfo = new DirectoryInfo(m_AutoCompleteProjectDirectory + "\\" + Namespace);
 
-                        FileInfo[] FInfo = DInfo.GetFiles();
+                        FileInfo[] FInfo = DInfo.GetFiles(Name + ".cci", SearchOption.AllDirectories);
 
                         foreach (FileInfo Info in FInfo)
                         {
-                            if (Info.FullName == Path + "\\" + Name + ".cci")
-                            {
-                                NameSpace = Namespace;
-                                break;
-                            }
+                            NameSpace = Namespace;
+                            break;
                         }
                     }
                 }
@@ -1616,34 +1610,26 @@ namespace TeldaLix.Managers
                 {
                     if (Namespace.StartsWith("System"))
                     {
-                        DirectoryInfo DInfo = new DirectoryInfo(m_AutoCompleteDirectory + "\\" + Namespace + "\\" + Name[0]);
-                        string Path = m_AutoCompleteDirectory + "\\" + Namespace + "\\" + Name[0];
+                        DirectoryInfo DInfo = new DirectoryInfo(m_AutoCompleteDirectory + "\\" + Namespace);
 
-                        FileInfo[] FInfo = DInfo.GetFiles();
+                        FileInfo[] FInfo = DInfo.GetFiles(Name + ".cci", SearchOption.AllDirectories);
 
                         foreach (FileInfo Info in FInfo)
                         {
-                            if (Info.FullName == Path + "\\" + Name + ".cci")
-                            {
-                                Database = Info.FullName;
-                                break;
-                            }
+                            Database = Info.FullName;
+                            break;
                         }
                     }
                     else
                     {
-                        DirectoryInfo DInfo = new DirectoryInfo(m_AutoCompleteProjectDirectory + "\\" + Namespace + "\\" + Name[0]);
-                        string Path = m_AutoCompleteProjectDirectory + "\\" + Namespace + "\\" + Name[0];
+                        DirectoryInfo DInfo = new DirectoryInfo(m_AutoCompleteProjectDirectory + "\\" + Namespace);
 
-                        FileInfo[] FInfo = DInfo.GetFiles();
+                        FileInfo[] FInfo = DInfo.GetFiles(Name + ".cci", SearchOption.AllDirectories);
 
                         foreach (FileInfo Info in FInfo)
                         {
-                            if (Info.FullName == Path + "\\" + Name + ".cci")
-                            {
-                                Database = Info.FullName;
-                                break;
-                            }
+                            Database = Info.FullName;
+                            break;
                         }
                     }
                 }
