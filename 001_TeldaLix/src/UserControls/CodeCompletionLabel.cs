@@ -22,10 +22,14 @@ namespace TeldaLix.UserControls
 			this.Visible = false;
 		}
 
+		/// <summary>
+		/// An empty label takes no room, so showing it with the list shows nothing.
+		/// </summary>
 		public void ClearEntries()
 		{
 			m_Entries.Clear();
 			this.Text = "";
+			this.Size = Size.Empty;
 		}
 
 		public void AddEntry(string Entry)
