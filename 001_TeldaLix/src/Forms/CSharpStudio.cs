@@ -1045,7 +1045,9 @@ namespace TeldaLix.Forms
 				try
 				{
 					Process _pDllResolver = new Process();
-					_pDllResolver.StartInfo.FileName = m_InitialStartDirectory + "\\ResolveDll.exe";
+					// Combined with the system's separator: Mono takes the started program's folder,
+					// where it finds CSharpStudio.exe, from the path's last '/'.
+					_pDllResolver.StartInfo.FileName = Path.Combine(m_InitialStartDirectory, "ResolveDll.exe");
 					// Arguments are: the quoted output folder, then every DLL path joined by '¬'
 					// as a single quoted argument.
 					_pDllResolver.StartInfo.Arguments = '"'+m_InitialStartDirectory+"\\ProjectCodeCompletion"+'"'+" "+'"'+ m_CProjectTreeView.StringFromNodeCollection(m_CProjectTreeView.Nodes[0].Nodes[0].Nodes,true,'¬')+'"';
@@ -3464,7 +3466,7 @@ namespace TeldaLix.Forms
 						try
 						{
 							Process _cDllResolver = new Process();
-							_cDllResolver.StartInfo.FileName = m_InitialStartDirectory + "\\ResolveDll.exe";
+							_cDllResolver.StartInfo.FileName = Path.Combine(m_InitialStartDirectory, "ResolveDll.exe");
 							// Every DLL is resolved again each time one is added, and the whole
 							// '¬'-joined list is passed as a single argument.
 							_cDllResolver.StartInfo.Arguments = '"'+m_InitialStartDirectory+"\\ProjectCodeCompletion"+'"'+" "+'"'+ m_CProjectTreeView.StringFromNodeCollection(m_CProjectTreeView.Nodes[0].Nodes[0].Nodes,true,'¬')+'"';
