@@ -75,7 +75,9 @@ static class Ide
 			m_Answers.Dequeue();
 			m_Waiting = DateTime.Now;
 			Seen.Add(Found == null ? "unanswered " + Open.Text : Open.Text + ": " + TextOf(Open));
-			if (Found != null) Found.PerformClick(); else Open.Close();
+			// Clicked after the tick: Mono ticks no timer again while a tick handler runs, and the
+			// click may open the next modal window.
+			if (Found != null) Found.BeginInvoke(new MethodInvoker(Found.PerformClick)); else Open.Close();
 			return;
 		}
 	}

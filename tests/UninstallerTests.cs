@@ -25,7 +25,7 @@ public class UninstallerTests
 	}
 
 	// Runs Uninstall.exe's Main on this thread; while it shows a MessageBox, a timer notes the
-	// captions of the windows open and clicks the box's button named Answer (or closes it).
+	// captions of the modal windows open (other tests may leave windows) and clicks the box's button named Answer (or closes it).
 	private static List<string> RunMain(string[] Args, string Answer)
 	{
 		List<string> Captions = new List<string>();
@@ -35,7 +35,7 @@ public class UninstallerTests
 		{
 			foreach(Form Box in new List<Form>(Application.OpenForms.OfType<Form>()))
 			{
-				if(Box.Visible)
+				if(Box.Visible && Box.Modal)
 				{
 					Captions.Add(Box.Text);
 					Button Pick = Box.Controls.OfType<Button>().FirstOrDefault(Item => Item.Text == Answer);
