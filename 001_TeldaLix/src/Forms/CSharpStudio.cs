@@ -448,6 +448,19 @@ namespace TeldaLix.Forms
 			m_MEdit.DropDownItems.Add(m_MGotoLine = new ToolStripMenuItem("Goto Line",null,new System.EventHandler(m_MEdit_GotoLineSelected),Keys.G | Keys.Control));
 			m_MEdit.DropDownItems.Add(new ToolStripSeparator());
 			m_MEdit.DropDownItems.Add(m_MSelectAll = new ToolStripMenuItem("Select All",null,new System.EventHandler(m_MEdit_SelectAllSelected),Keys.A | Keys.Control));
+			// Mono's ToolStripMenuItem(text, image, onClick, shortcutKeys) drops the shortcut, so the
+			// editor's shortcuts are set again, once the laid out menus have made the items theirs.
+			m_MFile.DropDown.PerformLayout();
+			m_MEdit.DropDown.PerformLayout();
+			m_MUndo.ShortcutKeys = Keys.Z | Keys.Control;
+			m_MCut.ShortcutKeys = Keys.X | Keys.Control;
+			m_MCopy.ShortcutKeys = Keys.C | Keys.Control;
+			m_MPaste.ShortcutKeys = Keys.V | Keys.Control;
+			m_MFind.ShortcutKeys = Keys.F | Keys.Control;
+			m_MReplace.ShortcutKeys = Keys.H | Keys.Control;
+			m_MGotoLine.ShortcutKeys = Keys.G | Keys.Control;
+			m_MSelectAll.ShortcutKeys = Keys.A | Keys.Control;
+			m_MPrint.ShortcutKeys = Keys.P | Keys.Control;
 			m_MEdit.DropDownOpening +=new EventHandler(m_MEdit_Popup);
 
 			 //**********//

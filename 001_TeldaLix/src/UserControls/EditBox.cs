@@ -89,7 +89,8 @@ namespace TeldaLix.UserControls
 		#endregion
 		
 		#region Regex's
-		private Regex			Rg;
+		// The C# split of the default FileType, as Mono may paint the editor before FileType is set.
+		private Regex			Rg							= new Regex("([ \\t.!,{}():;[])");
 		#endregion
 		
 		#region Strings
@@ -356,7 +357,8 @@ namespace TeldaLix.UserControls
 			get
 			{
 				IDataObject clipboard = Clipboard.GetDataObject();
-				if (clipboard.GetDataPresent(DataFormats.Text))
+				// Mono answers null while the clipboard holds nothing.
+				if (clipboard != null && clipboard.GetDataPresent(DataFormats.Text))
 				{
 					m_CanPaste = true;
 					return m_CanPaste;
@@ -514,6 +516,16 @@ namespace TeldaLix.UserControls
 		protected override bool IsInputKey(Keys keyData)
 		{
 			base.IsInputKey (keyData);
+			return true;
+		}
+
+		/// <summary>
+		/// Mono gives a character the control does not claim to the menus' mnemonics even without
+		/// Alt, so typing "p" opened the Project menu; the editor claims every character, as it
+		/// claims every key.
+		/// </summary>
+		protected override bool IsInputChar(char charCode)
+		{
 			return true;
 		}
 
@@ -1694,10 +1706,10 @@ namespace TeldaLix.UserControls
 		{
 			m_GDI					= this.CreateGraphics();			
 			m_CharacterSize			= m_GDI.MeasureString("X", m_Font);			
-			// MeasureString of a single "X" includes GDI+ padding; dividing by 1.54 approximates
-			// the advance of one monospaced character, and every column, caret and selection
-			// calculation relies on this width.
-			m_CharacterSize.Width = m_CharacterSize.Width / (float)1.54;
+			// The advance of one monospaced character is what "XX" measures beyond "X", so the
+			// padding GDI+ adds on Windows (and Mono does not) cancels out; every column, caret
+			// and selection calculation relies on this width.
+			m_CharacterSize.Width = m_GDI.MeasureString("XX", m_Font).Width - m_CharacterSize.Width;
 
 			// Tab stops are set in pixels as character width times tab size, e.g. about 8 px by 3
 			// gives stops every 24 px; TabSize's setter repeats this so drawing and measuring stay
@@ -2929,7 +2941,7 @@ namespace TeldaLix.UserControls
 			
 			this.UndoLinesOfText();
 
-			if (clipboard.GetDataPresent(DataFormats.Text))
+			if (clipboard != null && clipboard.GetDataPresent(DataFormats.Text))
 			{
 				string PasteText			= (string)clipboard.GetData(DataFormats.Text);			
 				// Splitting on "\n" and trimming "\r" handles both LF and CRLF text. Text with a
