@@ -258,7 +258,7 @@ namespace TeldaLix.UserControls
 			{
 				m_FileType = value;
 			
-				if (m_FileType == FileType.Source)
+				if (m_FileType == FileType.Text)
 				{
 					m_AutoIndent = false;
 				}
@@ -909,6 +909,9 @@ namespace TeldaLix.UserControls
 								m_Location.Y--;
 								m_Location.X = TempFloat;
 								//End of merge code
+								// The joined line starts a new undo record, so Undo cannot put back
+								// an older text of it and drop the line joined onto it.
+								UndoLine.Set = false;
 								this.UpdateUndoLine();
 								m_VirtualClientSize.Height -= (int)m_CharacterSize.Height;
 							}
@@ -966,6 +969,8 @@ namespace TeldaLix.UserControls
 						}
 					}
 				
+					// The new caret line starts a new undo record, as after a join.
+					UndoLine.Set = false;
 					this.UpdateUndoLine();
 					break;
 				}
@@ -1640,9 +1645,8 @@ namespace TeldaLix.UserControls
 		    // to the pixel Y before dividing by row height; the visible start line is then added.
 		    m_Location.Y = (m_MousePos.Y + m_CVScrollBar.Value % m_CharacterSize.Height) / m_CharacterSize.Height + (int)m_VisibleStartLine;
 
-		    // Only a row past the end (greater than Count) is pulled back; a row equal to Count
-		    // survives this check and is clamped later only by the visible-line bounds.
-		    if (m_Location.Y > m_LinesOfText.Count)
+		    // A row at or past the end is pulled back to the last line.
+		    if (m_Location.Y >= m_LinesOfText.Count)
 		    {
 			m_Location.Y = m_LinesOfText.Count - 1;
 		    }
@@ -1977,9 +1981,8 @@ namespace TeldaLix.UserControls
 			{
 				
 				m_CharPos.X = 0;
-				// C# files are drawn in plain black; only markup lines with content go through
-				// ApplySyntaxHighlight.
-				if ((FileType == FileType.Source) || (!SyntaxHighlight) )
+				// With highlighting on, lines with content go through ApplySyntaxHighlight.
+				if (!SyntaxHighlight)
 				{
 					g.DrawString( m_LinesOfText[(int)TempV], m_Font, Brushes.Black,  m_CharPos, m_StringFormat);			
 				}
@@ -2061,7 +2064,8 @@ namespace TeldaLix.UserControls
 							if ( (Str == "/*" ) || ( Str.StartsWith("/*" ) ) )
 							{
 								EarliestLoc = Line.IndexOf("/*", Index);
-								if (Str.EndsWith("*/") )
+								// A comment closed later on the same line leaves no comment open.
+								if (Line.IndexOf("*/", EarliestLoc + 2) != -1)
 								{
 									m_LastLineOpenComment = false;
 								}
