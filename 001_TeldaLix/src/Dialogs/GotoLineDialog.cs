@@ -50,7 +50,9 @@ namespace TeldaLix.Dialogs
     /// </summary>
     protected override void OnClosing(CancelEventArgs e)
     {
-        if (!m_Cancelled)
+        // Mono closes the dialog for the Cancel button's DialogResult before its Click handler
+        // sets m_Cancelled, so a Cancel result skips the check too.
+        if (!m_Cancelled && DialogResult != DialogResult.Cancel)
         {
             try
             {
@@ -152,7 +154,8 @@ namespace TeldaLix.Dialogs
     /// </summary>
     private void m_COKButton_Clicked(object sender, EventArgs e)
     {
-        Close();
+        // The button's DialogResult closes the dialog, so OnClosing checks the entry once; a
+        // Close here made Mono check it, and tell a wrong entry, twice.
     }
 
     /// <summary>
