@@ -2570,7 +2570,7 @@ namespace TeldaLix.Forms
 			EditBox CEditBox = (EditBox)m_CEditTabControl.SelectedTab.Controls[0];
 			m_Cannon.LineNumbers =  m_FPreferenceDialog.LineNumbers;
 			m_Cannon.FontSize    = m_FPreferenceDialog.FontSize;
-			m_Cannon.Header      = Path.GetFileName(m_FileName);
+			m_Cannon.Header      = Path.GetFileName((string)m_CEditTabControl.SelectedTab.Tag);
 			m_Cannon.Print(CEditBox.Lines, CEditBox.TabSize);
 		}
 

@@ -102,9 +102,9 @@ namespace TeldaLix.IO
 		}
 
 		/// <summary>
-		/// The font size steps down from 9 until the longest line fits. For example, with an "X"
-		/// measuring 14 wide and 100 columns, 14*100/2 = 700 fits a margin width of 750. If nothing
-		/// fits, size 1 is kept.
+		/// The font size steps down from 9 until the longest line fits. For example, with a
+		/// character advance of 7 and 100 columns, 7*100 = 700 fits a margin width of 750. If
+		/// nothing fits, size 1 is kept.
 		/// </summary>
 		private void CalcFontSize(PrintPageEventArgs Print)
 		{
@@ -124,9 +124,9 @@ namespace TeldaLix.IO
 				m_Font = new Font("Courier New", m_FontSize, GraphicsUnit.Point);
 
 				SizeF TextSize = Print.Graphics.MeasureString("X", m_Font); 
-				// Half the measured width of "X" is used as the advance per character, the same as
-				// in PrintPage.
-				Width      = TextSize.Width * MaxColumns / 2 ; 
+				// The advance per character is what "XX" measures beyond "X", the same as in
+				// PrintPage.
+				Width      = (Print.Graphics.MeasureString("XX", m_Font).Width - TextSize.Width) * MaxColumns ; 
 
 				if (Width < Print.MarginBounds.Width) return;  // Font fits
 
@@ -194,11 +194,9 @@ namespace TeldaLix.IO
 
 				dialog.AllowOrientation = false;
 
-				// Metric Settings
-				dialog.PageSettings.Margins.Bottom = (int) (dialog.PageSettings.Margins.Bottom * 2.54f);
-				dialog.PageSettings.Margins.Top    = (int) (dialog.PageSettings.Margins.Top    * 2.54f);
-				dialog.PageSettings.Margins.Left   = (int) (dialog.PageSettings.Margins.Left   * 2.54f);
-				dialog.PageSettings.Margins.Right  = (int) (dialog.PageSettings.Margins.Right  * 2.54f);
+				// Metric Settings: the dialog converts millimetres to and from hundredths of an inch
+				// itself; scaling the margins by 2.54 here made them grow at every opening.
+				dialog.EnableMetric = true;
 
 				dialog.MinMargins = new Margins(100, 100, 100, 100);
 
@@ -224,6 +222,11 @@ namespace TeldaLix.IO
 		{
 			if (m_Lines == null) return;
 
+			// libgdiplus places printed text in points whatever the page unit, so the page is
+			// drawn in points scaled to hundredths of an inch, the unit of the margins.
+			Print.Graphics.PageUnit  = GraphicsUnit.Point;
+			Print.Graphics.Transform = new System.Drawing.Drawing2D.Matrix(0.72f, 0, 0, 0.72f, 0, 0);
+
 			if (m_AutoFontSize) CalcFontSize(Print);
 			
 			CalcPageBodyBottom(Print);
@@ -246,8 +249,9 @@ namespace TeldaLix.IO
 			string Header      = m_Header      + " - Page:" + m_PageNumber;
 			string Footer      = m_Footer      + " - Page:" + m_PageNumber;
 
-			// From here on, the width is the per-character advance used for layout.
-			TextSize.Width    /= 2 ;
+			// From here on, the width is the per-character advance used for layout: what "XX"
+			// measures beyond "X", so the padding MeasureString may add cancels out.
+			TextSize.Width     = Print.Graphics.MeasureString("XX", m_Font).Width - TextSize.Width;
 			
 			if (m_Header != "")         // Print header
 			{
