@@ -89,7 +89,8 @@ namespace TeldaLix.UserControls
 		#endregion
 		
 		#region Regex's
-		private Regex			Rg;
+		// The C# split of the default FileType, as Mono may paint the editor before FileType is set.
+		private Regex			Rg							= new Regex("([ \\t.!,{}():;[])");
 		#endregion
 		
 		#region Strings
@@ -257,7 +258,7 @@ namespace TeldaLix.UserControls
 			{
 				m_FileType = value;
 			
-				if (m_FileType == FileType.Source)
+				if (m_FileType == FileType.Text)
 				{
 					m_AutoIndent = false;
 				}
@@ -515,6 +516,16 @@ namespace TeldaLix.UserControls
 		protected override bool IsInputKey(Keys keyData)
 		{
 			base.IsInputKey (keyData);
+			return true;
+		}
+
+		/// <summary>
+		/// Mono gives a character the control does not claim to the menus' mnemonics even without
+		/// Alt, so typing "p" opened the Project menu; the editor claims every character, as it
+		/// claims every key.
+		/// </summary>
+		protected override bool IsInputChar(char charCode)
+		{
 			return true;
 		}
 
@@ -898,6 +909,9 @@ namespace TeldaLix.UserControls
 								m_Location.Y--;
 								m_Location.X = TempFloat;
 								//End of merge code
+								// The joined line starts a new undo record, so Undo cannot put back
+								// an older text of it and drop the line joined onto it.
+								UndoLine.Set = false;
 								this.UpdateUndoLine();
 								m_VirtualClientSize.Height -= (int)m_CharacterSize.Height;
 							}
@@ -955,6 +969,8 @@ namespace TeldaLix.UserControls
 						}
 					}
 				
+					// The new caret line starts a new undo record, as after a join.
+					UndoLine.Set = false;
 					this.UpdateUndoLine();
 					break;
 				}
@@ -1629,9 +1645,8 @@ namespace TeldaLix.UserControls
 		    // to the pixel Y before dividing by row height; the visible start line is then added.
 		    m_Location.Y = (m_MousePos.Y + m_CVScrollBar.Value % m_CharacterSize.Height) / m_CharacterSize.Height + (int)m_VisibleStartLine;
 
-		    // Only a row past the end (greater than Count) is pulled back; a row equal to Count
-		    // survives this check and is clamped later only by the visible-line bounds.
-		    if (m_Location.Y > m_LinesOfText.Count)
+		    // A row at or past the end is pulled back to the last line.
+		    if (m_Location.Y >= m_LinesOfText.Count)
 		    {
 			m_Location.Y = m_LinesOfText.Count - 1;
 		    }
@@ -1695,10 +1710,10 @@ namespace TeldaLix.UserControls
 		{
 			m_GDI					= this.CreateGraphics();			
 			m_CharacterSize			= m_GDI.MeasureString("X", m_Font);			
-			// MeasureString of a single "X" includes GDI+ padding; dividing by 1.54 approximates
-			// the advance of one monospaced character, and every column, caret and selection
-			// calculation relies on this width.
-			m_CharacterSize.Width = m_CharacterSize.Width / (float)1.54;
+			// The advance of one monospaced character is what "XX" measures beyond "X", so the
+			// padding GDI+ adds on Windows (and Mono does not) cancels out; every column, caret
+			// and selection calculation relies on this width.
+			m_CharacterSize.Width = m_GDI.MeasureString("XX", m_Font).Width - m_CharacterSize.Width;
 
 			// Tab stops are set in pixels as character width times tab size, e.g. about 8 px by 3
 			// gives stops every 24 px; TabSize's setter repeats this so drawing and measuring stay
@@ -1966,9 +1981,8 @@ namespace TeldaLix.UserControls
 			{
 				
 				m_CharPos.X = 0;
-				// C# files are drawn in plain black; only markup lines with content go through
-				// ApplySyntaxHighlight.
-				if ((FileType == FileType.Source) || (!SyntaxHighlight) )
+				// With highlighting on, lines with content go through ApplySyntaxHighlight.
+				if (!SyntaxHighlight)
 				{
 					g.DrawString( m_LinesOfText[(int)TempV], m_Font, Brushes.Black,  m_CharPos, m_StringFormat);			
 				}
@@ -2050,7 +2064,8 @@ namespace TeldaLix.UserControls
 							if ( (Str == "/*" ) || ( Str.StartsWith("/*" ) ) )
 							{
 								EarliestLoc = Line.IndexOf("/*", Index);
-								if (Str.EndsWith("*/") )
+								// A comment closed later on the same line leaves no comment open.
+								if (Line.IndexOf("*/", EarliestLoc + 2) != -1)
 								{
 									m_LastLineOpenComment = false;
 								}
@@ -2930,7 +2945,7 @@ namespace TeldaLix.UserControls
 			
 			this.UndoLinesOfText();
 
-			if (clipboard.GetDataPresent(DataFormats.Text))
+			if (clipboard != null && clipboard.GetDataPresent(DataFormats.Text))
 			{
 				string PasteText			= (string)clipboard.GetData(DataFormats.Text);			
 				// Splitting on "\n" and trimming "\r" handles both LF and CRLF text. Text with a
