@@ -460,6 +460,7 @@ namespace TeldaLix.Forms
 			m_MReplace.ShortcutKeys = Keys.H | Keys.Control;
 			m_MGotoLine.ShortcutKeys = Keys.G | Keys.Control;
 			m_MSelectAll.ShortcutKeys = Keys.A | Keys.Control;
+			m_MSave.ShortcutKeys = Keys.S | Keys.Control;
 			m_MPrint.ShortcutKeys = Keys.P | Keys.Control;
 			m_MEdit.DropDownOpening +=new EventHandler(m_MEdit_Popup);
 
