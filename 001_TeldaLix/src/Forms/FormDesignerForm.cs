@@ -347,6 +347,12 @@ namespace TeldaLix.Forms
 		{
 			switch (m.Msg) {
 				case WM_LMOUSEDOWN:
+					// Under Mono an open context menu of a tool captures the mouse for this form;
+					// its clicks must reach the menu through the base handler.
+					if (Capture) {
+						base.WndProc(ref m);
+						break;
+					}
 					// Cursor updates stay suppressed from a click until the mouse leaves the
 					// surface.
 					m_MouseEnter = false;

@@ -356,7 +356,8 @@ namespace TeldaLix.UserControls
 			get
 			{
 				IDataObject clipboard = Clipboard.GetDataObject();
-				if (clipboard.GetDataPresent(DataFormats.Text))
+				// Mono gives no data object while the clipboard is empty.
+				if (clipboard != null && clipboard.GetDataPresent(DataFormats.Text))
 				{
 					m_CanPaste = true;
 					return m_CanPaste;
