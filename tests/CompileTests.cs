@@ -22,8 +22,13 @@ public class CompileTests
 	[Fact]
 	public void CompileBuildsTheProjectAndRunStartsTheProgram()
 	{
+		// G comes from a DLL of the project, which the build puts beside App.exe.
+		string LibFolder = NewFolder();
+		CSharpStudio Studio = Project("G", LibFolder, Write(LibFolder, "G.cs", "public class G { public static string Text = \"ran\"; }"));
+		Ide.Get<PropertyDialog>(Studio, "m_FPropertyDialog").Dll = true;
+		Compile(Studio);
 		string Folder = NewFolder();
-		CSharpStudio Studio = Project("App", Folder, Write(Folder, "Main.cs", "class P { static void Main() { System.IO.File.WriteAllText(\"ran.txt\", G.Text); } }"), Write(Folder, "G.cs", "class G { public const string Text = \"ran\"; }"));
+		Studio = Project("App", Folder, Path.Combine(LibFolder, "G.dll"), Write(Folder, "Main.cs", "class P { static void Main() { System.IO.File.WriteAllText(\"ran.txt\", G.Text); } }"));
 		ListView List = Compile(Studio);
 		Assert.Equal("Attempting to build....", List.Items[0].SubItems[4].Text);
 		Assert.Equal("ERRORS: 0   WARNINGS: 0", List.Items[1].SubItems[4].Text);
@@ -39,19 +44,32 @@ public class CompileTests
 		string Folder = NewFolder();
 		string Source = Write(Folder, "Bad File.cs", "class A\n{\n\tstatic void Main()\n\t{\n\t\tint Unused;\n\t\tMissing();\n\t}\n}\n");
 		CSharpStudio Studio = Project("App", Folder, Source);
+		// A second file made through File > New, whose path the IDE joins with '\'.
+		string Main = NewFile(Studio, "Main", "class M", "{", "\tstatic void F(string s)", "\t{", "\t\tint unused;", "\t\tConsol.WriteLine(s);", "\t}", "}");
+		Ide.Seen.Clear();
+		Ide.Answer("OK", "OK");
 		ListView List = Compile(Studio);
+		((System.Collections.Generic.Queue<string>)typeof(Ide).GetField("m_Answers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		Assert.Empty(Ide.Seen);
 		int Tab = Ide.Get<EditBox>(Studio, "m_CEditBox").TabSize;
-		Assert.Equal(4, List.Items.Count);
-		Assert.Equal(new[] { "", "Bad File.cs", "6", (3 + 2 * Tab - 2).ToString(), " error CS0103: The name 'Missing' does not exist in the current context" }, Row(List.Items[1]));
-		Assert.Equal(new[] { "", "Bad File.cs", "5", (7 + 2 * Tab - 2).ToString(), " warning CS0168: The variable 'Unused' is declared but never used" }, Row(List.Items[2]));
-		Assert.Equal(new[] { 0, 1, 2 }, new[] { List.Items[1].ImageIndex, List.Items[2].ImageIndex, List.Items[3].ImageIndex });
-		Assert.Equal("ERRORS: 1   WARNINGS: 1", List.Items[3].SubItems[4].Text);
+		// csc lists the files in either order.
+		string[] Rows = new string[List.Items.Count];
+		for (int i = 0; i < Rows.Length; i++) Rows[i] = List.Items[i].ImageIndex + "|" + string.Join("|", Row(List.Items[i]));
+		Assert.Equal(6, Rows.Length);
+		Assert.Contains("0||Bad File.cs|6|" + (3 + 2 * Tab - 2) + "| error CS0103: The name 'Missing' does not exist in the current context", Rows);
+		Assert.Contains("1||Bad File.cs|5|" + (7 + 2 * Tab - 2) + "| warning CS0168: The variable 'Unused' is declared but never used", Rows);
+		Assert.Contains("0||Main.cs|6|" + (3 + 2 * Tab - 2) + "| error CS0103: The name 'Consol' does not exist in the current context", Rows);
+		Assert.Contains("1||Main.cs|5|" + (7 + 2 * Tab - 2) + "| warning CS0168: The variable 'unused' is declared but never used", Rows);
+		Assert.Equal("2|||||ERRORS: 2   WARNINGS: 2", Rows[5]);
 		Assert.False(Ide.Get<ToolStripMenuItem>(Studio, "m_MRun").Enabled);
-		List.Items[1].Focused = true;
-		Ide.Call(Studio, "m_CMessageListView_Clicked", null, EventArgs.Empty);
 		TeldaLix.UserControls.TabControl Tabs = Ide.Get<TeldaLix.UserControls.TabControl>(Studio, "m_CEditTabControl");
-		Assert.Equal(Source, Tabs.SelectedTab.Tag);
-		Assert.Equal(5, (int)Ide.Get<PointF>(Tabs.SelectedTab.Controls[0], "m_Location").Y);
+		foreach (string Clicked in new[] { Source, Main })
+		{
+			foreach (ListViewItem Item in List.Items) if (Clicked.Equals(Item.Tag) && Item.ImageIndex == 0) Item.Focused = true;
+			Ide.Call(Studio, "m_CMessageListView_Clicked", null, EventArgs.Empty);
+			Assert.Equal(Clicked, Tabs.SelectedTab.Tag);
+			Assert.Equal(5, (int)Ide.Get<PointF>(Tabs.SelectedTab.Controls[0], "m_Location").Y);
+		}
 	}
 
 	[Fact]
@@ -94,13 +112,13 @@ public class CompileTests
 		string Plain = Write(Folder, "B.cs", "class B { }\n");
 		CSharpStudio Studio = Ide.Start(Folder);
 		Set(Studio, "m_FilesInProject", Tabbed + "¬" + Plain + "¬");
-		File.WriteAllText(Path.Combine(Folder, "Out.txt"), Tabbed + "(3,5): error CS1519: Bad\nwarning CS1234: about " + Plain + "\n" + Plain + "(1,7): warning CS0169: Unused\nerror CS2001: Source file 'x.cs' could not be found.\n\n" + Plain + "(1,1): error CS0000: after the end\n");
+		File.WriteAllText(Path.Combine(Folder, "Out.txt"), Tabbed + "(3,5): error CS1519: Bad\nwarning CS1234: about " + Plain + ", quoted\n" + Plain + "(1,7): warning CS0169: Unused\nerror CS2001: Source file 'x.cs' could not be found.\n\n" + Plain + "(1,1): error CS0000: after the end\n");
 		Ide.Call(Studio, "ProcessMessages", Path.Combine(Folder, "Out.txt"));
 		ListView List = Ide.Get<ListView>(Studio, "m_CMessageListView");
 		int Tab = Ide.Get<EditBox>(Studio, "m_CEditBox").TabSize;
 		Assert.Equal(5, List.Items.Count);
 		Assert.Equal(new[] { "", "A File.cs", "3", (5 + 2 * Tab - 2).ToString(), " error CS1519: Bad" }, Row(List.Items[0]));
-		Assert.Equal(new[] { "", "", "", "", "warning CS1234: about " + Plain }, Row(List.Items[1]));
+		Assert.Equal(new[] { "", "", "", "", "warning CS1234: about " + Plain + ", quoted" }, Row(List.Items[1]));
 		Assert.Equal(new[] { "", "B.cs", "1", "7", " warning CS0169: Unused" }, Row(List.Items[2]));
 		Assert.Equal(new[] { "", "", "", "", "error CS2001: Source file 'x.cs' could not be found." }, Row(List.Items[3]));
 		Assert.Equal(new[] { "", "", "", "", "ERRORS: 2   WARNINGS: 2" }, Row(List.Items[4]));
@@ -158,6 +176,31 @@ public class CompileTests
 			Root.Nodes[Item.EndsWith(".dll") ? 0 : Item.EndsWith(".resources") ? 1 : 2].Nodes.Add(Node);
 		}
 		return Studio;
+	}
+
+	/// <summary>
+	/// Makes a Code File through File > New in the project folder and types the lines into its
+	/// tab; gives the tab's path.
+	/// </summary>
+	private static string NewFile(CSharpStudio Studio, string Name, params string[] Lines)
+	{
+		Set(Studio, "m_ProjectDir", Environment.CurrentDirectory);
+		NewFileDialog Dialog = Ide.Get<NewFileDialog>(Studio, "m_FNewFileDialog");
+		System.Windows.Forms.Timer Fill = new System.Windows.Forms.Timer();
+		Fill.Tick += delegate
+		{
+			if (!Dialog.Visible) return;
+			Fill.Stop();
+			Ide.Get<ListView>(Dialog, "m_CFileTypeListView").Items[0].Selected = true;
+			Ide.Get<RichTextBox>(Dialog, "m_CNameRichTextBox").Text = Name;
+			Ide.Get<Button>(Dialog, "m_COKButton").PerformClick();
+		};
+		Fill.Start();
+		Ide.Call(Studio, "m_MFile_NewSelected", null, EventArgs.Empty);
+		TeldaLix.UserControls.TabPage Page = Ide.Get<TeldaLix.UserControls.TabControl>(Studio, "m_CEditTabControl").SelectedTab;
+		((EditBox)Page.Controls[0]).Lines = Lines;
+		((EditBox)Page.Controls[0]).Modified = true;
+		return (string)Page.Tag;
 	}
 
 	private static ListView Compile(CSharpStudio Studio)

@@ -1574,6 +1574,7 @@ namespace TeldaLix.Forms
 				int iRightBrackLocation = 0;
 				while( line1 != "" )
 				{
+					match = false;
 					ListViewItem LvItem = new ListViewItem();
 					if(line1.IndexOf("warning CS") != -1)
 					{
@@ -1594,10 +1595,10 @@ namespace TeldaLix.Forms
 							// 5), so a path quoted inside a message text is not treated as the
 							// message's file.
 							string sParsed = sFile.Substring(1,sFile.Length-1);								
-							int iFoundAtLocation = line1.IndexOf(sParsed);
+							int iFoundAtLocation = line1.IndexOf(sParsed.Replace('\\', Path.DirectorySeparatorChar));
 							if(iFoundAtLocation != -1 && iFoundAtLocation<5 )
 							{ 
-								LvItem.SubItems.Add(Path.GetFileName(sFile));
+								LvItem.SubItems.Add(Path.GetFileName(sFile.Replace('\\', Path.DirectorySeparatorChar)));
 								LvItem.Tag = sFile;
 								match = true;
 								break;
@@ -3054,7 +3055,7 @@ namespace TeldaLix.Forms
 					ProcessMessages(m_InitialStartDirectory+"\\Messages.txt");
 					if(m_TotalErrors == 0 && sExe != ".dll")
 					{
-						m_ExecuteProject = m_ProjectOutputDir+"\\"+m_ProjectName+sExe;
+						m_ExecuteProject = Path.Combine(m_ProjectOutputDir, m_ProjectName+sExe);
 						m_MRun.Enabled = true;
 						m_TRun.Enabled = true;
 					}
