@@ -190,13 +190,15 @@ public class ProjectTests
 	public void NewFileOfEachKindOpensItsTabAndSaveAsOffersItsFilter()
 	{
 		CSharpStudio Studio = Start();
+		string Other = Directory.CreateDirectory(Path.Combine(Folder, "Other")).FullName;
 		string[] Names = { "F0.cs", "F1.cs", "F2.xml", "F3.txt", "F4.aspx", "F5.ascx.cs", "F6.resources" };
 		string[] Starts = { "namespace MyNamespace", "//C#STUDIO FORM", "", "", "<%@ Page Language=\"C#\" %>", "" };
 		string[] Filters = { "Source", "Source", "Xml", "Text", "ASP.Net", "Web User", "Resource" };
 		for (int Kind = 0; Kind < 7; Kind++)
 		{
-			Run(Studio, "m_MFile_NewSelected", Kind == 1 ? new object[] { NewFile(Kind, "F1"), "OK", "Yes" } : new object[] { NewFile(Kind, "F" + Kind), "OK" });
+			Run(Studio, "m_MFile_NewSelected", new object[] { NewFile(Kind, "F" + Kind), Fill("m_CDirTextBox", Other), "OK", "Yes" }.Take(Kind == 1 ? 4 : 3).ToArray());
 			Assert.Equal(Names[Kind], Tabs(Studio).SelectedTab.Text);
+			Assert.Equal(Other + "\\" + Names[Kind], Tabs(Studio).SelectedTab.Tag);
 			Control Shown = Tabs(Studio).SelectedTab.Controls[0];
 			Assert.True(Kind == 6 ? Shown is ResourceEditor : ((EditBox)Shown).Lines[0].StartsWith(Starts[Kind]), Names[Kind]);
 			Run(Studio, "m_MFile_SaveAsSelected", Pick(Path.Combine(Folder, "G" + Names[Kind].Substring(1).Replace(".ascx.cs", ".ascx"))), "Save");

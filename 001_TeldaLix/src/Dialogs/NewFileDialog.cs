@@ -478,9 +478,10 @@ namespace TeldaLix.Dialogs
 					}//switch
 
 
-					// The path comes from the directory text box, not from m_NewFileDir, so text
-					// the user typed is used. For example, "C:\src" and "Form1.cs" give
+					// The path comes from the directory text box, which m_NewFileDir then takes, so
+					// text the user typed is used. For example, "C:\src" and "Form1.cs" give
 					// "C:\src\Form1.cs".
+					this.m_NewFileDir = this.m_CDirTextBox.Text;
 					string AbsFileName = this.m_CDirTextBox.Text + @"\" + this.m_NewFileName;
 
 					//Check to see if file currently exists
