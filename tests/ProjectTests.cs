@@ -280,12 +280,13 @@ public class ProjectTests
 		Ide.Call(Studio, "CloseAllOpenEditorFiles");
 		Ide.Call(Studio, "SaveProjectFile");
 		Assert.Equal(Saved, File.ReadAllLines(Prj));
-		File.WriteAllLines(Path.Combine(Folder, "Old.prj"), Saved.Skip(1).Select(Line => Line.Replace("Demo", "Old")), System.Text.Encoding.Unicode);
+		File.WriteAllLines(Path.Combine(Folder, "Old.prj"), Saved.Skip(1).Select(Line => Line.Replace("Demo", "Old").Replace(Icon, "")), System.Text.Encoding.Unicode);
 		Ide.Call(Studio, "LoadProject", Path.Combine(Folder, "Old.prj"));
 		Assert.Equal("Old", Ide.Get<string>(Studio, "m_ProjectName"));
 		Assert.Equal(Output, Ide.Get<string>(Studio, "m_ProjectOutputDir"));
 		Assert.Equal("a.cs", Group(Studio, 2).Nodes[0].Text);
 		Assert.True(Ide.Get<PropertyDialog>(Studio, "m_FPropertyDialog").WinExe);
+		Assert.Equal("", Ide.Get<PropertyDialog>(Studio, "m_FPropertyDialog").ProjectIcon);
 	}
 
 	[Fact]

@@ -999,6 +999,8 @@ namespace TeldaLix.Forms
 				SaveProjectFile();
 				m_CPanel1.Text = "Loading project "+Path.GetFileNameWithoutExtension(FileName);
 				FileLoader = new FileIO(FileName,Enumerations.Access.OpenTextRead);
+				// As for a new project, so an empty icon line leaves no icon from the last project.
+				m_FPropertyDialog.New();
 				string s =FileLoader.ReadLineOfText();
 				// The first line is either the AutoCreateSubDir flag or, in older files without
 				// it, the project name. If it does not parse as a bool, it is taken as the name
