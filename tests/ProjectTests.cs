@@ -182,6 +182,11 @@ public class ProjectTests
 		Ide.Call(Studio, "m_WelcomePage_FileSelected", null, EventArgs.Empty);
 		Assert.Equal("a.cs", Group(Studio, 2).Nodes[0].Text);
 		Assert.Equal("a.cs", Tabs(Studio).SelectedTab.Text);
+		((EditBox)Tabs(Studio).SelectedTab.Controls[0]).InsertTextAutoAdjust(new[] { "changed" }, 1);
+		Run(Studio, "m_MProject_LoadProjectSelected", "Cancel");
+		Page.File = Write("Other.prj", "");
+		Run(Studio, "m_WelcomePage_FileSelected", "Cancel");
+		Assert.Equal("Demo", Ide.Get<string>(Studio, "m_ProjectName"));
 		Run(Page, "m_ClearBtn_Clicked", "Yes");
 		Assert.Empty(Page.Items);
 	}

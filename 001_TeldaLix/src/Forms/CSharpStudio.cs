@@ -2924,7 +2924,7 @@ namespace TeldaLix.Forms
 
 		private void m_MProject_LoadProjectSelected(object sender, EventArgs e)
 		{
-			CloseAllOpenEditorFiles();
+			if(CloseAllOpenEditorFiles() == true) return;
 			OpenFileDialog FileOpenDialog = new OpenFileDialog();
 			FileOpenDialog.Filter = "Project files (*.prj)|*.prj";
 			FileOpenDialog.RestoreDirectory = true;
@@ -3996,7 +3996,7 @@ namespace TeldaLix.Forms
 
 		private void m_WelcomePage_FileSelected(object sender, EventArgs e)
 		{
-			CloseAllOpenEditorFiles();
+			if(CloseAllOpenEditorFiles() == true) return;
 			LoadProject(m_WelcomePage.File);
 			m_CMessageListView.Items.Clear();
 		}
