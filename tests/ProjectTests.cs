@@ -210,6 +210,8 @@ public class ProjectTests
 			Assert.StartsWith("filter " + Filters[Kind], Seen[Seen.Count - 2]);
 			Assert.Equal("G" + Names[Kind].Substring(1), Tabs(Studio).SelectedTab.Text);
 			Assert.True(File.Exists(Path.Combine(Folder, "G" + Names[Kind].Substring(1))), Names[Kind]);
+			if (Kind == 5) Run(Studio, "m_MFile_SaveAsSelected", Pick(Path.Combine(Folder, "H5.ascx.cs")), "Save");
+			Assert.True(Kind != 5 || Tabs(Studio).SelectedTab.Text == "H5.ascx.cs", Tabs(Studio).SelectedTab.Text);
 		}
 		Assert.Equal(new[] { "G0.cs", "G1.cs" }, Group(Studio, 2).Nodes.Cast<TreeNode>().Select(Node => Node.Text).OrderBy(Text => Text));
 		Assert.Equal(new[] { "G1.resources", "G6.resources" }, Group(Studio, 1).Nodes.Cast<TreeNode>().Select(Node => Node.Text).OrderBy(Text => Text));

@@ -3316,7 +3316,7 @@ namespace TeldaLix.UserControls
 
 					// Saving an ".ascx" name adds ".cs", so the code file sits beside the control
 					// file.
-					if (FileName.IndexOf(".ascx")		!= -1)
+					if (FileName.EndsWith(".ascx"))
 					{
 						FileName					= FileName + ".cs";
 					}
