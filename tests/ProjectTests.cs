@@ -213,6 +213,7 @@ public class ProjectTests
 			if (Kind == 5) Run(Studio, "m_MFile_SaveAsSelected", Pick(Path.Combine(Folder, "H5.ascx.cs")), "Save");
 			Assert.True(Kind != 5 || Tabs(Studio).SelectedTab.Text == "H5.ascx.cs", Tabs(Studio).SelectedTab.Text);
 		}
+		Assert.StartsWith("//C#STUDIO FORM", File.ReadAllText(Path.Combine(Folder, "Backup", "F1.cs")));
 		Assert.Equal(new[] { "G0.cs", "G1.cs" }, Group(Studio, 2).Nodes.Cast<TreeNode>().Select(Node => Node.Text).OrderBy(Text => Text));
 		Assert.Equal(new[] { "G1.resources", "G6.resources" }, Group(Studio, 1).Nodes.Cast<TreeNode>().Select(Node => Node.Text).OrderBy(Text => Text));
 	}

@@ -1316,7 +1316,7 @@ namespace TeldaLix.Forms
 						}
 						// A backup copy goes to Backup\ under the same file name. This is what
 						// ViewForm offers to reload when the designer cannot read the source.
-						m_CEditBox.SaveMyFile(m_ProjectDir+"\\Backup\\"+System.IO.Path.GetFileName(m_FileName));
+						CEditBox.SaveFile(m_ProjectDir+"\\Backup\\"+System.IO.Path.GetFileName(m_FileName));
 					}
 					catch
 					{
