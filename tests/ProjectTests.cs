@@ -182,6 +182,11 @@ public class ProjectTests
 		Ide.Call(Studio, "m_WelcomePage_FileSelected", null, EventArgs.Empty);
 		Assert.Equal("a.cs", Group(Studio, 2).Nodes[0].Text);
 		Assert.Equal("a.cs", Tabs(Studio).SelectedTab.Text);
+		((EditBox)Tabs(Studio).SelectedTab.Controls[0]).InsertTextAutoAdjust(new[] { "changed" }, 1);
+		Run(Studio, "m_MProject_LoadProjectSelected", "Cancel");
+		Page.File = Write("Other.prj", "");
+		Run(Studio, "m_WelcomePage_FileSelected", "Cancel");
+		Assert.Equal("Demo", Ide.Get<string>(Studio, "m_ProjectName"));
 		Run(Page, "m_ClearBtn_Clicked", "Yes");
 		Assert.Empty(Page.Items);
 	}
@@ -190,20 +195,25 @@ public class ProjectTests
 	public void NewFileOfEachKindOpensItsTabAndSaveAsOffersItsFilter()
 	{
 		CSharpStudio Studio = Start();
+		string Other = Directory.CreateDirectory(Path.Combine(Folder, "Other")).FullName;
 		string[] Names = { "F0.cs", "F1.cs", "F2.xml", "F3.txt", "F4.aspx", "F5.ascx.cs", "F6.resources" };
 		string[] Starts = { "namespace MyNamespace", "//C#STUDIO FORM", "", "", "<%@ Page Language=\"C#\" %>", "" };
 		string[] Filters = { "Source", "Source", "Xml", "Text", "ASP.Net", "Web User", "Resource" };
 		for (int Kind = 0; Kind < 7; Kind++)
 		{
-			Run(Studio, "m_MFile_NewSelected", Kind == 1 ? new object[] { NewFile(Kind, "F1"), "OK", "Yes" } : new object[] { NewFile(Kind, "F" + Kind), "OK" });
+			Run(Studio, "m_MFile_NewSelected", new object[] { NewFile(Kind, "F" + Kind), Fill("m_CDirTextBox", Other), "OK", "Yes" }.Take(Kind == 1 ? 4 : 3).ToArray());
 			Assert.Equal(Names[Kind], Tabs(Studio).SelectedTab.Text);
+			Assert.Equal(Other + "\\" + Names[Kind], Tabs(Studio).SelectedTab.Tag);
 			Control Shown = Tabs(Studio).SelectedTab.Controls[0];
 			Assert.True(Kind == 6 ? Shown is ResourceEditor : ((EditBox)Shown).Lines[0].StartsWith(Starts[Kind]), Names[Kind]);
 			Run(Studio, "m_MFile_SaveAsSelected", Pick(Path.Combine(Folder, "G" + Names[Kind].Substring(1).Replace(".ascx.cs", ".ascx"))), "Save");
 			Assert.StartsWith("filter " + Filters[Kind], Seen[Seen.Count - 2]);
 			Assert.Equal("G" + Names[Kind].Substring(1), Tabs(Studio).SelectedTab.Text);
 			Assert.True(File.Exists(Path.Combine(Folder, "G" + Names[Kind].Substring(1))), Names[Kind]);
+			if (Kind == 5) Run(Studio, "m_MFile_SaveAsSelected", Pick(Path.Combine(Folder, "H5.ascx.cs")), "Save");
+			Assert.True(Kind != 5 || Tabs(Studio).SelectedTab.Text == "H5.ascx.cs", Tabs(Studio).SelectedTab.Text);
 		}
+		Assert.StartsWith("//C#STUDIO FORM", File.ReadAllText(Path.Combine(Folder, "Backup", "F1.cs")));
 		Assert.Equal(new[] { "G0.cs", "G1.cs" }, Group(Studio, 2).Nodes.Cast<TreeNode>().Select(Node => Node.Text).OrderBy(Text => Text));
 		Assert.Equal(new[] { "G1.resources", "G6.resources" }, Group(Studio, 1).Nodes.Cast<TreeNode>().Select(Node => Node.Text).OrderBy(Text => Text));
 	}
@@ -278,12 +288,13 @@ public class ProjectTests
 		Ide.Call(Studio, "CloseAllOpenEditorFiles");
 		Ide.Call(Studio, "SaveProjectFile");
 		Assert.Equal(Saved, File.ReadAllLines(Prj));
-		File.WriteAllLines(Path.Combine(Folder, "Old.prj"), Saved.Skip(1).Select(Line => Line.Replace("Demo", "Old")), System.Text.Encoding.Unicode);
+		File.WriteAllLines(Path.Combine(Folder, "Old.prj"), Saved.Skip(1).Select(Line => Line.Replace("Demo", "Old").Replace(Icon, "")), System.Text.Encoding.Unicode);
 		Ide.Call(Studio, "LoadProject", Path.Combine(Folder, "Old.prj"));
 		Assert.Equal("Old", Ide.Get<string>(Studio, "m_ProjectName"));
 		Assert.Equal(Output, Ide.Get<string>(Studio, "m_ProjectOutputDir"));
 		Assert.Equal("a.cs", Group(Studio, 2).Nodes[0].Text);
 		Assert.True(Ide.Get<PropertyDialog>(Studio, "m_FPropertyDialog").WinExe);
+		Assert.Equal("", Ide.Get<PropertyDialog>(Studio, "m_FPropertyDialog").ProjectIcon);
 	}
 
 	[Fact]

@@ -999,6 +999,8 @@ namespace TeldaLix.Forms
 				SaveProjectFile();
 				m_CPanel1.Text = "Loading project "+Path.GetFileNameWithoutExtension(FileName);
 				FileLoader = new FileIO(FileName,Enumerations.Access.OpenTextRead);
+				// As for a new project, so an empty icon line leaves no icon from the last project.
+				m_FPropertyDialog.New();
 				string s =FileLoader.ReadLineOfText();
 				// The first line is either the AutoCreateSubDir flag or, in older files without
 				// it, the project name. If it does not parse as a bool, it is taken as the name
@@ -1314,7 +1316,7 @@ namespace TeldaLix.Forms
 						}
 						// A backup copy goes to Backup\ under the same file name. This is what
 						// ViewForm offers to reload when the designer cannot read the source.
-						m_CEditBox.SaveMyFile(m_ProjectDir+"\\Backup\\"+System.IO.Path.GetFileName(m_FileName));
+						CEditBox.SaveFile(m_ProjectDir+"\\Backup\\"+System.IO.Path.GetFileName(m_FileName));
 					}
 					catch
 					{
@@ -2923,7 +2925,7 @@ namespace TeldaLix.Forms
 
 		private void m_MProject_LoadProjectSelected(object sender, EventArgs e)
 		{
-			CloseAllOpenEditorFiles();
+			if(CloseAllOpenEditorFiles() == true) return;
 			OpenFileDialog FileOpenDialog = new OpenFileDialog();
 			FileOpenDialog.Filter = "Project files (*.prj)|*.prj";
 			FileOpenDialog.RestoreDirectory = true;
@@ -3995,7 +3997,7 @@ namespace TeldaLix.Forms
 
 		private void m_WelcomePage_FileSelected(object sender, EventArgs e)
 		{
-			CloseAllOpenEditorFiles();
+			if(CloseAllOpenEditorFiles() == true) return;
 			LoadProject(m_WelcomePage.File);
 			m_CMessageListView.Items.Clear();
 		}
