@@ -153,6 +153,16 @@ public class DesignerTests
 		return Designer.FDesignerForm.TotalToolsAdded > Before ? Ide.Get<ToolControl>(Designer, "m_CHighlightedToolControl").Tool : null;
 	}
 
+	/// <summary>
+	/// Selects the grid's row and sets it as typing in it does.
+	/// </summary>
+	private static void Rename(PropertyGrid Grid, string Property, string Name)
+	{
+		GridItem Row = Ide.Get<GridItem>(Grid, "root_grid_item").GridItems.Cast<GridItem>().SelectMany(Category => Category.GridItems.Cast<GridItem>()).First(Item => Item.Label == Property);
+		Grid.SelectedGridItem = Row;
+		Row.GetType().GetMethod("SetValue").Invoke(Row, new object[] { Name, null });
+	}
+
 	[Fact]
 	public void EveryToolSurvivesViewSourceThenViewForm()
 	{
@@ -295,6 +305,29 @@ public class DesignerTests
 		ViewSource();
 		Assert.Contains("Tool1SampleTool = new SampleTool();", Code);
 	}
+
+	[Fact]
+	public void TakenOrBlankToolAndMenuItemNamesArePutBack()
+	{
+		NewForm();
+		ViewForm();
+		Place(0, Designer.FDesignerForm, 8, 8);
+		Control Tool = Place(0, Designer.FDesignerForm, 8, 80);
+		Answer("OK", "OK", "OK");
+		Rename(Ide.Get<PropertyGrid>(m_Studio, "m_CToolPropertyGrid"), "ToolName", "Tool1Button");
+		Assert.Equal("Tool2Button", Tool.Name);
+		Rename(Ide.Get<PropertyGrid>(m_Studio, "m_CToolPropertyGrid"), "ToolName", "");
+		Assert.Equal("Tool2Button", Tool.Name);
+		MenuStripEditDialog Editor = Ide.Get<MenuStripEditDialog>(m_Studio, "m_FMenuStripEditDialog");
+		Editor.AddTopLevelMenuItem("MenuItem0", "File");
+		Editor.AddDropDownMenuItem("MenuItem1", "Open", null, 0);
+		Editor.MenuStripInfo.SelectedNode = Editor.MenuStripInfo.Nodes[0].Nodes[0].Nodes[0];
+		Ide.Get<PropertyGrid>(Editor, "m_pgMenuEdit").SelectedObject = Editor.MenuStripInfo.SelectedNode.Tag;
+		Rename(Ide.Get<PropertyGrid>(Editor, "m_pgMenuEdit"), "Name", "MenuOpen");
+		Rename(Ide.Get<PropertyGrid>(Editor, "m_pgMenuEdit"), "Name", "MenuItem0");
+		Assert.Equal("MenuOpen", ((DropDownMenuItemDesigner)Editor.MenuStripInfo.SelectedNode.Tag).Name);
+	}
+
 }
 
 /// <summary>

@@ -45,6 +45,7 @@ namespace TeldaLix.Dialogs
 		/// on load and by ResetMenu.
 		/// </summary>
 		private bool m_RequestedCreateEvents;
+		private string m_OldName = "";
 		private UserControls.FormDesignerControl m_CDesignerControl;
 		/// <summary>
 		/// Required designer variable.
@@ -200,6 +201,7 @@ namespace TeldaLix.Dialogs
 			this.m_tvMenuBrowser.ContextMenu = m_MenuBrowserContextMenu;
 
 			this.m_pgMenuEdit.PropertyValueChanged += new PropertyValueChangedEventHandler(m_pgMenuEdit_PropertyValueChanged);
+			this.m_pgMenuEdit.SelectedGridItemChanged += new SelectedGridItemChangedEventHandler(m_pgMenuEdit_SelectedGridItemChanged);
 			this.m_btnOK.Click += new EventHandler(m_btnOK_Clicked);
 			this.ResumeLayout(false);
 
@@ -710,14 +712,14 @@ namespace TeldaLix.Dialogs
 						TopLevelMenuItemDesigner mid = (TopLevelMenuItemDesigner)
 							
 							m_tvMenuBrowser.SelectedNode.Tag;
-							mid.Name = e.OldValue.ToString();
+							mid.Name = m_OldName;
 					}
 					else
 					{
 						DropDownMenuItemDesigner ddmd = (DropDownMenuItemDesigner)
 							
 							m_tvMenuBrowser.SelectedNode.Tag;
-							ddmd.Name = e.OldValue.ToString();
+							ddmd.Name = m_OldName;
 					}
 
 					m_pgMenuEdit.Refresh();
@@ -740,21 +742,28 @@ namespace TeldaLix.Dialogs
 						TopLevelMenuItemDesigner mid = (TopLevelMenuItemDesigner)
 							
 							m_tvMenuBrowser.SelectedNode.Tag;
-						mid.Name = e.OldValue.ToString();
+						mid.Name = m_OldName;
 					}
 					else
 					{
 						DropDownMenuItemDesigner ddmd = (DropDownMenuItemDesigner)
 							
 							m_tvMenuBrowser.SelectedNode.Tag;
-						ddmd.Name = e.OldValue.ToString();
+						ddmd.Name = m_OldName;
 					}
 
 					m_pgMenuEdit.Refresh();
 					return;
 				}
-
+				m_OldName = e.ChangedItem.Value.ToString();
 			}
+		}
+
+		private void m_pgMenuEdit_SelectedGridItemChanged(object sender, SelectedGridItemChangedEventArgs e)
+		{
+			// The selected row's value is kept as the name before a change, since Mono's
+			// PropertyGrid gives the new value as e.OldValue.
+			m_OldName = e.NewSelection.Value as string;
 		}
 
 		/// <summary>

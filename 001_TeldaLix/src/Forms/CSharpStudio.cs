@@ -42,6 +42,7 @@ namespace TeldaLix.Forms
 		private string						 m_FormResourceFilePath = "";
 		private string						 m_CustomToolReferences = "";
 		private string						 m_DesignerFormOldName = "MyForm";
+		private string						 m_ToolOldName = "";
 		private string						 m_InitialStartDirectory = Environment.CurrentDirectory;
 		private string						 m_CompilerPath = "";
 		private string						 m_FileName = "Untitled";
@@ -728,6 +729,7 @@ namespace TeldaLix.Forms
 			m_CToolPropertyGrid.Enabled = false;
 			m_CToolPropertyGrid.Tag = null;
 			m_CToolPropertyGrid.PropertyValueChanged +=new PropertyValueChangedEventHandler(m_CToolPropertyGrid_PropertyValueChanged);
+			m_CToolPropertyGrid.SelectedGridItemChanged +=new SelectedGridItemChangedEventHandler(m_CToolPropertyGrid_SelectedGridItemChanged);
 
 			//ToolBox
 			m_CToolBoxControl.FormDesignerControl = m_CFormDesignerControl;
@@ -3960,28 +3962,35 @@ namespace TeldaLix.Forms
 			}
 			catch{}
 			// A tool name may not be blank and may not duplicate another tool or menu item.
-			// Otherwise the old name is restored.
+			// Otherwise the old name, kept when its row was selected, is restored.
 			if(e.ChangedItem.PropertyDescriptor.Name == "ToolName")
 			{
 				if(e.ChangedItem.Value.ToString()== "")
 				{
 					MessageBox.Show("Blank names are not allowed", "Information",MessageBoxButtons.OK,MessageBoxIcon.Information);
-					_coObject.Name = (string) e.OldValue;
+					_coObject.Name = m_ToolOldName;
 					m_CToolPropertyGrid.Refresh();
 				}
 				else if((m_CFormDesignerControl.FDesignerForm.CheckForToolNameDuplication((string) e.ChangedItem.Value , _coObject) == true || m_FMenuStripEditDialog.CheckForToolMenuDuplication((string) e.ChangedItem.Value) == true)  && _coObject != null)
 				{
 					MessageBox.Show("Cannot change the ToolName to '"+ (string)e.ChangedItem.Value +"' because it is already in use. ", "Information",MessageBoxButtons.OK,MessageBoxIcon.Information);
-					_coObject.Name = (string) e.OldValue;
+					_coObject.Name = m_ToolOldName;
 					m_CToolPropertyGrid.Refresh();
 				}
-				
+				m_ToolOldName = (string) e.ChangedItem.Value;
 			}
 			else if(e.ChangedItem.PropertyDescriptor.Name == "FormName")
 			{
 				m_CProjectTreeView.Duplication(m_CProjectTreeView.Nodes[0].Nodes[1].Nodes,m_CFormDesignerControl.FDesignerForm.FormName+"Resources");
 			}
 			LockWindowUpdate(IntPtr.Zero);
+		}
+
+		private void m_CToolPropertyGrid_SelectedGridItemChanged(object sender, SelectedGridItemChangedEventArgs e)
+		{
+			// The selected row's value is kept as the name before a change, since Mono's
+			// PropertyGrid gives the new value as e.OldValue.
+			m_ToolOldName = e.NewSelection.Value as string;
 		}
 		#endregion
 		#region Properties Events
