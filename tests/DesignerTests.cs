@@ -328,6 +328,19 @@ public class DesignerTests
 		Assert.Equal("MenuOpen", ((DropDownMenuItemDesigner)Editor.MenuStripInfo.SelectedNode.Tag).Name);
 	}
 
+	[Fact]
+	public void RemovedCustomToolLeavesTheOtherOfItsDllAcrossARestart()
+	{
+		m_Studio = Ide.Start();
+		string Dll = typeof(Button).Assembly.Location;
+		Box.UserControlReferences = Dll + "¬System.Windows.Forms.Button¬";
+		Box.UserControlReferences = Dll + "¬System.Windows.Forms.Label¬";
+		Set(Box, "m_SelectedToolIndex", 32f);
+		Ide.Call(Box, "RemoveCustomTool", null, EventArgs.Empty);
+		Ide.Call(m_Studio, "SavePreferences");
+		m_Studio = Ide.Start(Environment.CurrentDirectory);
+		Assert.Equal(Dll + "¬System.Windows.Forms.Button¬", Box.UserControlReferences);
+	}
 }
 
 /// <summary>

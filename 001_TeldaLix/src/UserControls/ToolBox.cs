@@ -536,12 +536,12 @@ namespace TeldaLix.UserControls
 			ToolBoxEntry toolToRemove = ((ToolBoxEntry)m_Tools[(int)m_SelectedToolIndex]);
 
 			PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(toolToRemove.Tool);
-			// The path is read through TypeDescriptor, so the stored reference containing it can
-			// be found in the persisted list.
+			// The path is read through TypeDescriptor; with the tool's type it makes the tool's own
+			// reference in the persisted list.
 			PropertyDescriptor p = properties.Find("AssemblyPath", false); 
 			object val = p.GetValue(toolToRemove.Tool);
 
-			CollectionGenericMethods.ContainsPartString(m_UserControlReferences, (string)val, true);
+			m_UserControlReferences.Remove((string)val + "¬" + toolToRemove.Tool + "¬");
 
 			// removed the tool
 			m_Tools.Remove(toolToRemove);
