@@ -109,11 +109,23 @@ public class EditorTests
 		Click(Studio, "m_MEdit_DeleteSelected");
 		Assert.Equal(new[] { "" }, Box.Lines);
 
-		Box.Lines = new[] { "/* one */", "int x; // two", "string s = \"three\";" };
+		Box.Lines = new[] { "/* one */", "int x; // two", "f(\"three\");", "\tf(\"four\");" };
 		Bitmap Shot = Paint(Box);
 		Assert.True(Shows(Shot, Box, 1, C => C.B > 200 && C.R < 60 && C.G < 60));
 		Assert.True(Shows(Shot, Box, 1, C => C.G > 100 && C.R < 60 && C.B < 60));
 		Assert.True(Shows(Shot, Box, 2, C => C.R > 200 && C.B > 200 && C.G < 60));
+		float Width = Ide.Get<SizeF>(Box, "m_CharacterSize").Width;
+		for (int Row = 2; Row < 4; Row++)
+		{
+			// The column of "(" keeps its black and takes none of the string's magenta; the
+			// closing quote's column is magenta on white, with no black left under it.
+			string Columns = StringGenericMethods.ReplaceTabsWithSpaces(Box.Lines[Row], Box.TabSize);
+			Bitmap Paren = Shot.Clone(new RectangleF(Columns.IndexOf('(') * Width, 0, Width, 120), Shot.PixelFormat);
+			Bitmap Quote = Shot.Clone(new RectangleF(Columns.LastIndexOf('"') * Width, 0, Width, 120), Shot.PixelFormat);
+			Assert.True(Shows(Paren, Box, Row, C => C.R < 60 && C.G < 60 && C.B < 60), "row " + Row);
+			Assert.False(Shows(Paren, Box, Row, C => C.R > 200 && C.B > 200 && C.G < 60), "row " + Row);
+			Assert.False(Shows(Quote, Box, Row, C => C.R < 240), "row " + Row);
+		}
 	}
 
 	[Fact]

@@ -2209,7 +2209,6 @@ namespace TeldaLix.UserControls
 				}//for	
 
 				string CharString;
-				SizeF TempString;
 
 				// Second pass redraws quoted strings in magenta over what the token pass drew,
 				// stopping at CurrentIndex, where any line comment begins.
@@ -2238,20 +2237,18 @@ namespace TeldaLix.UserControls
 						if ( (QuotePos == 0) || (Line[QuotePos - 1] != '\'') )
 						{
 							CharString = Line.Substring(QuotePos, (EndPos - QuotePos));
-							TempString = m_GDI.MeasureString(Line.Substring(0, QuotePos), m_Font, 30000, m_StringFormat);
 					
 						
 							string[] Scanner = CharString.Split((char)9);
 						
-							// Start X is the measured width of the text before the quote, less 3.5
-							// px of MeasureString padding.
-							m_CharPos.X = TempString.Width - (float)3.5;
+							// Start X is the column of the quote, tabs expanded, times the
+							// character advance, as the token pass places every column.
+							m_CharPos.X = StringGenericMethods.ReplaceTabsWithSpaces(Line.Substring(0, QuotePos), m_TabSize).Length * m_CharacterSize.Width;
 						
 							foreach (string str in Scanner)
 							{
-								TempString = m_GDI.MeasureString(str, m_Font, 30000, m_StringFormat);
 								//Draw a quick white rectangle to undo earlier redraw invocation due to .EndsWith("*/")
-								g.FillRectangle(Brushes.White, m_CharPos.X, m_CharPos.Y, TempString.Width - (float)3.5, m_CharacterSize.Height);
+								g.FillRectangle(Brushes.White, m_CharPos.X, m_CharPos.Y, str.Length * m_CharacterSize.Width, m_CharacterSize.Height);
 							
 								g.DrawString(str, m_Font, Brushes.Magenta, m_CharPos, m_StringFormat);
 							
