@@ -128,6 +128,45 @@ public class EditorTests
 		}
 	}
 
+	static bool Press(Control Target, Keys Key)
+	{
+		Message Down = Message.Create(Target.Handle, 0x100, (IntPtr)(int)(Key & Keys.KeyCode), IntPtr.Zero);
+		return (bool)Ide.Call(Target, "ProcessCmdKey", Down, Key);
+	}
+
+	[Fact]
+	public void FileShortcutsOpenTheirWindowsAndCtrlSSavesATabJustMadeByNew()
+	{
+		CSharpStudio Studio = Ide.Start();
+		typeof(CSharpStudio).GetField("m_ProjectDir", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Studio, Environment.CurrentDirectory);
+		Ide.Seen.Clear();
+		Ide.Answer("No", "Cancel", "Cancel");
+		Assert.True(Press(Studio, Keys.Control | Keys.Shift | Keys.N));
+		Assert.True(Press(Studio, Keys.Control | Keys.Shift | Keys.O));
+		Assert.True(Press(Studio, Keys.Control | Keys.O));
+		Assert.Equal(3, Ide.Seen.Count);
+		Assert.StartsWith("Query", Ide.Seen[0]);
+
+		NewFileDialog Dialog = Ide.Get<NewFileDialog>(Studio, "m_FNewFileDialog");
+		System.Windows.Forms.Timer Fill = new System.Windows.Forms.Timer();
+		Fill.Interval = 50;
+		Fill.Tick += delegate
+		{
+			if (!Dialog.Visible) return;
+			Fill.Stop();
+			Ide.Get<ListView>(Dialog, "m_CFileTypeListView").Items[0].Selected = true;
+			Ide.Get<RichTextBox>(Dialog, "m_CNameRichTextBox").Text = "New1";
+			Ide.Get<Button>(Dialog, "m_COKButton").PerformClick();
+		};
+		Fill.Start();
+		// The File menu opened over the Welcome tab leaves Save and Print off until a tab is selected.
+		Click(Studio, "m_MFile_Popup");
+		Assert.True(Press(Studio, Keys.Control | Keys.N));
+		EditBox Box = (EditBox)Ide.Get<TeldaLix.UserControls.TabControl>(Studio, "m_CEditTabControl").SelectedTab.Controls[0];
+		Assert.True(Press(Box, Keys.Control | Keys.S));
+		Assert.Equal(Box.Lines, File.ReadAllLines(Path.Combine(Environment.CurrentDirectory, "New1.cs")));
+	}
+
 	[Fact]
 	public void FindSelectsEachMatchFromTheTopReplaceAsksAndAddToFindTakesTheSelectedLine()
 	{

@@ -449,9 +449,15 @@ namespace TeldaLix.Forms
 			m_MEdit.DropDownItems.Add(new ToolStripSeparator());
 			m_MEdit.DropDownItems.Add(m_MSelectAll = new ToolStripMenuItem("Select All",null,new System.EventHandler(m_MEdit_SelectAllSelected),Keys.A | Keys.Control));
 			// Mono's ToolStripMenuItem(text, image, onClick, shortcutKeys) drops the shortcut, so the
-			// editor's shortcuts are set again, once the laid out menus have made the items theirs.
+			// File and Edit shortcuts are set again, once the laid out menus have made the items theirs.
 			m_MFile.DropDown.PerformLayout();
 			m_MEdit.DropDown.PerformLayout();
+			m_MNew.DropDown.PerformLayout();
+			m_MOpen.DropDown.PerformLayout();
+			((ToolStripMenuItem)m_MNew.DropDownItems[0]).ShortcutKeys = Keys.N | Keys.Shift | Keys.Control;
+			((ToolStripMenuItem)m_MNew.DropDownItems[1]).ShortcutKeys = Keys.N | Keys.Control;
+			((ToolStripMenuItem)m_MOpen.DropDownItems[0]).ShortcutKeys = Keys.O | Keys.Shift | Keys.Control;
+			((ToolStripMenuItem)m_MOpen.DropDownItems[1]).ShortcutKeys = Keys.O | Keys.Control;
 			m_MUndo.ShortcutKeys = Keys.Z | Keys.Control;
 			m_MCut.ShortcutKeys = Keys.X | Keys.Control;
 			m_MCopy.ShortcutKeys = Keys.C | Keys.Control;
@@ -3834,6 +3840,7 @@ namespace TeldaLix.Forms
 				m_TSwitchView.Enabled = false;
 				m_TFind.Enabled = false;
 			}
+			m_MFile_Popup(null,null);
 			m_CTypeInfo.HideAll();
 		}
 
