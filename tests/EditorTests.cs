@@ -109,11 +109,62 @@ public class EditorTests
 		Click(Studio, "m_MEdit_DeleteSelected");
 		Assert.Equal(new[] { "" }, Box.Lines);
 
-		Box.Lines = new[] { "/* one */", "int x; // two", "string s = \"three\";" };
+		Box.Lines = new[] { "/* one */", "int x; // two", "f(\"three\");", "\tf(\"four\");" };
 		Bitmap Shot = Paint(Box);
 		Assert.True(Shows(Shot, Box, 1, C => C.B > 200 && C.R < 60 && C.G < 60));
 		Assert.True(Shows(Shot, Box, 1, C => C.G > 100 && C.R < 60 && C.B < 60));
 		Assert.True(Shows(Shot, Box, 2, C => C.R > 200 && C.B > 200 && C.G < 60));
+		float Width = Ide.Get<SizeF>(Box, "m_CharacterSize").Width;
+		for (int Row = 2; Row < 4; Row++)
+		{
+			// The column of "(" keeps its black and takes none of the string's magenta; the
+			// closing quote's column is magenta on white, with no black left under it.
+			string Columns = StringGenericMethods.ReplaceTabsWithSpaces(Box.Lines[Row], Box.TabSize);
+			Bitmap Paren = Shot.Clone(new RectangleF(Columns.IndexOf('(') * Width, 0, Width, 120), Shot.PixelFormat);
+			Bitmap Quote = Shot.Clone(new RectangleF(Columns.LastIndexOf('"') * Width, 0, Width, 120), Shot.PixelFormat);
+			Assert.True(Shows(Paren, Box, Row, C => C.R < 60 && C.G < 60 && C.B < 60), "row " + Row);
+			Assert.False(Shows(Paren, Box, Row, C => C.R > 200 && C.B > 200 && C.G < 60), "row " + Row);
+			Assert.False(Shows(Quote, Box, Row, C => C.R < 240), "row " + Row);
+		}
+	}
+
+	static bool Press(Control Target, Keys Key)
+	{
+		Message Down = Message.Create(Target.Handle, 0x100, (IntPtr)(int)(Key & Keys.KeyCode), IntPtr.Zero);
+		return (bool)Ide.Call(Target, "ProcessCmdKey", Down, Key);
+	}
+
+	[Fact]
+	public void FileShortcutsOpenTheirWindowsAndCtrlSSavesATabJustMadeByNew()
+	{
+		CSharpStudio Studio = Ide.Start();
+		typeof(CSharpStudio).GetField("m_ProjectDir", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Studio, Environment.CurrentDirectory);
+		Ide.Seen.Clear();
+		Ide.Answer("No", "Cancel", "Cancel");
+		Assert.True(Press(Studio, Keys.Control | Keys.Shift | Keys.N));
+		Assert.True(Press(Studio, Keys.Control | Keys.Shift | Keys.O));
+		Assert.True(Press(Studio, Keys.Control | Keys.O));
+		Assert.Equal(3, Ide.Seen.Count);
+		Assert.StartsWith("Query", Ide.Seen[0]);
+
+		NewFileDialog Dialog = Ide.Get<NewFileDialog>(Studio, "m_FNewFileDialog");
+		System.Windows.Forms.Timer Fill = new System.Windows.Forms.Timer();
+		Fill.Interval = 50;
+		Fill.Tick += delegate
+		{
+			if (!Dialog.Visible) return;
+			Fill.Stop();
+			Ide.Get<ListView>(Dialog, "m_CFileTypeListView").Items[0].Selected = true;
+			Ide.Get<RichTextBox>(Dialog, "m_CNameRichTextBox").Text = "New1";
+			Ide.Get<Button>(Dialog, "m_COKButton").PerformClick();
+		};
+		Fill.Start();
+		// The File menu opened over the Welcome tab leaves Save and Print off until a tab is selected.
+		Click(Studio, "m_MFile_Popup");
+		Assert.True(Press(Studio, Keys.Control | Keys.N));
+		EditBox Box = (EditBox)Ide.Get<TeldaLix.UserControls.TabControl>(Studio, "m_CEditTabControl").SelectedTab.Controls[0];
+		Assert.True(Press(Box, Keys.Control | Keys.S));
+		Assert.Equal(Box.Lines, File.ReadAllLines(Path.Combine(Environment.CurrentDirectory, "New1.cs")));
 	}
 
 	[Fact]
