@@ -49,7 +49,7 @@ public class CompileTests
 		Ide.Seen.Clear();
 		Ide.Answer("OK", "OK");
 		ListView List = Compile(Studio);
-		((System.Collections.Generic.Queue<string>)typeof(Ide).GetField("m_Answers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		Ide.Drain();
 		Assert.Empty(Ide.Seen);
 		int Tab = Ide.Get<EditBox>(Studio, "m_CEditBox").TabSize;
 		// csc lists the files in either order.
@@ -185,17 +185,7 @@ public class CompileTests
 	private static string NewFile(CSharpStudio Studio, string Name, params string[] Lines)
 	{
 		Set(Studio, "m_ProjectDir", Environment.CurrentDirectory);
-		NewFileDialog Dialog = Ide.Get<NewFileDialog>(Studio, "m_FNewFileDialog");
-		System.Windows.Forms.Timer Fill = new System.Windows.Forms.Timer();
-		Fill.Tick += delegate
-		{
-			if (!Dialog.Visible) return;
-			Fill.Stop();
-			Ide.Get<ListView>(Dialog, "m_CFileTypeListView").Items[0].Selected = true;
-			Ide.Get<RichTextBox>(Dialog, "m_CNameRichTextBox").Text = Name;
-			Ide.Get<Button>(Dialog, "m_COKButton").PerformClick();
-		};
-		Fill.Start();
+		Ide.NewFile(Studio, 0, Name);
 		Ide.Call(Studio, "m_MFile_NewSelected", null, EventArgs.Empty);
 		TeldaLix.UserControls.TabPage Page = Ide.Get<TeldaLix.UserControls.TabControl>(Studio, "m_CEditTabControl").SelectedTab;
 		((EditBox)Page.Controls[0]).Lines = Lines;

@@ -29,18 +29,7 @@ public class DesignerTests
 		m_Studio = Ide.Start();
 		Set(m_Studio, "m_ProjectDir", Environment.CurrentDirectory);
 		System.IO.Directory.CreateDirectory("Backup");
-		NewFileDialog Dialog = Ide.Get<NewFileDialog>(m_Studio, "m_FNewFileDialog");
-		Timer Fill = new Timer();
-		Fill.Interval = 50;
-		Fill.Tick += delegate
-		{
-			if (!Dialog.Visible) return;
-			Fill.Stop();
-			Ide.Get<ListView>(Dialog, "m_CFileTypeListView").Items[1].Selected = true;
-			Ide.Get<RichTextBox>(Dialog, "m_CNameRichTextBox").Text = "Form1";
-			Ide.Get<Button>(Dialog, "m_COKButton").PerformClick();
-		};
-		Fill.Start();
+		Ide.NewFile(m_Studio, 1, "Form1");
 		Answer("Yes");
 		Ide.Call(m_Studio, "m_MFile_NewSelected", null, EventArgs.Empty);
 		Box.UseImageListMessage = Box.UseSplitterMessage = Box.UseMenuStripMessageDisplay = false;

@@ -77,15 +77,6 @@ public class EditorTests
 		Ide.Call(Target, Method, null, EventArgs.Empty);
 	}
 
-	/// <summary>
-	/// Drops the answers no window took: a spare "OK" answers a message that should not come, so
-	/// that the test fails instead of waiting on it.
-	/// </summary>
-	static void Drain()
-	{
-		((Queue<string>)typeof(Ide).GetField("m_Answers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-	}
-
 	[Fact]
 	public void TypingIndentsUndoesColoursAndMovesTextThroughTheClipboard()
 	{
@@ -147,18 +138,7 @@ public class EditorTests
 		Assert.Equal(3, Ide.Seen.Count);
 		Assert.StartsWith("Query", Ide.Seen[0]);
 
-		NewFileDialog Dialog = Ide.Get<NewFileDialog>(Studio, "m_FNewFileDialog");
-		System.Windows.Forms.Timer Fill = new System.Windows.Forms.Timer();
-		Fill.Interval = 50;
-		Fill.Tick += delegate
-		{
-			if (!Dialog.Visible) return;
-			Fill.Stop();
-			Ide.Get<ListView>(Dialog, "m_CFileTypeListView").Items[0].Selected = true;
-			Ide.Get<RichTextBox>(Dialog, "m_CNameRichTextBox").Text = "New1";
-			Ide.Get<Button>(Dialog, "m_COKButton").PerformClick();
-		};
-		Fill.Start();
+		Ide.NewFile(Studio, 0, "New1");
 		// The File menu opened over the Welcome tab leaves Save and Print off until a tab is selected.
 		Click(Studio, "m_MFile_Popup");
 		Assert.True(Press(Studio, Keys.Control | Keys.N));
@@ -242,7 +222,7 @@ public class EditorTests
 		CancelEventArgs Cancelled = new CancelEventArgs();
 		Ide.Answer("OK");
 		Ide.Call(Dialog, "OnClosing", Cancelled);
-		Drain();
+		Ide.Drain();
 		Assert.False(Cancelled.Cancel);
 		Assert.Equal(3, Ide.Seen.Count);
 	}
@@ -286,7 +266,7 @@ public class EditorTests
 		Ide.Seen.Clear();
 		Ide.Answer("OK");
 		Click(Studio, "m_MFile_PrintSelected");
-		Drain();
+		Ide.Drain();
 		Assert.Empty(Ide.Seen);
 		string Text = "";
 		for (int Wait = 0; Wait < 60 && !Text.Contains("line 199"); Wait++)

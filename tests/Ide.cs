@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using TeldaLix.Dialogs;
 using TeldaLix.Forms;
 using Xunit;
 
@@ -56,6 +57,35 @@ static class Ide
 			m_Timer.Tick += delegate { ClickNext(); };
 		}
 		m_Timer.Start();
+	}
+
+	/// <summary>
+	/// Drops the answers no window took: a spare "OK" answers a message that should not come, so
+	/// that the test fails instead of waiting on it.
+	/// </summary>
+	public static void Drain()
+	{
+		m_Answers.Clear();
+	}
+
+	/// <summary>
+	/// Fills the New File dialog, once it shows, with the kind (its row in the list) and the name,
+	/// and clicks OK.
+	/// </summary>
+	public static void NewFile(CSharpStudio Studio, int Kind, string Name)
+	{
+		NewFileDialog Dialog = Get<NewFileDialog>(Studio, "m_FNewFileDialog");
+		Timer Fill = new Timer();
+		Fill.Interval = 50;
+		Fill.Tick += delegate
+		{
+			if (!Dialog.Visible) return;
+			Fill.Stop();
+			Get<ListView>(Dialog, "m_CFileTypeListView").Items[Kind].Selected = true;
+			Get<RichTextBox>(Dialog, "m_CNameRichTextBox").Text = Name;
+			Get<Button>(Dialog, "m_COKButton").PerformClick();
+		};
+		Fill.Start();
 	}
 
 	/// <summary>
