@@ -226,7 +226,7 @@ public class DesignerTests
 	{
 		NewForm();
 		ViewForm();
-		string Picture = System.IO.Path.GetFullPath("Picture.png");
+		string Picture = System.IO.Path.Combine(System.IO.Directory.CreateDirectory("Pictures").FullName, "Picture.png");
 		new Bitmap(4, 4).Save(Picture);
 		PictureBox Picture1 = (PictureBox)Place(18, Designer.FDesignerForm, 8, 8);
 		ListView List = (ListView)Place(13, Designer.FDesignerForm, 8, 80);

@@ -36,7 +36,7 @@ public class ResourceEditorTests
 		CSharpStudio Studio = Ide.Start();
 		ResourceEditor Editor = Open(Studio, Write("Old", "1"));
 		AddString(Editor, "Greeting", "Hello");
-		string Image = Path.Combine(Environment.CurrentDirectory, "logo.png");
+		string Image = Path.Combine(Directory.CreateDirectory("Pictures").FullName, "logo.png");
 		new Bitmap(3, 4).Save(Image);
 		OnModal(Dialog =>
 		{
