@@ -108,7 +108,7 @@ public class CompileTests
 	public void ProcessMessagesParsesEachLineUntilTheFirstEmptyOne()
 	{
 		string Folder = NewFolder();
-		string Tabbed = Write(Folder, "A File.cs", "class A\n{\n\t\tint X;\n}\n");
+		string Tabbed = Write(Folder, "A File.cs", "class A\n{\n\t\tint X;\t// a tab after the column\n}\n");
 		string Plain = Write(Folder, "B.cs", "class B { }\n");
 		CSharpStudio Studio = Ide.Start(Folder);
 		Set(Studio, "m_FilesInProject", Tabbed + "¬" + Plain + "¬");

@@ -261,11 +261,17 @@ public class DesignerTests
 		ListView Components = Ide.Get<ListView>(m_Studio, "m_CComponentListView");
 		Components.Items[0].Focused = true;
 		Set(m_Studio, "m_ComponentListViewLeftMouseButton", true);
-		Answer("OK");
+		Answer("Create click events", "Yes", "OK");
 		Ide.Call(m_Studio, "m_CComponentListView_Clicked", null, EventArgs.Empty);
 		ToolStripMenuItem File = (ToolStripMenuItem)Editor.MenuStrip.Items[0];
 		Assert.Equal(Keys.Control | Keys.Shift | Keys.Z, ((ToolStripMenuItem)File.DropDownItems[52]).ShortcutKeys);
+		// Compile straight from the designer writes the strip's code as View Source does.
+		Set(m_Studio, "m_ProjectOutputDir", Environment.CurrentDirectory);
+		Ide.Call(m_Studio, "m_MProject_CompileSelected", null, EventArgs.Empty);
+		ListView Messages = Ide.Get<ListView>(m_Studio, "m_CMessageListView");
+		Assert.StartsWith("ERRORS: 0 ", Messages.Items[Messages.Items.Count - 1].SubItems[4].Text);
 		ViewSource();
+		Assert.Contains("this.Controls.AddRange(new System.Windows.Forms.Control[] {FormMenuStrip});", Code);
 		Assert.Contains("MenuItem2 = new System.Windows.Forms.ToolStripMenuItem(\"Item1\", (Image) Resources.GetObject(\"$MenuItem2MenuImage\"), new EventHandler(MenuItem2_Click), (Keys) (Keys.Control | Keys.A));", Code);
 		Assert.Contains("(Keys) (Keys.Control | Keys.Shift | Keys.Z));", Code);
 		ViewForm();

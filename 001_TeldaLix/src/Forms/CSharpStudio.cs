@@ -1642,11 +1642,11 @@ namespace TeldaLix.Forms
 								_OpenerByLine = new FileIO((string) LvItem.Tag ,Enumerations.Access.OpenTextRead);
 								string[] _aStrings = _OpenerByLine.ReadTextFileToArray();
 								// csc counts a tab as one column. The editor shows it as TabSize
-								// columns, so each tab on the line adds TabSize-1. Example: 2 tabs
-								// with TabSize 2, csc column 5 → 5 + 2*2 - 2 = 7.
+								// columns, so each tab before csc's column adds TabSize-1. Example:
+								// 2 tabs with TabSize 2, csc column 5 → 5 + 2*2 - 2 = 7.
 								string _sTabCheck = _aStrings[iFoundAt-1];
 								int _iTabCount = 0;
-								for(int i=0; i<_sTabCheck.Length; i++)
+								for(int i=0; i<_sTabCheck.Length && i<iFoundAtCol-1; i++)
 								{
 									if(_sTabCheck[i] == '\t') _iTabCount +=1;
 								}
@@ -2960,10 +2960,17 @@ namespace TeldaLix.Forms
 				m_CodeGen.FormNamespace = m_FormGen.FormNamespace;
 				m_CodeGen.FormName = m_FormGen.FormName;
 				m_CodeGen.FormConstructor = m_FormGen.FormConstructor;
+				m_CodeGen.GenerateMenuStrip = CheckMenuStripRequired();
+				m_CodeGen.CreateMenuClickEvents = m_FMenuStripEditDialog.RequestedCreateEvents;
 				TreeNode _cProjectTreeNode = m_CProjectTreeView.Duplication(m_CProjectTreeView.Nodes[0].Nodes[1].Nodes,Path.GetFileNameWithoutExtension((string)m_CEditTabControl.SelectedTab.Tag)+".resources");
 				m_CFormDesignerControl.ReleaseSelectedTool();
 				m_CToolBoxControl.DeselectTool();
 				m_CodeGen.CreateCode(m_CFormDesignerControl.FDesignerForm , CEditBox ,  _cProjectTreeNode, m_CComponentListView ,m_CProjectTreeView,m_ProjectDir,m_FileName);
+				// CreateCode takes the MenuStrip off the form; the designer stays open, so it is put back.
+				foreach(ListViewItem _cListViewItem in m_CComponentListView.Items)
+				{
+					if(_cListViewItem.SubItems[1].Text == "MenuStrip") m_CFormDesignerControl.FDesignerForm.Controls.Add((Control)_cListViewItem.Tag);
+				}
 			}
 			if(CompilerPresent())
 			{
