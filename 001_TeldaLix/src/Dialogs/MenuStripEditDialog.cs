@@ -672,6 +672,12 @@ namespace TeldaLix.Dialogs
 			{
 				// Each new image is appended, and the node uses the last index. Index 0 stays the
 				// no-image placeholder, which removing an image falls back to.
+				if (e.ChangedItem.Value == null)
+				{
+					m_tvMenuBrowser.SelectedNode.ImageIndex = 0;
+					m_tvMenuBrowser.SelectedNode.SelectedImageIndex = 0;
+					return;
+				}
 				m_ilMenuBrowser.Images.Add((Image) e.ChangedItem.Value);
 				m_tvMenuBrowser.SelectedNode.ImageIndex = m_ilMenuBrowser.Images.Count-1;
 				m_tvMenuBrowser.SelectedNode.SelectedImageIndex = m_ilMenuBrowser.Images.Count-1;
