@@ -519,8 +519,8 @@ namespace TeldaLix.Dialogs
 								else if (this.m_FileType == FileType.Resource)
 								{
 									//Create file and close
-									file = new FileIO(this.m_CDirTextBox.Text + @"\" + this.m_NewFileName,
-											  Access.CreateBinaryWrite);
+									ResourceWriter ResourceMgr = new ResourceWriter(this.m_CDirTextBox.Text  + @"\" + this.m_NewFileName);
+									ResourceMgr.Close();
 								}
 								else
 								{
