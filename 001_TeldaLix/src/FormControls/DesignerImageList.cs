@@ -64,6 +64,7 @@ namespace TeldaLix.FormControls
                 // This must run between the copy and the re-add. If it ran earlier the images
                 // would be gone, and if it ran later the re-added images would be cleared.
                 m_ImageList.ColorDepth = value;
+                m_ImageList.Images.Clear();
                 foreach(Image SavedImage in TempImageList.Images)
                 {
                     m_ImageList.Images.Add(SavedImage);
