@@ -29,7 +29,8 @@ namespace TeldaLix.FormControls
 		
 		public DesignerListView()
 		{
-			// Handlers are attached once in the constructor; KillEvent removes them.
+			// Handlers are attached in the constructor and move to any collection assigned later;
+			// KillEvent removes them.
 			m_DesignerColumnHeaderCollection.ObjectAdded += new TeldaLix.Collections.ObjectAddedEventHandler(m_DesignerColumnHeaderCollection_ObjectAdded);
 			m_DesignerListViewItemCollection.ObjectAdded += new TeldaLix.Collections.ObjectAddedEventHandler(m_DesignerListViewItemCollection_ObjectAdded);
 			if (Controls.Count > 0)
@@ -245,7 +246,11 @@ namespace TeldaLix.FormControls
 		{
 			set
 			{
+				if (m_DesignerColumnHeaderCollection != null)
+					m_DesignerColumnHeaderCollection.ObjectAdded -= new TeldaLix.Collections.ObjectAddedEventHandler(m_DesignerColumnHeaderCollection_ObjectAdded);
 				m_DesignerColumnHeaderCollection = value;
+				if (m_DesignerColumnHeaderCollection != null)
+					m_DesignerColumnHeaderCollection.ObjectAdded += new TeldaLix.Collections.ObjectAddedEventHandler(m_DesignerColumnHeaderCollection_ObjectAdded);
 			}
 			get
 			{
@@ -257,7 +262,11 @@ namespace TeldaLix.FormControls
 		{
 			set
 			{
+				if (m_DesignerListViewItemCollection != null)
+					m_DesignerListViewItemCollection.ObjectAdded -= new TeldaLix.Collections.ObjectAddedEventHandler(m_DesignerListViewItemCollection_ObjectAdded);
 				m_DesignerListViewItemCollection = value;
+				if (m_DesignerListViewItemCollection != null)
+					m_DesignerListViewItemCollection.ObjectAdded += new TeldaLix.Collections.ObjectAddedEventHandler(m_DesignerListViewItemCollection_ObjectAdded);
 			}
 			get
 			{
