@@ -273,9 +273,15 @@ namespace TeldaLix.FormControls
 				return m_DesignerTabPagesCollection;
 			}
 			set {
-				// The new collection has no ObjectAdded handler attached, so additions to it do
-				// not update the tabs.
+				// The ObjectAdded handler moves to the new collection, so additions to it update
+				// the tabs.
+				if(m_DesignerTabPagesCollection != null) {
+					m_DesignerTabPagesCollection.ObjectAdded -= new TeldaLix.Collections.ObjectAddedEventHandler(m_DesignerTabControlTabPagesCollection_ObjectAdded);
+				}
 				m_DesignerTabPagesCollection = value;
+				if(m_DesignerTabPagesCollection != null) {
+					m_DesignerTabPagesCollection.ObjectAdded += new TeldaLix.Collections.ObjectAddedEventHandler(m_DesignerTabControlTabPagesCollection_ObjectAdded);
+				}
 			}
 		}
 
