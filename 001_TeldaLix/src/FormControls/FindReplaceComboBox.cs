@@ -77,12 +77,13 @@ namespace TeldaLix.FormControls
 
 		#region Public Methods
 		/// <summary>
-		/// The base method is not called here, so base focus-loss handling and LostFocus
-		/// subscribers are skipped; every edit is saved when the box loses focus.
+		/// Every edit is saved when the box loses focus, and the base method is then called so
+		/// LostFocus subscribers run.
 		/// </summary>
 		protected override void OnLostFocus(EventArgs e)
 		{
 			this.AddItem(this.Text);
+			base.OnLostFocus(e);
 		}
 
 		/// <summary>
