@@ -1401,13 +1401,12 @@ namespace TeldaLix.FormControls
 						i++;
 
 						//If i is beyond the count, the last control has been reached, move back to the top level
-						if (i >= Collection.Count)
+						while (i >= Collection.Count && Collection != CNewTool.Controls)
 						{
 							if (Collection != CNewTool.Controls)
 							{
-								// Goes back up only one level per step, so a container whose last
-								// child is itself a leaf can leave i past the end; the while
-								// condition then ends the walk early.
+								// Goes back up as many levels as needed, until a collection still
+								// has controls left or the top level is reached.
 								Collection = (Control.ControlCollection)AStack.Pop();
 								i = (int)AStack.Pop();
 							}
