@@ -7,6 +7,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Resources;
 using System.Windows.Forms;
 using TeldaLix.Dialogs;
 using TeldaLix.Enumerations;
@@ -216,6 +217,19 @@ public class ProjectTests
 		Assert.StartsWith("//C#STUDIO FORM", File.ReadAllText(Path.Combine(Folder, "Backup", "F1.cs")));
 		Assert.Equal(new[] { "G0.cs", "G1.cs" }, Group(Studio, 2).Nodes.Cast<TreeNode>().Select(Node => Node.Text).OrderBy(Text => Text));
 		Assert.Equal(new[] { "G1.resources", "G6.resources" }, Group(Studio, 1).Nodes.Cast<TreeNode>().Select(Node => Node.Text).OrderBy(Text => Text));
+
+		// New on the name of a file there overwrites it, a resource file with an empty one that
+		// reads back, and takes over its tab when that is open but not selected
+		Run(Studio, "m_MFile_NewSelected", NewFile(6, "F6"), Fill("m_CDirTextBox", Other), "OK");
+		Run(Studio, "m_MFile_NewSelected", NewFile(6, "F6"), Fill("m_CDirTextBox", Other), "OK", "Yes");
+		using (ResourceReader Reader = new ResourceReader(Path.Combine(Other, "F6.resources"))) Assert.Empty(Reader.Cast<object>());
+		Run(Studio, "m_MFile_NewSelected", NewFile(3, "K"), Fill("m_CDirTextBox", Other), "OK");
+		Run(Studio, "m_MFile_NewSelected", NewFile(3, "L"), Fill("m_CDirTextBox", Other), "OK");
+		EditBox Kept = (EditBox)Tabs(Studio).SelectedTab.Controls[0];
+		Kept.InsertTextAutoAdjust(new[] { "kept" }, 1);
+		Run(Studio, "m_MFile_NewSelected", NewFile(3, "K"), Fill("m_CDirTextBox", Other), "OK", "Yes");
+		Assert.Equal("K.txt", Tabs(Studio).SelectedTab.Text);
+		Assert.Equal("kept", Kept.Lines[0]);
 	}
 
 	[Fact]

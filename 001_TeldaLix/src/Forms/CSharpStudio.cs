@@ -1263,9 +1263,8 @@ namespace TeldaLix.Forms
 					iCount = i;
 					if(NewFile == true && Resource == false)
 					{
-						// This resets SelectedTab, not the matching tab i. The two are the same
-						// only if the match is already selected.
-						CCurrentEditBox = (EditBox)m_CEditTabControl.SelectedTab.Controls[0];
+						// This resets the matching tab i, which is then selected below.
+						CCurrentEditBox = (EditBox)m_CEditTabControl.TabPages[i].Controls[0];
 						CCurrentEditBox.FileType = m_CEditBox.FileType;
 						CCurrentEditBox.Reset(ref m_CPanel1, ref m_FileName);
 					}
@@ -3247,7 +3246,7 @@ namespace TeldaLix.Forms
 		private void m_MHtml_HorizontalRuleSelected(object sender, EventArgs e)
 		{
 			EditBox CEditBox = (EditBox)m_CEditTabControl.SelectedTab.Controls[0];
-			CEditBox.InsertTextRepositionCaret("</hr>",5);
+			CEditBox.InsertTextRepositionCaret("<hr>",4);
 		}
 
 		private void m_MHtml_PreformattedSelected(object sender, EventArgs e)
@@ -3523,13 +3522,13 @@ namespace TeldaLix.Forms
 					MessageBox.Show("You cannot add this file type to your project", "Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
 				}
 				// After any add, Compile is enabled for a non-ASP project that has sources.
-				// Otherwise Run is enabled, whatever was added.
+				// Otherwise Run is enabled for an ASP.NET project, whatever was added.
 				if(m_CProjectTreeView.Nodes[0].Nodes[2].Nodes.Count > 0 && m_FPropertyDialog.AspNet == false)
 				{
 					m_FilesToCompile = true;
 					m_TCompile.Enabled = true;
 				}
-				else
+				else if(m_FPropertyDialog.AspNet == true)
 				{
 					m_MRun.Enabled = true;
 					m_TRun.Enabled   = true;
