@@ -61,9 +61,10 @@ namespace TeldaLix.Forms
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			if (UserDragging != null) {
-				// Client coordinates are shifted by the form's position so listeners get
+				// Client coordinates are converted to screen coordinates so listeners get
 				// screen-relative points.
-				MouseEventArgs MyE = new MouseEventArgs(MouseButtons.Left, 1, (e.X + Left), (e.Y + Top), 0);
+				Point ScreenPt = PointToScreen(new Point(e.X, e.Y));
+				MouseEventArgs MyE = new MouseEventArgs(MouseButtons.Left, 1, ScreenPt.X, ScreenPt.Y, 0);
 				UserDragging(m_DockCtrl, MyE);
 			}
 			base.OnMouseMove(e);
@@ -72,7 +73,8 @@ namespace TeldaLix.Forms
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			if (UserStoppedDragging != null) {
-				MouseEventArgs MyE = new MouseEventArgs(MouseButtons.Left, 1, (e.X + Left), (e.Y + Top), 0);
+				Point ScreenPt = PointToScreen(new Point(e.X, e.Y));
+				MouseEventArgs MyE = new MouseEventArgs(MouseButtons.Left, 1, ScreenPt.X, ScreenPt.Y, 0);
 				UserStoppedDragging(m_DockCtrl, MyE);
 			}
 			base.OnMouseUp(e);
