@@ -407,8 +407,7 @@ namespace TeldaLix.IO
 
 		/// <summary>
 		/// This walks the tree the same way as GetNumberOfFiles and raises the progress bar by the
-		/// same units, so that count fits the bar's Maximum. Setting a Value above Maximum throws
-		/// and ends the walk like any other error.
+		/// same units, so that count fits the bar's Maximum.
 		/// </summary>
 		public static void DeleteAllFiles(string Path,Label lblFileInfo,ProgressBar prbProgress)
 		{
@@ -418,8 +417,8 @@ namespace TeldaLix.IO
 			//Stack that stores all the remaining arrays 
 			//For each of the directory found
 			System.Collections.Stack Directories= new System.Collections.Stack();
-			// Any exception, including the expected empty-stack Pop once the root's files are
-			// deleted, is rethrown as "Finished". Callers must catch it as the normal end.
+			// The expected empty-stack Pop once the root's files are deleted is rethrown as
+			// "Finished". Callers must catch it as the normal end.
 			try
 			{
 				//Through the childerns of the different folders
@@ -474,15 +473,15 @@ namespace TeldaLix.IO
 					k = (int)Directories.Pop();
 					// After a subtree is emptied of files, the directory that led into it is
 					// removed together with its now file-less subfolders. The bar is raised by
-					// their number.
+					// their number, up to its Maximum.
 					if(ChildDirectory[k - 1].GetDirectories().Length > 0)
 					{
-						prbProgress.Value = prbProgress.Value + ChildDirectory[k - 1].GetDirectories().Length; 
+						prbProgress.Value = Math.Min(prbProgress.Maximum, prbProgress.Value + ChildDirectory[k - 1].GetDirectories().Length); 
 						System.IO.Directory.Delete(ChildDirectory[k - 1].FullName,true); 
 					}
 				}
 			}
-			catch
+			catch(InvalidOperationException)
 			{
 				throw new Exception("Finished");
 			}
