@@ -606,10 +606,11 @@ namespace TeldaLix.Managers
 							Lines = Input.ReadTextFileToArray();
 
 							FindAllMembers(Lines, Entry.StartLine, Entry.EndLine);
-							// The root of the chain starts from an empty collection and inserts at
-							// offset 0. Its file has no constructor line, unlike files written by
-							// the other paths.
-							WriteAllMembers(Entry, new StringCollection(), true, 0);
+							// The root of the chain starts from a "NONE" constructor line and
+							// inserts at offset 1, like files written by the other paths.
+							StringCollection RootCollection = new StringCollection();
+							RootCollection.Add("NONE");
+							WriteAllMembers(Entry, RootCollection, true, 1);
 						}
 						else
 						{
@@ -898,6 +899,13 @@ namespace TeldaLix.Managers
 			Member = m_SourceCodeLines[m_LastClassStartLine];
 			bool FoundClass = false;
 
+			// The cached declaration is only tried when it lies above the cursor with no other
+			// class declaration in between.
+			if (m_LastClassStartLine > LineNumber || ClassDeclarationBetween(m_LastClassStartLine + 1, LineNumber))
+			{
+				Member = "";
+			}
+
 			if (Member.Length > 6 && Member.IndexOf(";") == -1 && Member.IndexOf("class") != -1 && Member.IndexOf("(") == -1)
 			{
 				Member = Member.TrimStart(new char[]{' ','\t'});
@@ -923,8 +931,7 @@ namespace TeldaLix.Managers
 						{}
 					}
 
-					// On a cache hit, the upward search is skipped completely. If the cursor has
-					// moved into another class, the earlier class is still reported.
+					// On a cache hit, the upward search is skipped completely.
 					LineNumber = m_LastClassStartLine;
 					m_StartLine = m_LastClassStartLine + 1;
 
@@ -1031,6 +1038,25 @@ namespace TeldaLix.Managers
 			{
 				m_EndLine = m_SourceCodeLines.Count;
 			}
+		}
+
+		private bool ClassDeclarationBetween(int FirstLine, int LastLine)
+		{
+			for (int Cnt = FirstLine; Cnt <= LastLine && Cnt < m_SourceCodeLines.Count; Cnt++)
+			{
+				string Line = m_SourceCodeLines[Cnt];
+
+				if (Line.Length > 6 && Line.IndexOf(";") == -1 && Line.IndexOf("class") != -1 && Line.IndexOf("(") == -1)
+				{
+					Line = Line.TrimStart(new char[]{' ','\t'});
+
+					if (Line.StartsWith("public") || Line.StartsWith("private") || Line.StartsWith("class") || Line.StartsWith("protected") || Line.StartsWith("internal"))
+					{
+						return(true);
+					}
+				}
+			}
+			return(false);
 		}
 
 		private string ExtractTypeFromClass(int LineNumber, string Name)
@@ -1441,7 +1467,7 @@ namespace TeldaLix.Managers
 		}
 		
 		/// <summary>
-		/// Fills m_UsingCollection from the first line at or after LineNumber that contains
+		/// Fills m_UsingCollection from the first line of the file that contains
 		/// "using", up to the first line with '{'. Each name is the text after "using " without its
 		/// last character. For example, "using System.IO;" gives "System.IO". A line that ends
 		/// without ';' loses its last real character instead.
@@ -1456,7 +1482,7 @@ namespace TeldaLix.Managers
             //	Clear out old namespace entries
             m_UsingCollection.Clear();
 
-			for (int t=LineNumber;t<Lines.Length;t++)
+			for (int t=0;t<Lines.Length;t++)
 			{
 				Line = Lines[t];
 
@@ -1802,7 +1828,7 @@ namespace TeldaLix.Managers
 								{
 									ItemType = Parts[0];
 								}
-								else if (Parts[1] != "public" && Parts[1] != "private" && Parts[1] != "protected" && Parts[1] != "internal")
+								else if (Parts[1] != "public" && Parts[1] != "private" && Parts[1] != "protected" && Parts[1] != "static" && Parts[1] != "internal")
 								{
 									ItemType = Parts[1];
 								}
@@ -2255,8 +2281,8 @@ namespace TeldaLix.Managers
 		/// <summary>
 		/// Rebuilds the CCI files for one open source file from its in-memory lines, without
 		/// re-reading it from disk. Only the first namespace in the file is processed; the loop
-		/// breaks after it. A single Entry object is reused for every class the namespace yields,
-		/// so each Add stores the same reference.
+		/// breaks after it. One Entry is reused for every class the namespace yields; it is a
+		/// struct, so each Add stores a copy of it.
 		/// </summary>
 		public void RefreshProjectSourceFileCodeCompletion(string[] Lines, string FileName)
 		{
