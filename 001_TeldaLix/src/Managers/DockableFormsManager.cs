@@ -781,7 +781,7 @@ namespace TeldaLix.Managers
 				TempEntry.Control = (DockableControl)DockControl;
 				ChangeUndockedStatus(DockControl, false);
 			}
-			else if ((DockControl.Parent.Parent.Parent != null) && (DockControl.Parent.Parent.Parent.GetType().Name == "SplitterPanel"))
+			else if ((DockControl.Parent.Parent != null) && (DockControl.Parent.Parent.Parent != null) && (DockControl.Parent.Parent.Parent.GetType().Name == "SplitterPanel"))
 			{
 				Control NewMainControl = null;
 				SplitContainer SC2 = (SplitContainer)DockControl.Parent.Parent; 
@@ -1782,16 +1782,16 @@ namespace TeldaLix.Managers
 		}
 		private void SetCorrectSplitterDist()
 		{
+			// The three passes below remove entries from m_SplitContainers as they go. This
+			// copy is added back at the end so the list is complete again for saving and later
+			// drags.
+			SplitContainer [] Temp = new SplitContainer[m_SplitContainers.Count];
+			m_SplitContainers.CopyTo(Temp);
 			try
 			{
 				// Setting SplitterDistance fires SizeChanged on the dock controls. While this flag
 				// is set, UpdateDockEntry ignores those events.
 				m_RestoringState = true;
-				// The three passes below remove entries from m_SplitContainers as they go. This
-				// copy is added back at the end so the list is complete again for saving and later
-				// drags.
-				SplitContainer [] Temp = new SplitContainer[m_SplitContainers.Count];
-				m_SplitContainers.CopyTo(Temp);
 				//Attempt to set any split containers inside the top level main object.
 				for (int i = 0; i < m_SplitContainers.Count; i++)
 				{
@@ -1835,6 +1835,8 @@ namespace TeldaLix.Managers
 			}
 			catch
 			{
+				m_SplitContainers.Clear();
+				m_SplitContainers.AddRange(Temp);
 				MessageBox.Show("A critical error has occurred when attempting to set split container distance.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			}
 			m_RestoringState = false;
