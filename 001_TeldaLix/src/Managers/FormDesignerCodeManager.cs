@@ -498,6 +498,7 @@ namespace TeldaLix.Managers
                 //Otherwise we process collections for controls first as done here, then MenuStrip
                 else
                 {
+                    bool menuStripPending = false;
                     for(Counter = 0; Counter < m_CComponentListView.Items.Count; Counter++)
 					{
                         //Get a reference to the object
@@ -512,8 +513,13 @@ namespace TeldaLix.Managers
                         //custom objects like StatusBarPanel objects were created
                         else if(m_GenerateMenuStrip)
                         {
-                            ProcessMenuStrip();
+                            menuStripPending = true;
                         }
+                    }
+
+                    if(menuStripPending)
+                    {
+                        ProcessMenuStrip();
                     }
                 }
 			}
@@ -539,9 +545,9 @@ namespace TeldaLix.Managers
                 m_StartOfMenuEvents = m_CEditBox.FindLineNumber(MENU_EVENTS_START, false) + 1;
                 m_EndOfMenuEvents = m_CEditBox.FindLineNumber(MENU_EVENTS_END, false);
 
-                m_StartOfObjectInstantiation += 2;
-                m_StartOfObjectProperties += 2;
-                m_StartOfFormProperties += 2;
+                m_StartOfObjectInstantiation += 3;
+                m_StartOfObjectProperties += 3;
+                m_StartOfFormProperties += 3;
             }
         }
 
@@ -649,9 +655,15 @@ namespace TeldaLix.Managers
                         {
                             // The color name is the text between '[' and ']' of Color.ToString().
                             // For example, "Color [Magenta]" gives System.Drawing.Color.Magenta. A
-                            // color with no name prints as ARGB, and that text ends up in the
-                            // output unchanged.
-                            imageTransparentColorLines.Add(dropDownMenuItem.Name + ".ImageTransparentColor = System.Drawing.Color." + dropDownMenuItem.ImageTransparentColor.ToString().Substring(dropDownMenuItem.ImageTransparentColor.ToString().IndexOf('[')+1, dropDownMenuItem.ImageTransparentColor.ToString().IndexOf(']') - dropDownMenuItem.ImageTransparentColor.ToString().IndexOf('[') - 1) + ";");
+                            // color with no name prints as ARGB and is written as FromArgb.
+                            if(dropDownMenuItem.ImageTransparentColor.ToString().IndexOf("=") != -1)
+                            {
+                                imageTransparentColorLines.Add(dropDownMenuItem.Name + ".ImageTransparentColor = System.Drawing.Color.FromArgb(" + dropDownMenuItem.ImageTransparentColor.A + ", " + dropDownMenuItem.ImageTransparentColor.R + ", " + dropDownMenuItem.ImageTransparentColor.G + ", " + dropDownMenuItem.ImageTransparentColor.B + ");");
+                            }
+                            else
+                            {
+                                imageTransparentColorLines.Add(dropDownMenuItem.Name + ".ImageTransparentColor = System.Drawing.Color." + dropDownMenuItem.ImageTransparentColor.ToString().Substring(dropDownMenuItem.ImageTransparentColor.ToString().IndexOf('[')+1, dropDownMenuItem.ImageTransparentColor.ToString().IndexOf(']') - dropDownMenuItem.ImageTransparentColor.ToString().IndexOf('[') - 1) + ";");
+                            }
                             imageTransparentColorLines.Add("//");
                         }
 
@@ -1658,9 +1670,10 @@ namespace TeldaLix.Managers
 				catch
 				{
 					// If the TreeNode constructor itself threw, MyNode is still null and this line
-					// fails too. m_ResourceFileNode then stays unset, and the ResourceWriter
-					// construction below relies on it.
+					// fails too. m_ResourceFileNode is not set here, so the method stops before
+					// the ResourceWriter construction below.
 					MessageBox.Show("Could not create resource file: " + MyNode.Tag, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
 				}
 				finally
 				{
