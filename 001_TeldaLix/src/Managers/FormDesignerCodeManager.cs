@@ -1286,7 +1286,7 @@ namespace TeldaLix.Managers
 			else if(ObjectType.Name == "Font")
 			{
 				MyFont = (Font) ObjectValue;
-                m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  '\u0022' + MyFont.Name + '\u0022' + ", " + MyFont.Size + "F" + ", (System.Drawing.FontStyle) " + CalcBitwiseString(MyFont.Style.GetType(), MyFont.Style) + ", " + MyFont.Unit.GetType() + "." + MyFont.Unit +", (System.Byte)(" + MyFont.GdiCharSet + "), " + MyFont.GdiVerticalFont.ToString().ToLower() + ");",LineNumber++);
+                m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  '\u0022' + MyFont.Name + '\u0022' + ", " + MyFont.Size.ToString(System.Globalization.CultureInfo.InvariantCulture) + "F" + ", (System.Drawing.FontStyle) " + CalcBitwiseString(MyFont.Style.GetType(), MyFont.Style) + ", " + MyFont.Unit.GetType() + "." + MyFont.Unit +", (System.Byte)(" + MyFont.GdiCharSet + "), " + MyFont.GdiVerticalFont.ToString().ToLower() + ");",LineNumber++);
 			}
 			else if(ObjectType.Name == "ImageCollection")
 			{

@@ -602,7 +602,7 @@ namespace TeldaLix.Managers
 						// The font size is the second comma-separated value. A trailing 'F' suffix
 						// is trimmed before conversion.
 						string FontSize = Line.Substring(Line.IndexOf(",")+1,Line.IndexOf(",",Line.IndexOf(",")+1)-Line.IndexOf(",")-1).TrimStart(' ').TrimEnd(' ','F');
-						float Size = Convert.ToSingle(FontSize);
+						float Size = Convert.ToSingle(FontSize, System.Globalization.CultureInfo.InvariantCulture);
 						int FontStyleIndex =  Line.IndexOf("FontStyle)");
 						string StrFontStyle =  Line.Substring(Line.IndexOf("(",FontStyleIndex),Line.IndexOf(")",Line.IndexOf("(",FontStyleIndex))-Line.IndexOf("(",FontStyleIndex)+1);
 						string[] StrFontStyles = StrFontStyle.Split('(',')','|');
@@ -618,7 +618,7 @@ namespace TeldaLix.Managers
 						FontStyleIndex = Line.IndexOf("GraphicsUnit.");
 						TypeConverter ConvertGraphicsUnit = TypeDescriptor.GetConverter(GraphicsUnit.Point);
 						GraphicsUnit UnitOfGraphic = (GraphicsUnit)ConvertGraphicsUnit.ConvertFrom(Line.Substring(Line.IndexOf(".",FontStyleIndex)+1,Line.IndexOf(",",FontStyleIndex)-Line.IndexOf(".",FontStyleIndex)-1).TrimEnd(' '));
-						FontStyleIndex = Line.IndexOf("Byte)");
+						FontStyleIndex = Line.IndexOf("Byte)", StringComparison.OrdinalIgnoreCase);
 						// The GDI character set is the number in parentheses after the "(byte)"
 						// cast. The vertical flag is the text between the last comma and the last
 						// ')'.
