@@ -99,6 +99,9 @@ public class EditorTests
 		Click(Studio, "m_MEdit_SelectAllSelected");
 		Click(Studio, "m_MEdit_DeleteSelected");
 		Assert.Equal(new[] { "" }, Box.Lines);
+		Clipboard.SetDataObject("int y;\nint z;");
+		Ide.Get<MenuItem>(Studio, "m_MCPaste").PerformClick();
+		Assert.Equal(new[] { "int y;", "int z;" }, Box.Lines);
 
 		Box.Lines = new[] { "/* one */", "int x; // two", "f(\"three\");", "\tf(\"four\");" };
 		Bitmap Shot = Paint(Box);
@@ -313,6 +316,14 @@ public class EditorTests
 		Type(Box, "\r");
 		Box.Undo();
 		Assert.Equal(new[] { "one", "", "two!" }, Box.Lines);
+
+		// typed on one line and undone from another: the typed line gets its text back
+		Box.Lines = new[] { "one", "two" };
+		At(Box, 3, 0);
+		Type(Box, "!");
+		At(Box, 1, 1);
+		Box.Undo();
+		Assert.Equal(new[] { "one", "two" }, Box.Lines);
 	}
 
 	[Fact]

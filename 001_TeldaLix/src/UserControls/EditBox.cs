@@ -570,7 +570,7 @@ namespace TeldaLix.UserControls
 					}
 					else
 					{
-						m_CVScrollBar.Value = m_CVScrollBar.Maximum - m_CVScrollBar.LargeChange;
+						m_CVScrollBar.Value = Math.Max(0, m_CVScrollBar.Maximum - m_CVScrollBar.LargeChange);
 					}
 				
 					break;
@@ -829,7 +829,7 @@ namespace TeldaLix.UserControls
 						{
 							this.UpdateUndoLine();
 							string Line = m_LinesOfText[(int)m_Location.Y];
-							bool PreSpacesOnly = true;
+							bool PreSpacesOnly = (m_Location.X > 0);
 							for (int i = 0; i < Line.Length; i++)
 							{
 								if ( (Line[i] != '\t') &&
@@ -2948,6 +2948,10 @@ namespace TeldaLix.UserControls
 				// Splitting on "\n" and trimming "\r" handles both LF and CRLF text. Text with a
 				// trailing newline gives one more piece than there are lines, e.g. "abc\n" gives
 				// two pieces.
+				if (!PasteText.EndsWith("\n"))
+				{
+					PasteText += "\n";
+				}
 				string[] PasteLinesOfText	= PasteText.Split('\n');
 				int i;
 						
@@ -2983,8 +2987,7 @@ namespace TeldaLix.UserControls
 					m_LinesOfText[(int)m_Location.Y] = m_LinesOfText[(int)m_Location.Y] + PasteLinesOfText[0];
 					m_Location.Y++;
 
-					// The final piece is skipped; it is the empty text after the trailing newline,
-					// or an unterminated last line, which is then dropped.
+					// The final piece is skipped; it is the empty text after the trailing newline.
 					for (i = 1; i < PasteLinesOfText.Length - 1; i++)
 					{
 						m_LinesOfText.Insert((int)m_Location.Y++, PasteLinesOfText[i]);
@@ -3075,6 +3078,7 @@ namespace TeldaLix.UserControls
 			}
 			else
 			{
+				m_Location.Y			= UndoLine.Number;
 				string TempStr			= m_LinesOfText[(int)m_Location.Y];
 				// The caret moves back by the length difference between the current and saved
 				// line; it is clamped at 0 if the saved line was longer.
@@ -3086,6 +3090,10 @@ namespace TeldaLix.UserControls
 				if (m_Location.X < 0)
 				{
 					m_Location.X = 0;
+				}
+				else if (m_Location.X > m_LinesOfText[(int)m_Location.Y].Length)
+				{
+					m_Location.X = m_LinesOfText[(int)m_Location.Y].Length;
 				}
 			}
 			
@@ -3318,6 +3326,10 @@ namespace TeldaLix.UserControls
 						FileName					= FileName + ".cs";
 					}
 				SaveMyFile						(FileName);
+				if (m_Modified)
+				{
+					return false;
+				}
 			
 				if (Panel						!= null)
 				{
@@ -3376,7 +3388,7 @@ namespace TeldaLix.UserControls
 				{
 					case DialogResult.Yes:
 						// Compared with "Untitled" (the value Reset assigns); OpenFileChecked
-						// compares with "UNTITLED", and the match is case-sensitive.
+						// makes the same test ignoring case, while this match is case-sensitive.
 						if (FileName == "Untitled")
 						{
 							if (!SaveMyFileDialog(Filter, ref Panel, ref FileName))
@@ -3387,6 +3399,10 @@ namespace TeldaLix.UserControls
 						else
 						{
 							SaveMyFile(FileName);
+							if (m_Modified)
+							{
+								return false;
+							}
 						}
 
 						if (!OpenFileDialog(Filter, ref Panel, ref FileName))
@@ -3422,7 +3438,7 @@ namespace TeldaLix.UserControls
 				switch (QueryResult)
 				{
 					case DialogResult.Yes:
-						if (FileName == "UNTITLED")
+						if (string.Compare(FileName, "Untitled", true) == 0)
 						{
 							if (!this.SaveMyFileDialog(Filter, ref Panel, ref FileName))
 							{
@@ -3432,6 +3448,10 @@ namespace TeldaLix.UserControls
 						else
 						{
 							this.SaveMyFile(FileName);
+							if (m_Modified)
+							{
+								return false;
+							}
 						}
 							
 						this.OpenFile(ref Panel, ref FileName, FileToLoad);
