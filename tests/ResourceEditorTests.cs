@@ -49,7 +49,11 @@ public class ResourceEditorTests
 		Select(Editor, "Greeting");
 		Ide.Call(Editor, "m_MCEditString_Clicked", null, EventArgs.Empty);
 		Ide.Get<TextBox>(Editor, "m_tbModifyValue").Text = "Hi";
+		// a click on another row before Submit leaves that row alone
+		Select(Editor, "Old");
+		Ide.Answer("OK");
 		Ide.Call(Editor, "m_btnModify_Clicked", null, EventArgs.Empty);
+		Ide.Drain();
 		Select(Editor, "Old");
 		Ide.Call(Editor, "m_MCDelete_Clicked", null, EventArgs.Empty);
 		Ide.Answer("OK");

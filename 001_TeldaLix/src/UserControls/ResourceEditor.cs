@@ -25,6 +25,7 @@ namespace TeldaLix.UserControls
 		private int m_MaxStringWidth;
 		private bool m_Modified;
 		private string m_ResourceFileName = "";
+		private ListViewItem m_EditItem;
 		private System.Windows.Forms.Panel m_pnlValue = new System.Windows.Forms.Panel();
 		private System.Windows.Forms.PictureBox m_pbValue = new System.Windows.Forms.PictureBox();
 		private System.Windows.Forms.Panel m_pnlModify = new System.Windows.Forms.Panel();
@@ -335,14 +336,14 @@ namespace TeldaLix.UserControls
 				
 				// An edited row may keep its own key. The duplicate check only runs when the key
 				// text actually changes.
-				if (m_lvBrowse.SelectedItems[0].Text != m_tbModifyKey.Text && this.KeyDuplication(m_tbModifyKey.Text))
+				if (m_EditItem.Text != m_tbModifyKey.Text && this.KeyDuplication(m_tbModifyKey.Text))
 				{
 					MessageBox.Show("There is another key with the value of " + m_tbModifyKey.Text + ". Please enter a different key name.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				} // End of if statement
 
-				m_lvBrowse.SelectedItems[0].Text = m_tbModifyKey.Text;
-				m_lvBrowse.SelectedItems[0].SubItems[2].Text = m_tbModifyValue.Text;
+				m_EditItem.Text = m_tbModifyKey.Text;
+				m_EditItem.SubItems[2].Text = m_tbModifyValue.Text;
 				m_tbModifyKey.Clear();
 				m_tbModifyValue.Clear();
 				m_pnlModify.Enabled = false;
@@ -431,8 +432,9 @@ namespace TeldaLix.UserControls
 			m_pnlModify.Enabled = true;
 			// Prefills the key and value boxes from the selected row; the caption switch makes the
 			// next button click edit the row instead of adding one.
-			m_tbModifyKey.Text = m_lvBrowse.SelectedItems[0].Text;
-			m_tbModifyValue.Text = m_lvBrowse.SelectedItems[0].SubItems[2].Text;
+			m_EditItem = m_lvBrowse.SelectedItems[0];
+			m_tbModifyKey.Text = m_EditItem.Text;
+			m_tbModifyValue.Text = m_EditItem.SubItems[2].Text;
 			m_btnModify.Text = "Submit";
 		} // End of m_MCEditString_Clicked
 
@@ -501,15 +503,22 @@ namespace TeldaLix.UserControls
 					else
 					{
 						// An existing key, compared without case, has its value overwritten in
-						// place. Any non-string value is cast to Bitmap, so other types throw and
-						// end the load early.
+						// place; the type column, icon and Tag follow the new value.
 						ListViewItem lvItem = this.RetrieveDuplicatedListItem(enumerator.Key.ToString());
 						if (enumerator.Value.GetType().FullName == "System.String")
+						{
+							lvItem.SubItems[1].Text = "System.String";
 							lvItem.SubItems[2].Text = enumerator.Value.ToString();
+							lvItem.Tag = null;
+							lvItem.ImageIndex = 0;
+						}
 						else
 						{
-							Image aBitmap = (Bitmap) enumerator.Value;
-							lvItem.Tag = aBitmap;
+							bool isBitmap = enumerator.Value.ToString() == "System.Drawing.Bitmap";
+							lvItem.SubItems[1].Text = enumerator.Value.ToString();
+							lvItem.SubItems[2].Text = isBitmap ? ((Bitmap) enumerator.Value).Size.ToString() : enumerator.Value.ToString();
+							lvItem.Tag = enumerator.Value;
+							lvItem.ImageIndex = isBitmap ? 1 : 2;
 						}
 					} // End of if else statement
 
@@ -518,12 +527,13 @@ namespace TeldaLix.UserControls
 				m_pbValue.Image = null;
 			} // End of try statement
 			
-			catch
+			catch (System.Exception exc)
 			{
+				MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			} // End of try - catch block
 			finally
 			{
-				// The reader is closed even when reading fails. Load errors are swallowed, so a
+				// The reader is closed even when reading fails. Load errors are reported, and a
 				// partial list may remain.
 				if (resourceReader != null)
 					resourceReader.Close();
