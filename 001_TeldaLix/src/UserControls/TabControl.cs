@@ -406,9 +406,16 @@ namespace TeldaLix.UserControls
 						TabPage NextPage = m_TabPages[i + 1];
 						SwapTabPage(NextPage);
 					}
+					else
+					{
+						this.Controls.Remove(Page);
+						m_SelectedTab = null;
+					}
 					// The page is removed only after a neighbour has been swapped in, so
 					// SwapTabPage has already taken it out of Controls.
 					m_TabPages.RemoveAt(i);
+					if ( m_SelectedTab != null )
+						m_SelectedIndex = m_TabPages.IndexOf(m_SelectedTab);
 					
 					if (m_TabPages.Count == 0)
 						m_pnlClose.Enabled = false;
