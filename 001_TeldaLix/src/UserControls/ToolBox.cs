@@ -494,7 +494,17 @@ namespace TeldaLix.UserControls
 
 				if (!loadSuccess)
 				{
-					Type[] ts = userControlAssembly.GetTypes();
+					Type[] ts;
+
+					try
+					{
+						ts = userControlAssembly.GetTypes();
+					}
+					catch(ReflectionTypeLoadException ex)
+					{
+						MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						return;
+					}
 
 					// add tool names to collection
 					AddToolDialog newTool = new AddToolDialog(userControlAssembly, ts);
