@@ -2,7 +2,7 @@
 # Installs what a new machine lacks to build, run and test both programs. Safe to run again.
 set -e
 missing=""
-for package in mono-devel libgdiplus xvfb xauth cups printer-driver-cups-pdf poppler-utils; do
+for package in mono-devel libgdiplus xvfb xauth xdotool cups printer-driver-cups-pdf poppler-utils; do
 	dpkg -s "$package" >/dev/null 2>&1 || missing="$missing $package"
 done
 if [ -n "$missing" ]; then

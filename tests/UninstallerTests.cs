@@ -49,33 +49,51 @@ public class UninstallerTests
 		return Captions;
 	}
 
-	[Fact]
-	public void NoArgumentAsksThenCopiesItselfToSystemRootAndStartsTheCopyWithTheInstallFolder()
+	// Presses Return, the first button, on the box named Caption that another process shows,
+	// until the box is gone; false if it never showed within 30 s.
+	private static bool Press(string Caption)
 	{
+		bool Shown = false;
+		for(int i = 0; i < 300; i ++)
+		{
+			Process Tool = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name ^" + Caption + "$ key --window %1 Return") { UseShellExecute = false });
+			Tool.WaitForExit();
+			if(Tool.ExitCode != 0 && Shown) return true;
+			Shown |= Tool.ExitCode == 0;
+			Thread.Sleep(100);
+		}
+		return false;
+	}
+
+	[Fact]
+	public void NoArgumentAsksThenCopiesItselfToSystemRootAndStartsTheCopyWithItsOwnFolder()
+	{
+		Assert.Equal(new[] { "Query" }, RunMain(new string[0], "No"));
+
+		// Uninstall.exe in an install folder, started from the folder above it
 		string Work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		string Install = Path.Combine(Work, "inst"), SystemRoot = Path.Combine(Work, "sys");
+		string Install = Path.Combine(Work, "inst"), SystemRoot = Path.Combine(Work, "sys"), Kept = Path.Combine(Work, "kept.txt");
 		Directory.CreateDirectory(Install);
 		Directory.CreateDirectory(SystemRoot);
-		// the program copied: a script that records the argument it is started with
-		string Program = Path.Combine(Install, "Uninstall.exe"), Started = Path.Combine(Work, "started.txt");
-		File.WriteAllText(Program, "#!/bin/sh\necho \"$1\" > " + Started + "\n");
-		Process.Start("chmod", "+x " + Program).WaitForExit();
-		string OldDirectory = Environment.CurrentDirectory;
-		Environment.CurrentDirectory = Install;
-		Environment.SetEnvironmentVariable("SystemRoot", SystemRoot);
+		File.WriteAllText(Kept, "x");
+		foreach(string Built in Directory.GetFiles(Path.GetDirectoryName(typeof(FileIO).Assembly.Location), "Uninstall.exe*"))
+		{
+			File.Copy(Built, Path.Combine(Install, Path.GetFileName(Built)));
+		}
+		ProcessStartInfo Start = new ProcessStartInfo("mono", '"' + Path.Combine(Install, "Uninstall.exe") + '"') { UseShellExecute = false, WorkingDirectory = Work };
+		Start.EnvironmentVariables["SystemRoot"] = SystemRoot;
+		Process Uninstaller = Process.Start(Start);
 		try
 		{
-			Assert.Equal(new[] { "Query" }, RunMain(new string[0], "No"));
-			Assert.Empty(Directory.GetFiles(SystemRoot));
-
-			Assert.Equal(new[] { "Query" }, RunMain(new string[0], "Yes"));
+			Assert.True(Press("Query"));
+			Assert.True(Press("Information"));
 			Assert.True(File.Exists(Path.Combine(SystemRoot, "Uninxy123.exe")));
-			for(int i = 0; i < 50 && !File.Exists(Started); i ++) Thread.Sleep(100);
-			Assert.Equal(Install, File.ReadAllText(Started).Trim());
+			Assert.False(Directory.Exists(Install));
+			Assert.True(File.Exists(Kept));
 		}
 		finally
 		{
-			Environment.CurrentDirectory = OldDirectory;
+			if(!Uninstaller.HasExited) Uninstaller.Kill();
 			Directory.Delete(Work, true);
 		}
 	}

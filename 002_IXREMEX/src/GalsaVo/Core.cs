@@ -14,8 +14,8 @@ namespace GalsaVo
 		[STAThread]
 		public static void Main(string[] Args)
 		{
-			// get the current directory
-			string CurrentDirectory   = Environment.CurrentDirectory;
+			// get the directory that holds this executable
+			string CurrentDirectory   = Application.StartupPath;
 			
 			// check whether the application's path was passed as an argument - as passed from the copied exe file
 			if(Args.Length == 0)
