@@ -468,7 +468,7 @@ namespace TeldaLix.UserControls
 
 		private void AddCustomTool(object sender, System.EventArgs e)
 		{
-			bool loadSuccess = false;
+			bool loadFailed = false;
 
 			OpenFileDialog fileDialog = new OpenFileDialog();
 			fileDialog.Filter = "Control (*.dll)|*.dll";
@@ -487,12 +487,11 @@ namespace TeldaLix.UserControls
 				catch(Exception ea)
 				{
 					MessageBox.Show(ea.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					// When this flag is true, the load failed, and the type selection step is
-					// skipped.
-					loadSuccess = true;
+					// The type selection step is skipped.
+					loadFailed = true;
 				}
 
-				if (!loadSuccess)
+				if (!loadFailed)
 				{
 					Type[] ts;
 
