@@ -293,7 +293,7 @@ public class EditorTests
 		Click(Studio, "m_MFile_PageSetupSelected");
 		Click(Studio, "m_MFile_PageSetupSelected");
 		Assert.Equal(2, Ide.Seen.Count);
-		PrintDocument Document = Ide.Get<PrintDocument>(Ide.Get<TeldaLix.IO.Printer>(Studio, "m_Cannon"), "m_Document");
+		PrintDocument Document = Ide.Get<PrintDocument>(Ide.Get<TeldaLix.IO.Printer>(Studio, "m_Printer"), "m_Document");
 		Assert.Equal(100, Document.DefaultPageSettings.Margins.Left);
 	}
 

@@ -135,7 +135,7 @@ namespace TeldaLix.Forms
 		private CodeCompletionLabel					 m_COverloadLabel = new TeldaLix.UserControls.CodeCompletionLabel();
 		private EditBox								 m_CEditBox = new TeldaLix.UserControls.EditBox();
 		private System.Windows.Forms.ListView		 m_CMessageListView = new ListView();
-		private Printer								 m_Cannon = new TeldaLix.IO.Printer();
+		private Printer								 m_Printer = new TeldaLix.IO.Printer();
 		private CodeCompletionDialog				 m_FCodeCompletionDialog;
 		private PreferenceDialog					 m_FPreferenceDialog = new TeldaLix.Dialogs.PreferenceDialog();
 		private PropertyDialog						 m_FPropertyDialog = new TeldaLix.Dialogs.PropertyDialog();
@@ -267,9 +267,7 @@ namespace TeldaLix.Forms
 		/// </summary>
 		private void DockControlClosed(object sender, EventArgs e)
 		{
-			string[] _aClosedControl;
-			_aClosedControl = m_DockMng.ClosedControls;
-			foreach(string _s in _aClosedControl)
+			foreach(string _s in m_DockMng.ClosedControls)
 			{
 				if(_s == m_CProjectTreeView.Name)
 				{
@@ -1248,7 +1246,7 @@ namespace TeldaLix.Forms
 		private void UpdateTabControl( bool WinForm , bool AspNet , bool Source , bool NewFile, bool Resource)
 		{
 			bool NewTab = true;
-			int iCount = 0;
+			int iExistingTabIndex = 0;
 			DialogResult Result;
 			EditBox CEditBox;
 			EditBox CCurrentEditBox;
@@ -1260,7 +1258,7 @@ namespace TeldaLix.Forms
 				if(m_CEditTabControl.TabPages[i].Tag.ToString() == m_FileName)
 				{
 					NewTab = false;
-					iCount = i;
+					iExistingTabIndex = i;
 					if(NewFile == true && Resource == false)
 					{
 						// This resets the matching tab i, which is then selected below.
@@ -1361,7 +1359,7 @@ namespace TeldaLix.Forms
 			}
 			else
 			{
-				m_CEditTabControl.SelectedIndex = iCount;
+				m_CEditTabControl.SelectedIndex = iExistingTabIndex;
 			}
 			
 			m_CPanel1.Text = "FILE: "+m_FileName;
@@ -1448,32 +1446,32 @@ namespace TeldaLix.Forms
 									try
 									{
 										string[] sTok;
-										string sTok2;
+										string sTypeName;
 										sTok = sLineTrimmed.Split(new char[]{' '});
 										// Expects lines of the form "private <Type> <name>", so
 										// token [1] is the type name. A shorter line throws, and
 										// the catch ends the scan of that file.
-										sTok2 = sTok[1];
+										sTypeName = sTok[1];
 										// The first 30 toolbox entries are taken as built-in tools
 										// and are not checked for a custom assembly.
 										for(int j = 30; j<m_CToolBoxControl.Tools.Count; j++)
 										{
 											ToolBoxEntry CCurrentTool = (ToolBoxEntry)m_CToolBoxControl.Tools[j];
-											if(sTok2 == CCurrentTool.Tool.ToString())
+											if(sTypeName == CCurrentTool.Tool.ToString())
 											{
-												string s;
+												string sAssemblyPath;
 												// The custom tool object is read through reflection
 												// for a public instance property named AssemblyPath,
 												// which holds its DLL path.
-												s = (string)CCurrentTool.Tool.GetType().InvokeMember("AssemblyPath", BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty, null, CCurrentTool.Tool, null);
-												string sAdd = '"'+"/r:"+ s +'"';
+												sAssemblyPath = (string)CCurrentTool.Tool.GetType().InvokeMember("AssemblyPath", BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty, null, CCurrentTool.Tool, null);
+												string sAdd = '"'+"/r:"+ sAssemblyPath +'"';
 												try
 												{
-													if(s != m_ProjectOutputDir+"\\"+Path.GetFileName(s))	System.IO.File.Copy(s,m_ProjectOutputDir+"\\"+Path.GetFileName(s),true);
+													if(sAssemblyPath != m_ProjectOutputDir+"\\"+Path.GetFileName(sAssemblyPath))	System.IO.File.Copy(sAssemblyPath,m_ProjectOutputDir+"\\"+Path.GetFileName(sAssemblyPath),true);
 												}
 												catch
 												{
-													MessageBox.Show("Cannot copy assembly "+Path.GetFileName(s)+" to project output directory "+m_ProjectOutputDir+". Project may not run correctly" , "Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+													MessageBox.Show("Cannot copy assembly "+Path.GetFileName(sAssemblyPath)+" to project output directory "+m_ProjectOutputDir+". Project may not run correctly" , "Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
 												}
 												// Each reference is added only once, even when
 												// several forms use the same tool.
@@ -1515,9 +1513,8 @@ namespace TeldaLix.Forms
 		/// </summary>
 		private void AddLinksForDllsAndResources()
 		{
-			string _sTokens = m_FilesInProject;
 			string [] _aResTokens;
-			_aResTokens = _sTokens.Split(new Char []{'¬'});
+			_aResTokens = m_FilesInProject.Split(new Char []{'¬'});
 			m_FilesInProject = "";
 			m_FilesForCompiler = "";
 			foreach(String _s in _aResTokens)
@@ -1574,13 +1571,13 @@ namespace TeldaLix.Forms
 			try
 			{
 				bool match = false;
-				int BracketLocation;
+				int iNumberLength;
 				string [] sResTokens;
 				sResTokens = m_FilesInProject.Split(new char[]{'¬'});
 				string line1 = FileLoader.ReadLineOfText();
 				if(line1.Length == 0) {throw new Exception();}
-				int iFoundAt = 0;
-				int iRightBrackLocation = 0;
+				int iErrorLine = 0;
+				int iDelimiterIndex = 0;
 				while( line1 != "" )
 				{
 					match = false;
@@ -1616,25 +1613,25 @@ namespace TeldaLix.Forms
 					}
 					if(match)
 					{
-						iRightBrackLocation = line1.IndexOf('(');
-						if(iRightBrackLocation != -1)
+						iDelimiterIndex = line1.IndexOf('(');
+						if(iDelimiterIndex != -1)
 						{
 							// Parses "file(line,col): ..." and takes the line number from between
 							// '(' and the first ','. Example: "C:\a.cs(12,5): error" gives line
 							// 12.
-							BracketLocation = line1.IndexOf(',')-iRightBrackLocation-1;
-							iFoundAt = Convert.ToInt32((line1.Substring(iRightBrackLocation + 1 , BracketLocation)));
-							LvItem.SubItems.Add(iFoundAt.ToString());
+							iNumberLength = line1.IndexOf(',')-iDelimiterIndex-1;
+							iErrorLine = Convert.ToInt32((line1.Substring(iDelimiterIndex + 1 , iNumberLength)));
+							LvItem.SubItems.Add(iErrorLine.ToString());
 						}
 						else
 						{
 							LvItem.SubItems.Add("");
 						}
-						iRightBrackLocation = line1.IndexOf(',');
-						if(iRightBrackLocation != -1)
+						iDelimiterIndex = line1.IndexOf(',');
+						if(iDelimiterIndex != -1)
 						{
-							BracketLocation = line1.IndexOf(')')-iRightBrackLocation-1;
-							int iFoundAtCol = Convert.ToInt32 ((line1.Substring(iRightBrackLocation + 1 , BracketLocation)));
+							iNumberLength = line1.IndexOf(')')-iDelimiterIndex-1;
+							int iFoundAtCol = Convert.ToInt32 ((line1.Substring(iDelimiterIndex + 1 , iNumberLength)));
 							FileIO _OpenerByLine = null;
 							try
 							{
@@ -1643,7 +1640,7 @@ namespace TeldaLix.Forms
 								// csc counts a tab as one column. The editor shows it as TabSize
 								// columns, so each tab before csc's column adds TabSize-1. Example:
 								// 2 tabs with TabSize 2, csc column 5 → 5 + 2*2 - 2 = 7.
-								string _sTabCheck = _aStrings[iFoundAt-1];
+								string _sTabCheck = _aStrings[iErrorLine-1];
 								int _iTabCount = 0;
 								for(int i=0; i<_sTabCheck.Length && i<iFoundAtCol-1; i++)
 								{
@@ -1674,12 +1671,12 @@ namespace TeldaLix.Forms
 						LvItem.SubItems.Add("");
 					}
 					
-					iRightBrackLocation = line1.IndexOf("):");
-					if(iRightBrackLocation != -1)
+					iDelimiterIndex = line1.IndexOf("):");
+					if(iDelimiterIndex != -1)
 					{
 					    // The message text is whatever follows "):", with leading colons trimmed.
 					    // Lines without a location are shown whole.
-					    LvItem.SubItems.Add(line1.Substring(iRightBrackLocation+1,line1.Length-(iRightBrackLocation+1)).TrimStart(new char[]{':'}));
+					    LvItem.SubItems.Add(line1.Substring(iDelimiterIndex+1,line1.Length-(iDelimiterIndex+1)).TrimStart(new char[]{':'}));
 					}
 					else
 					{
@@ -2453,17 +2450,17 @@ namespace TeldaLix.Forms
 
 		private void m_MFile_SaveSelected(object sender, EventArgs e)
 		{
-			EditBox CResourceEditor;
+			EditBox CEditBox;
 			if(m_CEditTabControl.SelectedTab.Controls[0].GetType().Name != "ResourceEditor")
 			{
-				CResourceEditor = (EditBox)m_CEditTabControl.SelectedTab.Controls[0];
+				CEditBox = (EditBox)m_CEditTabControl.SelectedTab.Controls[0];
 				m_FileName = (string)m_CEditTabControl.SelectedTab.Tag;
-				CResourceEditor.SaveMyFile(m_FileName);
+				CEditBox.SaveMyFile(m_FileName);
 			}
 			else
 			{
-				ResourceEditor CResourceEditor1 = (ResourceEditor)m_CEditTabControl.SelectedTab.Controls[0];
-				int iSavedAmount = CResourceEditor1.SaveResourceFile();
+				ResourceEditor CResourceEditor = (ResourceEditor)m_CEditTabControl.SelectedTab.Controls[0];
+				int iSavedAmount = CResourceEditor.SaveResourceFile();
 			}
 		}
 
@@ -2500,7 +2497,7 @@ namespace TeldaLix.Forms
 			{
 				sFilter = "Resource Files (*.resources)|*.resources";
 			}
-			string sOldFileName = (string)m_FileName;
+			string sOldFileName = m_FileName;
 			if(m_CEditTabControl.SelectedTab.Controls[0].GetType().Name != "ResourceEditor")
 			{
 				EditBox CEdit = (EditBox)m_CEditTabControl.SelectedTab.Controls[0];
@@ -2569,22 +2566,22 @@ namespace TeldaLix.Forms
 					}
 				}
 			}
-			m_CEditTabControl.SelectedTab.Tag = (object) m_FileName;
+			m_CEditTabControl.SelectedTab.Tag = m_FileName;
 			m_CEditTabControl.SelectedTab.Text = Path.GetFileName(m_FileName);
 		}
 
 		private void m_MFile_PageSetupSelected(object sender, EventArgs e)
 		{
-			m_Cannon.PageSetup();
+			m_Printer.PageSetup();
 		}
 
 		private void m_MFile_PrintSelected(object sender, EventArgs e)
 		{
 			EditBox CEditBox = (EditBox)m_CEditTabControl.SelectedTab.Controls[0];
-			m_Cannon.LineNumbers =  m_FPreferenceDialog.LineNumbers;
-			m_Cannon.FontSize    = m_FPreferenceDialog.FontSize;
-			m_Cannon.Header      = Path.GetFileName((string)m_CEditTabControl.SelectedTab.Tag);
-			m_Cannon.Print(CEditBox.Lines, CEditBox.TabSize);
+			m_Printer.LineNumbers =  m_FPreferenceDialog.LineNumbers;
+			m_Printer.FontSize    = m_FPreferenceDialog.FontSize;
+			m_Printer.Header      = Path.GetFileName((string)m_CEditTabControl.SelectedTab.Tag);
+			m_Printer.Print(CEditBox.Lines, CEditBox.TabSize);
 		}
 
 		private void m_MFile_ExitSelected(object sender, EventArgs e)
@@ -2746,17 +2743,17 @@ namespace TeldaLix.Forms
 				{
 					m_TSnapToGrid.Enabled = false;
 					EditBox CEditBox = (EditBox)m_CEditTabControl.SelectedTab.Controls[0];
-					TreeNode _cTree = m_CProjectTreeView.Duplication(m_CProjectTreeView.Nodes[0].Nodes[1].Nodes,Path.GetFileNameWithoutExtension((string)m_CEditTabControl.SelectedTab.Tag)+".resources");
-					if(_cTree == null)
+					TreeNode _cResourceNode = m_CProjectTreeView.Duplication(m_CProjectTreeView.Nodes[0].Nodes[1].Nodes,Path.GetFileNameWithoutExtension((string)m_CEditTabControl.SelectedTab.Tag)+".resources");
+					if(_cResourceNode == null)
 					{
-						_cTree = new TreeNode(Path.GetFileNameWithoutExtension(m_CEditTabControl.SelectedTab.Tag.ToString())+".resources");
-						_cTree.Tag = m_ProjectDir+"\\"+_cTree.Text;
-						_cTree.ImageIndex = 6;
-						_cTree.SelectedImageIndex = 6;
+						_cResourceNode = new TreeNode(Path.GetFileNameWithoutExtension(m_CEditTabControl.SelectedTab.Tag.ToString())+".resources");
+						_cResourceNode.Tag = m_ProjectDir+"\\"+_cResourceNode.Text;
+						_cResourceNode.ImageIndex = 6;
+						_cResourceNode.SelectedImageIndex = 6;
 						FileIO _cCreateResourceFile = null;
 						try
 						{
-							_cCreateResourceFile = new FileIO((string) _cTree.Tag,Enumerations.Access.CreateBinaryWrite);
+							_cCreateResourceFile = new FileIO((string) _cResourceNode.Tag,Enumerations.Access.CreateBinaryWrite);
 						}
 						catch
 						{
@@ -2764,9 +2761,9 @@ namespace TeldaLix.Forms
 						}
 						finally
 						{	if(_cCreateResourceFile != null) _cCreateResourceFile.CloseAll();	}
-						if(m_CProjectTreeView.Duplication(m_CProjectTreeView.Nodes[0].Nodes[1].Nodes,_cTree) == false)
+						if(m_CProjectTreeView.Duplication(m_CProjectTreeView.Nodes[0].Nodes[1].Nodes,_cResourceNode) == false)
 						{
-							m_CProjectTreeView.Nodes[0].Nodes[1].Nodes.Add (_cTree);
+							m_CProjectTreeView.Nodes[0].Nodes[1].Nodes.Add (_cResourceNode);
 						}
 					}
 					// The tab control takes the designer's size so the editor does not jump when
@@ -2779,12 +2776,12 @@ namespace TeldaLix.Forms
 					m_CodeGen.CreateMenuClickEvents = m_FMenuStripEditDialog.RequestedCreateEvents;
 					try
 					{
-						m_CodeGen.CreateCode(m_CFormDesignerControl.FDesignerForm , CEditBox ,  _cTree ,m_CComponentListView ,m_CProjectTreeView,m_ProjectDir,m_FileName);
+						m_CodeGen.CreateCode(m_CFormDesignerControl.FDesignerForm , CEditBox ,  _cResourceNode ,m_CComponentListView ,m_CProjectTreeView,m_ProjectDir,m_FileName);
 					}
 					catch{}
 					// The resource file the generator just wrote is reloaded in any open
 					// ResourceEditor tab.
-					UpdateLoadedResourceFileWithFormDesignerModifications(_cTree.Tag.ToString());
+					UpdateLoadedResourceFileWithFormDesignerModifications(_cResourceNode.Tag.ToString());
 					CEditBox.ResetScrollBarValues();
 					CEditBox.TurnOffTypeInfo();
 					m_CComponentListView.Items.Clear();
