@@ -12,10 +12,10 @@ namespace TeldaLix.Collections
 	public class CollectionGenericMethods
 	{
 		/// <summary>
-		/// Compares exact runtime types only, so a subclass of MyType's type does not match.
+		/// Compares exact runtime types only, so a subclass of SampleControl's type does not match.
 		/// Returns the first matching index, or -1 when Collection is null or nothing matches.
 		/// </summary>
-		public static int ContainsControlType(Control.ControlCollection Collection, Control MyType)
+		public static int ContainsControlType(Control.ControlCollection Collection, Control SampleControl)
 		{
 			if(Collection != null)
 			{
@@ -23,7 +23,7 @@ namespace TeldaLix.Collections
 				{
 					Type CType = Collection[i].GetType();
 
-					if(CType.Equals(MyType.GetType()))
+					if(CType.Equals(SampleControl.GetType()))
 					{
 						return i;
 					}

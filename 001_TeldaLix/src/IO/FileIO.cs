@@ -131,8 +131,7 @@ namespace TeldaLix.IO
 		public string[] ReadTextLineToArray(Char Separator)
 		{
 			string Line = m_StreamReader.ReadLine();
-			string[] StringArray = Line.Split(Separator);
-			return StringArray;
+			return Line.Split(Separator);
 		}
 		
 		public void WriteStringCollectionToTextFile(System.Collections.Specialized.StringCollection Collection)
@@ -291,8 +290,7 @@ namespace TeldaLix.IO
 		
 		public string ReadLineOfText()
 		{
-			string Line = m_StreamReader.ReadLine();
-			return Line;
+			return m_StreamReader.ReadLine();
 		}
 
 		public void WriteLineOfText(string Text)

@@ -275,15 +275,15 @@ namespace TeldaLix.IO
 				// A wrapped continuation starts under the first non-space character of its line.
 				if (m_StillRemainingChars)  // Indent a remaining line by the tabsize of the last line
 				{
-					int iString = 0;
+					int LeadingSpaces = 0;
 
 					for (int i = 0; i < Line.Length; i++)
 					{
 						if (Line[i] != ' ') break;
-						iString++;
+						LeadingSpaces++;
 					}
 
-					PageBodyX +=  TextSize.Width * iString;
+					PageBodyX +=  TextSize.Width * LeadingSpaces;
 				}
 
 				// PageLineNo > 0 forces at least one line onto each page, so a font taller than

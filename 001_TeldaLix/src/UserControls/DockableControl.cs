@@ -525,21 +525,21 @@ namespace TeldaLix.UserControls
 		#endregion
 
 		#region Change the width of the unpinned dock control
-		public void ChangeUnpinnedWidth(int Width)
+		public void ChangeUnpinnedWidth(int MouseScreenX)
 		{
 			if (m_UnpinnedDockStatus == Enumerations.UnpinnedDockIndicatorSelected.Left)
 			{
 				// Docked left, the strip sits on the right edge. Dragging it right grows the width
 				// by the mouse travel: a start of 300 and a new x of 340 adds 40.
-				this.Width = this.Width - (m_UserSizingStartMouseX -Width);
+				this.Width = this.Width - (m_UserSizingStartMouseX -MouseScreenX);
 			}
 			else
 			{
 				// Docked right, the strip is on the left edge. Moving Left and Width by the same
 				// amount keeps the right edge fixed: a start of 300 and a new x of 260 moves Left
 				// by -40 and widens by 40.
-				this.Left = this.Left - (m_UserSizingStartMouseX -Width);
-				this.Width = this.Width + (m_UserSizingStartMouseX -Width);
+				this.Left = this.Left - (m_UserSizingStartMouseX -MouseScreenX);
+				this.Width = this.Width + (m_UserSizingStartMouseX -MouseScreenX);
 			}
 		}
 

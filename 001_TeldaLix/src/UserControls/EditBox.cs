@@ -32,7 +32,7 @@ namespace TeldaLix.UserControls
 		private const char OPEN_BRACKET						= '(';
 		private const char CLOSE_BRACKET					= ')';
 		private const char PERIOD							= '.';
-		private const char VERTICAL_TAB						= '\r';
+		private const char CARRIAGE_RETURN						= '\r';
 
 		#endregion
 		
@@ -90,7 +90,7 @@ namespace TeldaLix.UserControls
 		
 		#region Regex's
 		// The C# split of the default FileType, as Mono may paint the editor before FileType is set.
-		private Regex			Rg							= new Regex("([ \\t.!,{}():;[])");
+		private Regex			m_TokenSplitter							= new Regex("([ \\t.!,{}():;[])");
 		#endregion
 		
 		#region Strings
@@ -270,11 +270,11 @@ namespace TeldaLix.UserControls
 				if ( (m_FileType == FileType.AspNet) ||
 					 (m_FileType == FileType.Xml) )
 				{
-					Rg		= new Regex("([ \\t.!,{}<>():;[])");
+					m_TokenSplitter		= new Regex("([ \\t.!,{}<>():;[])");
 				}
 				else
 				{
-					Rg		= new Regex("([ \\t.!,{}():;[])");
+					m_TokenSplitter		= new Regex("([ \\t.!,{}():;[])");
 				}
 			}
 		}
@@ -745,7 +745,7 @@ namespace TeldaLix.UserControls
 		{	
 			int Index = 0;
 			string TempLine;
-			float TempFloat;
+			float PreviousLineLength;
 			
 			switch (e.KeyChar)
 			{
@@ -899,7 +899,7 @@ namespace TeldaLix.UserControls
 								
 								//This piece of code merges the current line with the previous line.
 								TempLine = "";
-								TempFloat = m_LinesOfText[(int)m_Location.Y-1].Length;
+								PreviousLineLength = m_LinesOfText[(int)m_Location.Y-1].Length;
 								if ( (int)m_Location.X < m_LinesOfText[(int)m_Location.Y].Length )
 								{
 									TempLine = m_LinesOfText[(int)m_Location.Y];
@@ -907,7 +907,7 @@ namespace TeldaLix.UserControls
 								}
 								m_LinesOfText.RemoveAt((int)m_Location.Y);
 								m_Location.Y--;
-								m_Location.X = TempFloat;
+								m_Location.X = PreviousLineLength;
 								//End of merge code
 								// The joined line starts a new undo record, so Undo cannot put back
 								// an older text of it and drop the line joined onto it.
@@ -920,7 +920,7 @@ namespace TeldaLix.UserControls
 					break;					
 				}
 				
-				case (char)13:
+				case CARRIAGE_RETURN:
 				{
 					bool Found			= false;	
 					bool RemoveSelected	= false;
@@ -957,15 +957,15 @@ namespace TeldaLix.UserControls
 						if (m_AutoIndent)
 						{
 							TempLine = "";
-							int TabSize = this.GetTabs(m_LinesOfText[(int)m_Location.Y-1]);
+							int IndentTabs = this.GetTabs(m_LinesOfText[(int)m_Location.Y-1]);
 						
-							for (Index = 0; Index < TabSize; Index++)
+							for (Index = 0; Index < IndentTabs; Index++)
 							{
 								TempLine = TempLine + "\t";
 							}
 					
 							m_LinesOfText[(int)m_Location.Y] = m_LinesOfText[(int)m_Location.Y].Insert(0, TempLine );
-							m_Location.X = TabSize;
+							m_Location.X = IndentTabs;
 						}
 					}
 				
@@ -1185,9 +1185,9 @@ namespace TeldaLix.UserControls
 				int Endpos = TempLoc;
 				int TempLoc2 = TempLoc;
 				string Line = m_LinesOfText[(int)m_SelectionStartLocation.Y];
-				bool Char = false;
-				bool None = false;
-				bool SpaceCheck = false;
+				bool InWord = false;
+				bool PunctuationOnly = false;
+				bool InSpaces = false;
 				for (int Index = TempLoc; Index < Line.Length; Index++)
 				{
 					if ( ( ( Line[Endpos] >= 'A' ) && ( Line[Endpos] <= 'Z' ) )  ||
@@ -1195,32 +1195,32 @@ namespace TeldaLix.UserControls
 						 ( ( Line[Endpos] >= '0' ) && ( Line[Endpos] <= '9' ) ) || 
 						 ( Line[Endpos] == '_' ) )
 					{		
-						if (!SpaceCheck)
+						if (!InSpaces)
 						{
 							Endpos++;
-							Char = true;
+							InWord = true;
 						}
 					}
 					else if ( (Line[Endpos] == ' ' ) || 
 							  (Line[Endpos] == '\t' ) )
 					{
-						if (!Char)
+						if (!InWord)
 						{
 							Endpos++;
-							SpaceCheck = true;
+							InSpaces = true;
 						}
 					}
-					else if ( (!Char) && (!SpaceCheck) )
+					else if ( (!InWord) && (!InSpaces) )
 					{
 						Endpos++;
-						None = true;
+						PunctuationOnly = true;
 						break;
 					}
 				}
 
-				SpaceCheck = false;
+				InSpaces = false;
 				TempLoc2-- ;
-				if (!None)
+				if (!PunctuationOnly)
 				{
 					for (int Index = TempLoc; Index > 0; Index--)
 					{
@@ -1229,22 +1229,22 @@ namespace TeldaLix.UserControls
 							( ( Line[TempLoc2] >= '0' ) && ( Line[TempLoc2] <= '9' ) ) || 
 							( Line[TempLoc2] == '_' ) )
 						{		
-							if (!SpaceCheck)
+							if (!InSpaces)
 							{
 								TempLoc2-- ;
-								Char = true;
+								InWord = true;
 							}
 						}
 						else if ( (Line[TempLoc2] == ' ' ) || 
 							(Line[TempLoc2] == '\t' ) )
 						{
-							if (!Char)
+							if (!InWord)
 							{
 								TempLoc2-- ;
-								SpaceCheck = true;
+								InSpaces = true;
 							}
 						}
-						else if ( (!Char) && (!SpaceCheck) )
+						else if ( (!InWord) && (!InSpaces) )
 						{
 							if (TempLoc2 != Line.Length - 1)
 							{
@@ -1346,7 +1346,7 @@ namespace TeldaLix.UserControls
 			SizeF  PixelsSoFar		= m_GDI.MeasureString(Substring, m_Font, 30000, m_StringFormat);		
 			if (m_CLineColumnPanel != null)
 			{
-				m_CLineColumnPanel.Text	= "Ln " + (int)(m_Location.Y+1) + ", Col " + (int)((PixelsSoFar.Width / (float)m_CharacterSize.Width)+1);
+				m_CLineColumnPanel.Text	= "Ln " + (int)(m_Location.Y+1) + ", Col " + (int)((PixelsSoFar.Width / m_CharacterSize.Width)+1);
 			}
 		}
 		
@@ -1617,20 +1617,20 @@ namespace TeldaLix.UserControls
 		
 		private void CalcVirtualWidth()
 		{
-			int TempWidth = 0, LargestWidth = 0, LongestLocIndex = 0;
+			int LineLength = 0, LongestLength = 0, LongestLineIndex = 0;
 			for (int i = 0; i < m_LinesOfText.Count; i++)
 			{
-				TempWidth = m_LinesOfText[i].Length;
-				if (TempWidth > LargestWidth)
+				LineLength = m_LinesOfText[i].Length;
+				if (LineLength > LongestLength)
 				{
-					LargestWidth = TempWidth;
-					LongestLocIndex = i;
+					LongestLength = LineLength;
+					LongestLineIndex = i;
 				}
 			}
 		
-			if (LargestWidth > 0)
+			if (LongestLength > 0)
 			{
-				SizeF PixelsSoFar	= m_GDI.MeasureString(m_LinesOfText[LongestLocIndex], m_Font, 30000, m_StringFormat);
+				SizeF PixelsSoFar	= m_GDI.MeasureString(m_LinesOfText[LongestLineIndex], m_Font, 30000, m_StringFormat);
 				m_VirtualClientSize.Width = PixelsSoFar.Width + m_CharacterSize.Width;			
 			}
 			else
@@ -2007,7 +2007,7 @@ namespace TeldaLix.UserControls
 		}
 		
 		/// <summary>
-		/// Draws one line token by token, split by Rg with the delimiters kept (capturing group),
+		/// Draws one line token by token, split by m_TokenSplitter with the delimiters kept (capturing group),
 		/// and advances m_CharPos.X by the fixed character width per token, so token drawing and
 		/// measured widths must agree.
 		/// </summary>
@@ -2017,13 +2017,13 @@ namespace TeldaLix.UserControls
 			int CurrentIndex = Line.Length;
 			int Index = 0;
 			bool Tab = false;
-			bool SpaceCheck = false;
-			string Str = "";
+			bool DrawnAsKeyword = false;
+			string Token = "";
 			
 			if(Line.Length > 0)
 			{
-				string[] Line2 = Rg.Split(Line);
-				int n = Line2.Length;
+				string[] Tokens = m_TokenSplitter.Split(Line);
+				int n = Tokens.Length;
 			
 				if (m_FileType == FileType.AspNet)
 				{
@@ -2039,14 +2039,14 @@ namespace TeldaLix.UserControls
 				
 				for(int p = 0;p < n; p++)
 				{
-					SpaceCheck = false;
-					Str = Line2[p];
+					DrawnAsKeyword = false;
+					Token = Tokens[p];
 					
-					if (Str.Length > 0)
+					if (Token.Length > 0)
 					{					
 						if (m_FileType == FileType.Source)
 						{
-							if ( (Str == "//" ) || (Str.StartsWith("//") ) )
+							if ( (Token == "//" ) || (Token.StartsWith("//") ) )
 							{
 								// Finds the comment start at or after the running character
 								// offset; if it is outside quotes, the rest of the line is drawn
@@ -2061,7 +2061,7 @@ namespace TeldaLix.UserControls
 									break;								
 								}
 							}
-							if ( (Str == "/*" ) || ( Str.StartsWith("/*" ) ) )
+							if ( (Token == "/*" ) || ( Token.StartsWith("/*" ) ) )
 							{
 								EarliestLoc = Line.IndexOf("/*", Index);
 								// A comment closed later on the same line leaves no comment open.
@@ -2087,18 +2087,18 @@ namespace TeldaLix.UserControls
 					
 						// Index holds the offset just past the current token; the tag checks below
 						// test quotes from that point.
-						Index = Index + Str.Length;
+						Index = Index + Token.Length;
 					
 						if (m_FileType == FileType.AspNet || m_FileType == FileType.Xml)
 						{
-							if (Str == "<")
+							if (Token == "<")
 							{
 								try
 								{
 									// A "<" not followed by "=" and outside quotes opens a tag; at
-									// the last token Line2[p+1] is out of range and the catch
+									// the last token Tokens[p+1] is out of range and the catch
 									// applies the same rule without the "=" check.
-									if ( (Line2[p+1].StartsWith("=") != true) && 
+									if ( (Tokens[p+1].StartsWith("=") != true) && 
 										(WithinQuotes(Line, Index) != true) )
 									{
 										m_LastLineOpenTag = true;
@@ -2116,17 +2116,17 @@ namespace TeldaLix.UserControls
 					
 						// Keywords are tried only for tokens starting with a lowercase letter
 						// outside comments and tags, and for ASP.NET only inside a script block.
-						if ( ( Str[0] >= 'a' ) && ( Str[0] <= 'z' ) && (m_LastLineOpenComment == false) && 
+						if ( ( Token[0] >= 'a' ) && ( Token[0] <= 'z' ) && (m_LastLineOpenComment == false) && 
 							(m_LastLineOpenTag == false) )
 						{
 							if ( ( m_FileType == FileType.AspNet && m_LastLineScript == true) || ( m_FileType == FileType.Source) )
 							{
 								for(int q = 0; q < m_Keywords.Length; q++)
 								{
-									if(Str == m_Keywords[q])
+									if(Token == m_Keywords[q])
 									{
-										g.DrawString(Str, m_Font, Brushes.Blue, m_CharPos);
-										SpaceCheck = true;
+										g.DrawString(Token, m_Font, Brushes.Blue, m_CharPos);
+										DrawnAsKeyword = true;
 										Tab = false;
 										break;
 									}
@@ -2134,44 +2134,43 @@ namespace TeldaLix.UserControls
 							}
 						}
 					
-						// SpaceCheck here means the token was already drawn as a keyword, so it is
-						// not drawn again in black.
-						if ( (SpaceCheck == false) && (Str != "\t") && (Str != " ") )
+						// A token already drawn as a keyword is not drawn again in black.
+						if ( (DrawnAsKeyword == false) && (Token != "\t") && (Token != " ") )
 						{
 							if ( (m_LastLineOpenComment == false) && (m_LastLineOpenTag == false) ) 
 							{
-								g.DrawString(Str, m_Font, Brushes.Black, m_CharPos);
+								g.DrawString(Token, m_Font, Brushes.Black, m_CharPos);
 							}
 							else if ( (m_LastLineOpenComment == false) && (m_LastLineOpenTag == true ) )
 							{
-								g.DrawString(Str, m_Font, Brushes.Purple, m_CharPos);
+								g.DrawString(Token, m_Font, Brushes.Purple, m_CharPos);
 							}
 						}
 						
-						if ( (Str == ">") && (WithinQuotes(Line, Index) != true) )
+						if ( (Token == ">") && (WithinQuotes(Line, Index) != true) )
 						{
 							m_LastLineOpenTag = false;
 						}
 					
 						if (m_LastLineOpenComment == true)
 						{
-							if ( (Str.StartsWith("*/") ) || ( Str.EndsWith("*/") ) )
+							if ( (Token.StartsWith("*/") ) || ( Token.EndsWith("*/") ) )
 							{
 								m_LastLineOpenComment = false;
-								g.DrawString(Str, m_Font, Brushes.Green, m_CharPos, m_StringFormat);
+								g.DrawString(Token, m_Font, Brushes.Green, m_CharPos, m_StringFormat);
 								Tab = false;
 							}
 							else
 							{
-								if (Str != "\t" && Str != " ")
+								if (Token != "\t" && Token != " ")
 								{
-									g.DrawString(Str, m_Font, Brushes.Green, m_CharPos, m_StringFormat);
+									g.DrawString(Token, m_Font, Brushes.Green, m_CharPos, m_StringFormat);
 								}
 								Tab = false;
 							}
 						}
 						
-						if ( Str ==  "\t")
+						if ( Token ==  "\t")
 						{
 							// A tab at line start or right after another tab takes a full tab
 							// width; otherwise it advances to the next multiple of TabSize
@@ -2202,13 +2201,13 @@ namespace TeldaLix.UserControls
 						}
 						else
 						{
-							m_CharPos.X += Str.Length * m_CharacterSize.Width;
+							m_CharPos.X += Token.Length * m_CharacterSize.Width;
 							Tab = false;
 						}
 					}//if str>0
 				}//for	
 
-				string CharString;
+				string QuotedText;
 
 				// Second pass redraws quoted strings in magenta over what the token pass drew,
 				// stopping at CurrentIndex, where any line comment begins.
@@ -2236,16 +2235,16 @@ namespace TeldaLix.UserControls
 						// start, and is skipped.
 						if ( (QuotePos == 0) || (Line[QuotePos - 1] != '\'') )
 						{
-							CharString = Line.Substring(QuotePos, (EndPos - QuotePos));
+							QuotedText = Line.Substring(QuotePos, (EndPos - QuotePos));
 					
 						
-							string[] Scanner = CharString.Split((char)9);
+							string[] TabParts = QuotedText.Split((char)9);
 						
 							// Start X is the column of the quote, tabs expanded, times the
 							// character advance, as the token pass places every column.
 							m_CharPos.X = StringGenericMethods.ReplaceTabsWithSpaces(Line.Substring(0, QuotePos), m_TabSize).Length * m_CharacterSize.Width;
 						
-							foreach (string str in Scanner)
+							foreach (string str in TabParts)
 							{
 								//Draw a quick white rectangle to undo earlier redraw invocation due to .EndsWith("*/")
 								g.FillRectangle(Brushes.White, m_CharPos.X, m_CharPos.Y, str.Length * m_CharacterSize.Width, m_CharacterSize.Height);
@@ -2362,34 +2361,34 @@ namespace TeldaLix.UserControls
 					//If 0 then no need to measure length of string up to selected text.
 					if ((int)SelectedLine.StartIndex != 0)
 					{
-					    float TempPixel	= 0;
+					    float ColumnInTabStop	= 0;
 						FoundOneTab = 0;
 
 					    string StrMeasure = m_LinesOfText[(int)SelectedLine.Number].Substring(0, (int)SelectedLine.StartIndex);
 					    PixelsSoFar = g.MeasureString(StrMeasure, m_Font, 30000, m_StringFormat);
 					    CharPos.X = PixelsSoFar.Width - 3;
 
-					    string[] Lines = Rg.Split(SelectedLine.Text);
+					    string[] Tokens = m_TokenSplitter.Split(SelectedLine.Text);
                     
-					    foreach(string Line in Lines)
+					    foreach(string Token in Tokens)
 					    {
-						if (Line.Length > 0)
+						if (Token.Length > 0)
 						{
-						    if ( (Line != "\t") && (Line != " ") )
+						    if ( (Token != "\t") && (Token != " ") )
 						    {
-							g.FillRectangle(Brushes.Blue, CharPos.X, CharPos.Y, Line.Length * m_CharacterSize.Width, m_CharacterSize.Height);
+							g.FillRectangle(Brushes.Blue, CharPos.X, CharPos.Y, Token.Length * m_CharacterSize.Width, m_CharacterSize.Height);
 							// Shifting 2 px left before drawing offsets DrawString's padding; X is
 							// put back so column arithmetic stays exact.
 							CharPos.X-= 2;
-							g.DrawString(Line, m_Font, Brushes.White, CharPos);
+							g.DrawString(Token, m_Font, Brushes.White, CharPos);
 							CharPos.X += 2;
 						    }
-						    else if (Line == " ")
+						    else if (Token == " ")
 						    {
-							g.FillRectangle(Brushes.Blue, CharPos.X, CharPos.Y, Line.Length * m_CharacterSize.Width, m_CharacterSize.Height);
+							g.FillRectangle(Brushes.Blue, CharPos.X, CharPos.Y, Token.Length * m_CharacterSize.Width, m_CharacterSize.Height);
 						    }           
                         
-						    if ( Line ==  "\t")
+						    if ( Token ==  "\t")
 						    {
 							if (FoundOneTab == 1)
 							{	
@@ -2398,25 +2397,25 @@ namespace TeldaLix.UserControls
 							}
 							else
 							{
-							    TempPixel = CharPos.X / m_CharacterSize.Width;
-							    TempPixel = TempPixel % m_TabSize;
+							    ColumnInTabStop = CharPos.X / m_CharacterSize.Width;
+							    ColumnInTabStop = ColumnInTabStop % m_TabSize;
                                 
-							    if (m_TabSize - Math.Round((double)TempPixel) == 0)
+							    if (m_TabSize - Math.Round((double)ColumnInTabStop) == 0)
 							    {
 								g.FillRectangle(Brushes.Blue, CharPos.X, CharPos.Y, m_CharacterSize.Width * (float)m_TabSize, m_CharacterSize.Height);
 								CharPos.X += m_CharacterSize.Width * (float)m_TabSize;
 							    }
 							    else
 							    {
-								g.FillRectangle(Brushes.Blue, CharPos.X, CharPos.Y,  ((int)(m_TabSize - Math.Round((double)TempPixel)) * m_CharacterSize.Width), m_CharacterSize.Height);
-								CharPos.X += (float)(m_TabSize - Math.Round((double)TempPixel)) * m_CharacterSize.Width;						
+								g.FillRectangle(Brushes.Blue, CharPos.X, CharPos.Y,  ((int)(m_TabSize - Math.Round((double)ColumnInTabStop)) * m_CharacterSize.Width), m_CharacterSize.Height);
+								CharPos.X += (float)(m_TabSize - Math.Round((double)ColumnInTabStop)) * m_CharacterSize.Width;						
 							    }
 							}
 							FoundOneTab = 1;
 						    }
 						    else
 						    {
-							CharPos.X += Line.Length * m_CharacterSize.Width;
+							CharPos.X += Token.Length * m_CharacterSize.Width;
 							FoundOneTab = 0;
 						    }	
 						}
@@ -2787,21 +2786,21 @@ namespace TeldaLix.UserControls
 			
 				if ((int)SelectedLine.StartIndex > 0)
 				{
-					SelectedLineInfo SelectedSoloLine = (SelectedLineInfo)m_SelectedLines[m_SelectedLines.Count - 1];
+					SelectedLineInfo LastSelectedLine = (SelectedLineInfo)m_SelectedLines[m_SelectedLines.Count - 1];
 				
 					if (m_SelectedLines.Count > 2)
 					{
 						// Each fully removed middle line shifts the last selected row up; with n
 						// rows, n - 2 middle lines were removed.
-						SelectedSoloLine.Number -= ( m_SelectedLines.Count - (float)2);
+						LastSelectedLine.Number -= ( m_SelectedLines.Count - (float)2);
 					}
 				
 					// If the last selected row was a whole line it is already gone, so it is not
 					// joined.
-					if (SelectedSoloLine.Text != DeletedLine)
+					if (LastSelectedLine.Text != DeletedLine)
 					{
-						m_LinesOfText[(int)SelectedLine.Number] = m_LinesOfText[(int)SelectedLine.Number] + m_LinesOfText[(int)SelectedSoloLine.Number];
-						m_LinesOfText.RemoveAt((int)SelectedSoloLine.Number);
+						m_LinesOfText[(int)SelectedLine.Number] = m_LinesOfText[(int)SelectedLine.Number] + m_LinesOfText[(int)LastSelectedLine.Number];
+						m_LinesOfText.RemoveAt((int)LastSelectedLine.Number);
 					}
 				}
 			}
@@ -2813,9 +2812,9 @@ namespace TeldaLix.UserControls
 			
 			// The caret goes to the start of the first selected range; this overrides the
 			// subtraction above. An empty selection list throws here.
-			SelectedLineInfo SelectedLine3		= (SelectedLineInfo)m_SelectedLines[0];
-			m_Location.X = SelectedLine3.StartIndex;
-			m_Location.Y = SelectedLine3.Number;	
+			SelectedLineInfo FirstSelectedLine		= (SelectedLineInfo)m_SelectedLines[0];
+			m_Location.X = FirstSelectedLine.StartIndex;
+			m_Location.Y = FirstSelectedLine.Number;	
 		
 			m_UndoStartLocation.X = m_Location.X;
 			m_UndoStartLocation.Y = m_Location.Y;			
@@ -2870,18 +2869,18 @@ namespace TeldaLix.UserControls
 			
 						if ((int)SelectedLine.StartIndex > 0)
 						{
-							SelectedLineInfo SelectedSoloLine = (SelectedLineInfo)m_SelectedLines[m_SelectedLines.Count - 1];
+							SelectedLineInfo LastSelectedLine = (SelectedLineInfo)m_SelectedLines[m_SelectedLines.Count - 1];
 				
 							if (m_SelectedLines.Count > 2)
 							{
-								SelectedSoloLine.Number -= ( m_SelectedLines.Count - (float)2);
+								LastSelectedLine.Number -= ( m_SelectedLines.Count - (float)2);
 							}
 				
-							if (SelectedSoloLine.Text != DeletedLine)
+							if (LastSelectedLine.Text != DeletedLine)
 							{
-								m_LinesOfText[(int)SelectedLine.Number] = m_LinesOfText[(int)SelectedLine.Number] + m_LinesOfText[(int)SelectedSoloLine.Number];
-								m_LinesOfText.RemoveAt((int)SelectedSoloLine.Number);
-								CheckErrorMessageRemoval((int)SelectedSoloLine.Number + 1);
+								m_LinesOfText[(int)SelectedLine.Number] = m_LinesOfText[(int)SelectedLine.Number] + m_LinesOfText[(int)LastSelectedLine.Number];
+								m_LinesOfText.RemoveAt((int)LastSelectedLine.Number);
+								CheckErrorMessageRemoval((int)LastSelectedLine.Number + 1);
 							}
 						}
 					}
@@ -2906,9 +2905,9 @@ namespace TeldaLix.UserControls
 					m_Location.Y -= m_SelectedLines.Count - 1;
 				}
 			
-				SelectedLineInfo SelectedLine3		= (SelectedLineInfo)m_SelectedLines[0];
-				m_Location.X = SelectedLine3.StartIndex;
-				m_Location.Y = SelectedLine3.Number;	
+				SelectedLineInfo FirstSelectedLine		= (SelectedLineInfo)m_SelectedLines[0];
+				m_Location.X = FirstSelectedLine.StartIndex;
+				m_Location.Y = FirstSelectedLine.Number;	
 		
 				m_UndoStartLocation.X = m_Location.X;
 				m_UndoStartLocation.Y = m_Location.Y;			
@@ -3142,16 +3141,16 @@ namespace TeldaLix.UserControls
 				{
 					if ( TempLoc != -1)
 					{
-						SelectedLineInfo MemberOf;
-						MemberOf = new SelectedLineInfo();
-						MemberOf.Number = i;
-						MemberOf.StartIndex = TempLoc;
-						MemberOf.EndIndex = MemberOf.StartIndex + Text.Length;
-						MemberOf.Text = Text;
+						SelectedLineInfo Match;
+						Match = new SelectedLineInfo();
+						Match.Number = i;
+						Match.StartIndex = TempLoc;
+						Match.EndIndex = Match.StartIndex + Text.Length;
+						Match.Text = Text;
 
-						m_Location.X = MemberOf.StartIndex;
-						m_Location.Y = MemberOf.Number;
-						m_SelectedLines.Add(MemberOf);
+						m_Location.X = Match.StartIndex;
+						m_Location.Y = Match.Number;
+						m_SelectedLines.Add(Match);
 						this.AutoScrolling();
 						this.Invalidate();
 
@@ -3186,16 +3185,16 @@ namespace TeldaLix.UserControls
 				{
 					if ( TempLoc != -1)
 					{
-						SelectedLineInfo MemberOf;
-						MemberOf = new SelectedLineInfo();
-						MemberOf.Number = i;
-						MemberOf.StartIndex = TempLoc;
-						MemberOf.EndIndex = MemberOf.StartIndex + Text.Length;
-						MemberOf.Text = Text;
+						SelectedLineInfo Match;
+						Match = new SelectedLineInfo();
+						Match.Number = i;
+						Match.StartIndex = TempLoc;
+						Match.EndIndex = Match.StartIndex + Text.Length;
+						Match.Text = Text;
 
-						m_Location.X = MemberOf.StartIndex;
-						m_Location.Y = MemberOf.Number;
-						m_SelectedLines.Add(MemberOf);
+						m_Location.X = Match.StartIndex;
+						m_Location.Y = Match.Number;
+						m_SelectedLines.Add(Match);
 						this.AutoScrolling();
 						this.Invalidate();
 
@@ -3284,12 +3283,12 @@ namespace TeldaLix.UserControls
 		
 		private void SaveFileDialogVerifyExtension(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			SaveFileDialog TempFiles = (SaveFileDialog)sender;
+			SaveFileDialog Dialog = (SaveFileDialog)sender;
 			
 			// A file may be saved only with an extension found in the filter string; the IndexOf
 			// is a plain substring test.
-			if ( (TempFiles.Filter.IndexOf( Path.GetExtension(TempFiles.FileName) ) == -1) && 
-				   (Path.GetExtension(TempFiles.FileName).ToUpper() != ".ASCX") )
+			if ( (Dialog.Filter.IndexOf( Path.GetExtension(Dialog.FileName) ) == -1) && 
+				   (Path.GetExtension(Dialog.FileName).ToUpper() != ".ASCX") )
 			{
 				MessageBox.Show("Cannot convert this file to a different type.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				e.Cancel = true;
@@ -3298,9 +3297,9 @@ namespace TeldaLix.UserControls
 		
 		private void OpenFileDialogVerifyExtension(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			OpenFileDialog TempFiles = (OpenFileDialog)sender;
+			OpenFileDialog Dialog = (OpenFileDialog)sender;
 			
-			if (TempFiles.Filter.IndexOf( Path.GetExtension(TempFiles.FileName) ) == -1 )
+			if (Dialog.Filter.IndexOf( Path.GetExtension(Dialog.FileName) ) == -1 )
 			{
 				MessageBox.Show("This filetype is not supported by C# Studio", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				e.Cancel = true;
@@ -3543,9 +3542,7 @@ namespace TeldaLix.UserControls
 		{
 			for (int i = 0; i < m_LinesOfText.Count; i++)
 			{
-				int TextIndex = m_LinesOfText[i].IndexOf(Text);
-				
-				if (TextIndex != -1)
+				if (m_LinesOfText[i].IndexOf(Text) != -1)
 				{
 					return i;
 				}
@@ -3565,9 +3562,7 @@ namespace TeldaLix.UserControls
 		{
 			for (int i = Number; i < m_LinesOfText.Count; i++)
 			{
-				int TextIndex = m_LinesOfText[i].IndexOf(Text);
-				
-				if (TextIndex != -1)
+				if (m_LinesOfText[i].IndexOf(Text) != -1)
 				{
 					return i;
 				}

@@ -397,19 +397,19 @@ namespace TeldaLix.UserControls
 
 		private void m_MCChangeImage_Clicked(object sender, EventArgs e)
 		{
-			OpenFileDialog ofdAddImage = new OpenFileDialog();
-			ofdAddImage.Filter = "Image Files(*.bmp;*.jpg;*.gif;*.png;*.emf;*.wmf)|*.bmp;*.jpg;*.gif;*.png;*.emf;*.wmf;";
+			OpenFileDialog ofdChangeImage = new OpenFileDialog();
+			ofdChangeImage.Filter = "Image Files(*.bmp;*.jpg;*.gif;*.png;*.emf;*.wmf)|*.bmp;*.jpg;*.gif;*.png;*.emf;*.wmf;";
 			
-			if (ofdAddImage.ShowDialog() == DialogResult.OK)
+			if (ofdChangeImage.ShowDialog() == DialogResult.OK)
 			{
 				// The selected row's own key also counts as a duplicate, so choosing a file with
 				// the same name as the row is refused.
-				if (!this.KeyDuplication(System.IO.Path.GetFileNameWithoutExtension(ofdAddImage.FileName)))
+				if (!this.KeyDuplication(System.IO.Path.GetFileNameWithoutExtension(ofdChangeImage.FileName)))
 				{
 					try
 					{
-						Image newImage = System.Drawing.Bitmap.FromFile(ofdAddImage.FileName);
-						m_lvBrowse.SelectedItems[0].Text = System.IO.Path.GetFileNameWithoutExtension(ofdAddImage.FileName);
+						Image newImage = System.Drawing.Bitmap.FromFile(ofdChangeImage.FileName);
+						m_lvBrowse.SelectedItems[0].Text = System.IO.Path.GetFileNameWithoutExtension(ofdChangeImage.FileName);
 						m_lvBrowse.SelectedItems[0].SubItems[2].Text = newImage.Size.ToString();
 						m_lvBrowse.SelectedItems[0].Tag = newImage;
 						m_pbValue.Image = newImage;
@@ -422,7 +422,7 @@ namespace TeldaLix.UserControls
 				}
 				else
 				{
-					MessageBox.Show("There is another key with the value of " + System.IO.Path.GetFileNameWithoutExtension(ofdAddImage.FileName) + ". Please enter a different key name.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show("There is another key with the value of " + System.IO.Path.GetFileNameWithoutExtension(ofdChangeImage.FileName) + ". Please enter a different key name.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				} // End of if statement
 			} // End of if statement			
 		} // End of m_MCChangeImage_Clicked
@@ -614,13 +614,13 @@ namespace TeldaLix.UserControls
 		private void CalcMaxValueWidth()
 		{
 			// first, calculate the max input item
-			int tmpMaxWidth = 0;
+			int tmpMaxLength = 0;
 			string tmpMaxString = "";
 
 			foreach (ListViewItem lvItem in m_lvBrowse.Items)
-				if (lvItem.SubItems[2].Text.Length > tmpMaxWidth)
+				if (lvItem.SubItems[2].Text.Length > tmpMaxLength)
 				{
-					tmpMaxWidth = lvItem.SubItems[2].Text.Length;
+					tmpMaxLength = lvItem.SubItems[2].Text.Length;
 					tmpMaxString = lvItem.SubItems[2].Text;
 				} // End of if statement
 

@@ -190,8 +190,7 @@ namespace TeldaLix.UserControls
 			{ 
 				// The old index must still be valid here; with no pages, or an index past the end,
 				// this indexer throws before anything changes.
-				TabPage Page = m_TabPages[m_SelectedIndex];
-				Page.Selected = false;
+				m_TabPages[m_SelectedIndex].Selected = false;
 				m_SelectedIndex = value;
 				SwapTabPage(m_TabPages[m_SelectedIndex]);
 				this.Invalidate();
@@ -333,7 +332,7 @@ namespace TeldaLix.UserControls
 				// the page below it.
 				g.DrawLine( SelectedTabOutline, new Point(XPos, Page.TabHeight), new Point(XPos + Page.TabWidth, Page.TabHeight));
 				// Draw the tab text
-				g.DrawString(Page.Text, Font, Brushes.Black, new RectangleF(new Point(XPos + 6, 3), new Size(Page.TabWidth - 6, Page.TabHeight)), StringFormat);
+				g.DrawString(Page.Text, Font, Brushes.Black, new RectangleF(new Point(XPos + HORIZONTAL_TEXT_OFFSET, VERTICAL_TEXT_OFFSET), new Size(Page.TabWidth - 6, Page.TabHeight)), StringFormat);
 				// Finally store the position of the selected tabs boundary for hit detection purposes
 				Page.TabBoundary = rect;
 				if (Page.CanClose)
@@ -344,11 +343,11 @@ namespace TeldaLix.UserControls
 
 				// Deselected tabs start 1 pixel lower and are 2 pixels shorter than selected ones,
 				// so the selected tab stands out.
-				Rectangle rect = new Rectangle(new Point(XPos, 2), new Size( Page.TabWidth ,Page.TabHeight-2));
+				Rectangle rect = new Rectangle(new Point(XPos, 2), new Size( Page.TabWidth ,Page.TabHeight-DESELECTED_TAB_HEIGHT_REDUCTION));
 				g.FillRectangle(DeselectedTabInterior,rect);
 				g.DrawRectangle(Pens.Black , rect);
 				// Draw the tab text
-				g.DrawString(Page.Text, Font, Brushes.Black, new RectangleF(new Point(XPos + 6, 3), new Size(Page.TabWidth - 6, Page.TabHeight)), StringFormat);
+				g.DrawString(Page.Text, Font, Brushes.Black, new RectangleF(new Point(XPos + HORIZONTAL_TEXT_OFFSET, VERTICAL_TEXT_OFFSET), new Size(Page.TabWidth - 6, Page.TabHeight)), StringFormat);
 				// Finally store the position of the tabs boundary for hit detection purposes
 				Page.TabBoundary = rect;
 			}
@@ -398,13 +397,11 @@ namespace TeldaLix.UserControls
 				{
 					if ( i > 0 )
 					{
-						TabPage NextPage = m_TabPages[i - 1];
-						SwapTabPage(NextPage);
+						SwapTabPage(m_TabPages[i - 1]);
 					}
 					else if ( i < m_TabPages.Count - 1 )
 					{
-						TabPage NextPage = m_TabPages[i + 1];
-						SwapTabPage(NextPage);
+						SwapTabPage(m_TabPages[i + 1]);
 					}
 					else
 					{

@@ -83,8 +83,7 @@ namespace TeldaLix.UserControls
 				// shows or hides without waiting for a paint message.
 				m_Enabled = value;
 				Graphics g = this.CreateGraphics();
-				PaintEventArgs e = new PaintEventArgs(g, this.ClientRectangle);
-				this.OnPaint(e);
+				this.OnPaint(new PaintEventArgs(g, this.ClientRectangle));
 				g.Dispose();
 			}
 		}
@@ -185,15 +184,15 @@ namespace TeldaLix.UserControls
 		{
 			get
 			{
-				string path = "";
+				string references = "";
 
 				// The getter only joins the stored pairs, so each one must already end in '¬'.
 				foreach (string s in m_UserControlReferences)
 				{
-					path += s;
+					references += s;
 				}
 
-				return path;
+				return references;
 			}
 			set
 			{
@@ -202,18 +201,18 @@ namespace TeldaLix.UserControls
 					// Because of the trailing '¬', the example gives 5 pieces: "a.dll", "N.C",
 					// "b.dll", "N.D", "". Stopping at Length - 1 skips that last empty piece and
 					// reads the pairs (0,1) and (2,3).
-					string[] codeSegments = value.Split('¬');
+					string[] referenceParts = value.Split('¬');
 
-					for(int i = 0; i < (codeSegments.Length - 1); i += 2)
+					for(int i = 0; i < (referenceParts.Length - 1); i += 2)
 					{
 						// Each pair loads on its own, so one missing or broken file does not stop
 						// the others from loading.
 						try
 						{
-							Assembly a = Assembly.LoadFile(codeSegments[i]);
+							Assembly a = Assembly.LoadFile(referenceParts[i]);
 							DesignerUserControl userControl = new DesignerUserControl();
-							userControl.WrappedTool = (Control)a.CreateInstance(codeSegments[i+1]);
-							userControl.AssemblyPath = codeSegments[i];
+							userControl.WrappedTool = (Control)a.CreateInstance(referenceParts[i+1]);
+							userControl.AssemblyPath = referenceParts[i];
 							ToolBoxEntry entry = new ToolBoxEntry();
 							entry.ToolName = userControl.WrappedTool.GetType().Name;
 							entry.Tool = userControl;
@@ -222,13 +221,13 @@ namespace TeldaLix.UserControls
 							m_CustomToolAdded = true;
 							// Re-records the pair in the same format so the getter can write it
 							// back out for the next session.
-							m_UserControlReferences.Add(userControl.AssemblyPath + "¬" + codeSegments[i+1] + "¬");
+							m_UserControlReferences.Add(userControl.AssemblyPath + "¬" + referenceParts[i+1] + "¬");
 							
 							this.Invalidate();
 						}
 						catch
 						{
-							MessageBox.Show("Cannot initialize custom tool for toolbox. File: " + codeSegments[i] + " missing or corrupt", "Information", 
+							MessageBox.Show("Cannot initialize custom tool for toolbox. File: " + referenceParts[i] + " missing or corrupt", "Information", 
 												MessageBoxButtons.OK, MessageBoxIcon.Information);
 						}
 					}
@@ -323,9 +322,9 @@ namespace TeldaLix.UserControls
 						// Only one image list per form, detected the same way as the menu strip.
 						bool toolAdded = false;
 
-						foreach(ListViewItem itemF in m_CComponentListView.Items)
+						foreach(ListViewItem item in m_CComponentListView.Items)
 						{
-							if(itemF.SubItems[1].Text == entry.ToolName)
+							if(item.SubItems[1].Text == entry.ToolName)
 							{
 								toolAdded = true;
 								break;
@@ -506,11 +505,11 @@ namespace TeldaLix.UserControls
 					}
 
 					// add tool names to collection
-					AddToolDialog newTool = new AddToolDialog(userControlAssembly, ts);
+					AddToolDialog addToolDialog = new AddToolDialog(userControlAssembly, ts);
 
-					if (newTool.ShowDialog() == DialogResult.OK)
+					if (addToolDialog.ShowDialog() == DialogResult.OK)
 					{
-						foreach (object tn in newTool.CheckedItems)
+						foreach (object tn in addToolDialog.CheckedItems)
 						{
 							// Each checked type is created on its own, so one failing type does
 							// not stop the others.
@@ -519,11 +518,11 @@ namespace TeldaLix.UserControls
 								DesignerUserControl userControl = new DesignerUserControl();
 								userControl.WrappedTool = (Control)userControlAssembly.CreateInstance(tn.ToString());
 								userControl.AssemblyPath = fileDialog.FileName;
-								ToolBoxEntry toolBox = new ToolBoxEntry();
-								toolBox.ToolName = userControl.WrappedTool.GetType().Name;
-								toolBox.Tool = userControl;
+								ToolBoxEntry entry = new ToolBoxEntry();
+								entry.ToolName = userControl.WrappedTool.GetType().Name;
+								entry.Tool = userControl;
 
-								m_Tools.Add(toolBox);
+								m_Tools.Add(entry);
 								m_CustomToolAdded = true;
 								m_UserControlReferences.Add(userControl.AssemblyPath + "¬" + tn.ToString() + "¬");
 								
@@ -791,10 +790,10 @@ namespace TeldaLix.UserControls
 			entry30.Tool=new DesignerTreeView();
 			m_Tools.Add(entry30);
 
-			ToolBoxEntry entry32 = new ToolBoxEntry();
-			entry32.ToolName="VScrolBar";
-			entry32.Tool=new DesignerVScrollBar();
-			m_Tools.Add(entry32);
+			ToolBoxEntry entry31 = new ToolBoxEntry();
+			entry31.ToolName="VScrolBar";
+			entry31.Tool=new DesignerVScrollBar();
+			m_Tools.Add(entry31);
 		}
 
 		private void m_CVScrollBar_ValueChanged(object sender, EventArgs e)

@@ -213,11 +213,11 @@ namespace TeldaLix.UserControls
 			m_DockControls.Remove(RetrieveSelectedDockControl(Title));
 			
 			// Every child is cast to DerivedLabel, so the strip must hold only these labels.
-			foreach(DerivedLabel foundDock in this.Controls)
+			foreach(DerivedLabel TitleLabel in this.Controls)
 			{
-				if(foundDock.Text == Title)
+				if(TitleLabel.Text == Title)
 				{
-					this.Controls.Remove(foundDock);
+					this.Controls.Remove(TitleLabel);
 					break;
 				}
 			}
@@ -240,10 +240,9 @@ namespace TeldaLix.UserControls
 		
 		public void UpdateNewSize(string Title)
 		{
-			DockableControl tmpCtrl = RetrieveSelectedDockControl(Title);
 			// Stores the sliding control's current width on the stored panel, so a resize is
 			// remembered for its next showing.
-			tmpCtrl.Width =  m_SlidingControl.Width;
+			RetrieveSelectedDockControl(Title).Width =  m_SlidingControl.Width;
 		}
 		
 		public void SetNewSelection()
@@ -272,8 +271,7 @@ namespace TeldaLix.UserControls
 		
 		public void AddControlToDockControl(string Title, Control Ctrl)
 		{
-			DockableControl tmpCtrl = RetrieveSelectedDockControl(Title);
-			tmpCtrl.AddControl(Ctrl);
+			RetrieveSelectedDockControl(Title).AddControl(Ctrl);
 		}
 		
 		public void Reset()
