@@ -559,7 +559,6 @@ namespace TeldaLix.Managers
 		{
 			FileIO		Input = null;
 			FileIO		BaseTypeInfo = null;
-			CodeCompletionUserTypeInfo TempEntry = MainEntry;
 			bool Processed = false;
 
 			m_ParentList.Clear();
@@ -639,8 +638,6 @@ namespace TeldaLix.Managers
 			{
 				if (BaseTypeInfo != null) BaseTypeInfo.CloseAll();
 				if (Input != null) Input.CloseAll();
-
-				MainEntry = TempEntry;
 			}
 		}
         
@@ -880,10 +877,9 @@ namespace TeldaLix.Managers
 		/// </summary>
 		private void FindClassStart(int LineNumber, bool ClassEnd)
 		{
-			string Member ="";
+			string Line ="";
 			int	OldLineNumber = LineNumber;
-			int OldClassStartLine = 0;
-			int Lines = m_SourceCodeLines.Count;
+			int LineCount = m_SourceCodeLines.Count;
 			int ClassIndex;
 			int TypeIndex;
 
@@ -896,36 +892,36 @@ namespace TeldaLix.Managers
 			// the code            //
 			/////////////////////////
 
-			Member = m_SourceCodeLines[m_LastClassStartLine];
+			Line = m_SourceCodeLines[m_LastClassStartLine];
 			bool FoundClass = false;
 
 			// The cached declaration is only tried when it lies above the cursor with no other
 			// class declaration in between.
 			if (m_LastClassStartLine > LineNumber || ClassDeclarationBetween(m_LastClassStartLine + 1, LineNumber))
 			{
-				Member = "";
+				Line = "";
 			}
 
-			if (Member.Length > 6 && Member.IndexOf(";") == -1 && Member.IndexOf("class") != -1 && Member.IndexOf("(") == -1)
+			if (Line.Length > 6 && Line.IndexOf(";") == -1 && Line.IndexOf("class") != -1 && Line.IndexOf("(") == -1)
 			{
-				Member = Member.TrimStart(new char[]{' ','\t'});
+				Line = Line.TrimStart(new char[]{' ','\t'});
 
-				if (Member.StartsWith("public") || Member.StartsWith("private") || Member.StartsWith("class") || Member.StartsWith("protected") || Member.StartsWith("internal"))
+				if (Line.StartsWith("public") || Line.StartsWith("private") || Line.StartsWith("class") || Line.StartsWith("protected") || Line.StartsWith("internal"))
 				{
 					//	Get Class Name
 					try
 					{
-						ClassIndex = Member.IndexOf("class") + 6;
+						ClassIndex = Line.IndexOf("class") + 6;
 						m_ClassName = "";
-						m_ClassName = Member.Substring(ClassIndex, Member.IndexOf(" ", ClassIndex) - ClassIndex);
+						m_ClassName = Line.Substring(ClassIndex, Line.IndexOf(" ", ClassIndex) - ClassIndex);
 					}
 					catch
 					{
 						try
 						{
-							TypeIndex = Member.IndexOf("class") + 6;
+							TypeIndex = Line.IndexOf("class") + 6;
 							m_ClassName = "";
-							m_ClassName = Member.Substring(TypeIndex, Member.Length - TypeIndex);
+							m_ClassName = Line.Substring(TypeIndex, Line.Length - TypeIndex);
 						}
 						catch
 						{}
@@ -950,28 +946,28 @@ namespace TeldaLix.Managers
 			{
 				do
 				{
-					Member = m_SourceCodeLines[LineNumber];
+					Line = m_SourceCodeLines[LineNumber];
 
-					if (Member.Length > 6 && Member.IndexOf(";") == -1 && Member.IndexOf("class") != -1 && Member.IndexOf("(") == -1)
+					if (Line.Length > 6 && Line.IndexOf(";") == -1 && Line.IndexOf("class") != -1 && Line.IndexOf("(") == -1)
 					{
-						Member = Member.TrimStart(new char[]{' ','\t'});
+						Line = Line.TrimStart(new char[]{' ','\t'});
 
-						if (Member.StartsWith("public") || Member.StartsWith("private") || Member.StartsWith("class") || Member.StartsWith("protected") || Member.StartsWith("internal"))
+						if (Line.StartsWith("public") || Line.StartsWith("private") || Line.StartsWith("class") || Line.StartsWith("protected") || Line.StartsWith("internal"))
 						{
 							//	Get Class Name
 							try
 							{
-								ClassIndex = Member.IndexOf("class") + 6;
+								ClassIndex = Line.IndexOf("class") + 6;
 								m_ClassName = "";
-								m_ClassName = Member.Substring(ClassIndex, Member.IndexOf(" ", ClassIndex) - ClassIndex);
+								m_ClassName = Line.Substring(ClassIndex, Line.IndexOf(" ", ClassIndex) - ClassIndex);
 							}
 							catch
 							{
 								try
 								{
-									TypeIndex = Member.IndexOf("class") + 6;
+									TypeIndex = Line.IndexOf("class") + 6;
 									m_ClassName = "";
-									m_ClassName = Member.Substring(TypeIndex, Member.Length - TypeIndex);
+									m_ClassName = Line.Substring(TypeIndex, Line.Length - TypeIndex);
 								}
 								catch
 								{}
@@ -989,7 +985,7 @@ namespace TeldaLix.Managers
 
 			// When neither search moves m_StartLine off zero, it is pushed to the end of the
 			// buffer, so later body scans cover no lines.
-			if (m_StartLine == OldClassStartLine)
+			if (m_StartLine == 0)
 			{
 				m_StartLine = m_SourceCodeLines.Count;
 			}
@@ -1004,13 +1000,13 @@ namespace TeldaLix.Managers
 
 				for (;LineNumber<HighLineEnd;LineNumber++)
 				{
-					Member = m_SourceCodeLines[LineNumber];
+					Line = m_SourceCodeLines[LineNumber];
 
-					if (Member.Length > 6 && Member.IndexOf(";") == -1 && Member.IndexOf("class") != -1 && Member.IndexOf("(") == -1)
+					if (Line.Length > 6 && Line.IndexOf(";") == -1 && Line.IndexOf("class") != -1 && Line.IndexOf("(") == -1)
 					{
-						Member = Member.TrimStart(new char[]{' ','\t'});
+						Line = Line.TrimStart(new char[]{' ','\t'});
 
-						if (Member.StartsWith("public") || Member.StartsWith("private") || Member.StartsWith("class") || Member.StartsWith("protected") || Member.StartsWith("internal"))
+						if (Line.StartsWith("public") || Line.StartsWith("private") || Line.StartsWith("class") || Line.StartsWith("protected") || Line.StartsWith("internal"))
 						{
 							m_EndLine = LineNumber;
 
@@ -1034,7 +1030,7 @@ namespace TeldaLix.Managers
 				}
 			}
 
-			if (LineNumber == Lines)
+			if (LineNumber == LineCount)
 			{
 				m_EndLine = m_SourceCodeLines.Count;
 			}
@@ -1505,9 +1501,7 @@ namespace TeldaLix.Managers
 				{
 					Index += "using ".Length;
 
-					string Temp = Line.Substring(Index, Line.Length - 1 - Index);
-
-                    m_UsingCollection.Add(Temp);
+                    m_UsingCollection.Add(Line.Substring(Index, Line.Length - 1 - Index));
 				}
 			}
 		}
@@ -1562,9 +1556,7 @@ namespace TeldaLix.Managers
                 {
                     Index += "using ".Length;
                     
-					string Temp = Line.Substring(Index, Line.Length - 1 - Index);
-
-					m_UsingCollection.Add(Temp);
+					m_UsingCollection.Add(Line.Substring(Index, Line.Length - 1 - Index));
                 }
             }
 			if (Namespace != "")
@@ -1583,7 +1575,7 @@ namespace TeldaLix.Managers
 		/// </summary>
 		private string RetrieveNamespace(string Name)
 		{
-			string NameSpace = "";
+			string FoundNamespace = "";
 
 			foreach (string Namespace in m_UsingCollection)
 			{
@@ -1597,7 +1589,7 @@ namespace TeldaLix.Managers
 
                         foreach (FileInfo Info in FInfo)
                         {
-                            NameSpace = Namespace;
+                            FoundNamespace = Namespace;
                             break;
                         }
                     }
@@ -1609,16 +1601,16 @@ namespace TeldaLix.Managers
 
                         foreach (FileInfo Info in FInfo)
                         {
-                            NameSpace = Namespace;
+                            FoundNamespace = Namespace;
                             break;
                         }
                     }
                 }
                 catch {}
 
-				if (NameSpace != "") break;
+				if (FoundNamespace != "") break;
 			}
-			return(NameSpace);
+			return(FoundNamespace);
 		}
 
 		/// <summary>
@@ -1723,47 +1715,47 @@ namespace TeldaLix.Managers
 		{
 			try
 			{
-				int LeftParenIndex = 0;
+				int TypeEndIndex = 0;
 				int LowIndex = 0;
-				bool DotOps =false;
+				bool TypeIsQualified =false;
 				
 				Match NameMatch = Regex.Match(Line, @"\b" + Name + @"\b");
 
-				LeftParenIndex = NameMatch.Index;
+				TypeEndIndex = NameMatch.Index;
 
-				if (LeftParenIndex != 0)
+				if (TypeEndIndex != 0)
 				{
 					// Index - 2 is the last character of the type, skipping the single space
 					// between the type and the name.
-					LeftParenIndex -= 2;
+					TypeEndIndex -= 2;
 
-					for (int t=LeftParenIndex;t>=0;t--)
+					for (int t=TypeEndIndex;t>=0;t--)
 					{
 						if (Line[t] == ' ' || Line[t] == '(' || Line[t] == ',')
 						{
 							LowIndex = t + 1;
 							break;
 						}
-						else if (!DotOps && Line[t] == '.')
+						else if (!TypeIsQualified && Line[t] == '.')
 						{
-							DotOps = true;
+							TypeIsQualified = true;
 						}
 					}
 
-					LeftParenIndex++;
+					TypeEndIndex++;
 
-					string Temp = Line.Substring(LowIndex,LeftParenIndex - LowIndex);
+					string TypeName = Line.Substring(LowIndex,TypeEndIndex - LowIndex);
 
-					if (Temp.EndsWith("[]") && !DotOps)
+					if (TypeName.EndsWith("[]") && !TypeIsQualified)
 					{
 						if (m_ArrayTypeIndex)
 						{
-							return(Temp.Replace("[]",""));
+							return(TypeName.Replace("[]",""));
 						}
-						return(Temp.Replace("[]",""));
+						return(TypeName.Replace("[]",""));
 					}
 
-					if (DotOps)
+					if (TypeIsQualified)
 					{
 						// LastIndexOf looks across the whole line, so the namespace cut assumes no
 						// '.' appears after this parameter's type.
@@ -1772,9 +1764,9 @@ namespace TeldaLix.Managers
 						m_UsingCollection.Clear();
 						m_UsingCollection.Add(Line.Substring(LowIndex, Index - LowIndex));
 
-						return(Line.Substring(Index + 1, LeftParenIndex - (Index + 1)));
+						return(Line.Substring(Index + 1, TypeEndIndex - (Index + 1)));
 					}
-					return(Temp);
+					return(TypeName);
 				}
 				return("");
 			}
@@ -1796,30 +1788,30 @@ namespace TeldaLix.Managers
 			// handled by ExtractTypeFromArguments.
 			m_StartLine++;
 
-			string TempLine;
+			string LineText;
 			string ItemType;
 			string[] Parts;
-			int Line = m_StartLine;
+			int LineIndex = m_StartLine;
 			
 			ItemType = "";
-			TempLine = "";
+			LineText = "";
 			
-			for (;Line<=m_EndLine;Line++)
+			for (;LineIndex<=m_EndLine;LineIndex++)
 			{
-				TempLine = m_SourceCodeLines[Line];
+				LineText = m_SourceCodeLines[LineIndex];
 				
-				if (TempLine.Length > 5)
+				if (LineText.Length > 5)
 				{
-					if (!TempLine.TrimStart(new char[]{'\t',' '}).StartsWith("//"))
+					if (!LineText.TrimStart(new char[]{'\t',' '}).StartsWith("//"))
 					{
 						try
 						{
-							Match NameMatch = Regex.Match(TempLine, @"\b" + Name + @"\b");
+							Match NameMatch = Regex.Match(LineText, @"\b" + Name + @"\b");
 
-							if (NameMatch.Index != 0 && TypeTest(TempLine, NameMatch.Index))
+							if (NameMatch.Index != 0 && TypeTest(LineText, NameMatch.Index))
 							{
-								TempLine = TempLine.TrimStart(new char[]{'\t',' '});
-								Parts = TempLine.Split(' ');
+								LineText = LineText.TrimStart(new char[]{'\t',' '});
+								Parts = LineText.Split(' ');
 
 								// The type is the first token that is not a modifier. For example,
 								// "private static Font f;" gives "Font". Only two leading
@@ -1887,12 +1879,12 @@ namespace TeldaLix.Managers
                 try
                 {
                     FileIO DatabaseIO = new FileIO(DatabasePath, Access.OpenTextRead);
-                    string ClassName = DatabaseIO.ReadLineOfText();
+                    string ConstructorLine = DatabaseIO.ReadLineOfText();
                     DatabaseIO.CloseAll();
 
-                    if (ClassName != "NONE")
+                    if (ConstructorLine != "NONE")
                     {
-                        CTypeInfo.AddConstructors(ClassName);
+                        CTypeInfo.AddConstructors(ConstructorLine);
                     }
                     return(true);
                 }
@@ -1963,11 +1955,11 @@ namespace TeldaLix.Managers
 
 					string MemberLookup = ":" + m_MemberTokens[MemberCount].TrimEnd(new char[4]{'(',')','[',']'}) + ":";
 				
-					foreach (string Members in DatabaseFile)
+					foreach (string MemberLine in DatabaseFile)
 					{	
-						if (Members.IndexOf(MemberLookup) != -1)
+						if (MemberLine.IndexOf(MemberLookup) != -1)
 						{
-							string[] Parts = Members.Split(':');
+							string[] Parts = MemberLine.Split(':');
 
                             if (Parts[1] == "void")
                             {
@@ -2000,11 +1992,11 @@ namespace TeldaLix.Managers
 
 						string MemberLookup = ":" + m_MemberTokens[MemberCount].TrimEnd(new char[4]{'(',')','[',']'}) + ":";
 
-						foreach (string Members in DatabaseFile)
+						foreach (string MemberLine in DatabaseFile)
 						{	
-							if (Members.IndexOf(MemberLookup) != -1)
+							if (MemberLine.IndexOf(MemberLookup) != -1)
 							{
-								string[] Parts = Members.Split(':');
+								string[] Parts = MemberLine.Split(':');
 
                                 if (Parts[1] == "void")
                                 {
@@ -2030,13 +2022,13 @@ namespace TeldaLix.Managers
 				string[] DatabaseFile = DatabaseIO.ReadTextFileToArray();
 				DatabaseIO.CloseAll();
 
-				foreach (string Members in DatabaseFile)
+				foreach (string MemberLine in DatabaseFile)
 				{
-					if (!BaseTypes && Members == "******") break;
+					if (!BaseTypes && MemberLine == "******") break;
 
-					if (Members != "******")
+					if (MemberLine != "******")
 					{
-                        CTypeInfo.AddEntry(Members);
+                        CTypeInfo.AddEntry(MemberLine);
 					}
 				}
 				CTypeInfo.AutoSizeControl();
@@ -2471,11 +2463,11 @@ namespace TeldaLix.Managers
                 return;
             }
 
-			foreach (string Files in DllFiles)
+			foreach (string DllFile in DllFiles)
 			{
 				try
 				{
-					Assembly MyAssembly = Assembly.LoadFile(Files);
+					Assembly MyAssembly = Assembly.LoadFile(DllFile);
 					Type[] MyTypes = MyAssembly.GetTypes();
 
 					foreach (Type MyType in MyTypes)

@@ -64,8 +64,8 @@ namespace TeldaLix.Managers
 		}
 		public int SlidingSpeed
 		{
-			get { return SLIDING_SPEED; }
-			set { SLIDING_SPEED = value; }
+			get { return m_SlidingSpeed; }
+			set { m_SlidingSpeed = value; }
 		}
 		public Form MainApplicationForm 
 		{
@@ -94,8 +94,8 @@ namespace TeldaLix.Managers
 		private int m_LastSizePosition = 0;
 		private int m_SlidingIncrement = 0;
 		private int m_AccumulatedOffset = 0;
-		private int m_LeftUnpinnedDockAreaCount = 0;
-		private int SLIDING_SPEED = 3;
+		private int m_TicksOutsideUnpinnedDock = 0;
+		private int m_SlidingSpeed = 3;
 		private UnpinnedDockIndicator m_LeftUnpinnedDockIndicator = null;
 		private UnpinnedDockIndicator m_RightUnpinnedDockIndicator = null;
 		private UnpinnedDockIndicator m_LeftUnpinnedDummyIndicator = null;
@@ -429,15 +429,15 @@ namespace TeldaLix.Managers
 			if ((m_UnpinnedDockScreenArea.Contains(Cursor.Position)) || (m_UserSizingUnpinned))
 			{
 				// Any tick inside the area, or during a resize drag, restarts the count.
-				m_LeftUnpinnedDockAreaCount = 0;
+				m_TicksOutsideUnpinnedDock = 0;
 			}
 			else
 			{
-				m_LeftUnpinnedDockAreaCount += 1;
+				m_TicksOutsideUnpinnedDock += 1;
 			}
 			// The timer ticks every 100 ms. Seven consecutive ticks with the cursor outside the
 			// panel area, about 700 ms, retract the panel.
-			if (m_LeftUnpinnedDockAreaCount == 7)
+			if (m_TicksOutsideUnpinnedDock == 7)
 			{
 				m_UnpinnedDelayCloseTimer.Stop();
 				// Marks the retract as coming from the mouse leaving. SlideUnpinned then reopens a
@@ -534,7 +534,7 @@ namespace TeldaLix.Managers
 				//Get the control are of unpinned dock ...
 				CalcUnpinnedDockScreenArea();	
 				//Start slide close timer ...
-				m_LeftUnpinnedDockAreaCount = 0;
+				m_TicksOutsideUnpinnedDock = 0;
 				//Force redraw of control to appear on all
 				//platforms correctly.
 				m_UnpinnedDock.Width = m_UnpinnedDock.Width + 1;					
@@ -549,7 +549,7 @@ namespace TeldaLix.Managers
 				//Get the control are of unpinned dock ...
 				CalcUnpinnedDockScreenArea();	
 				//Start slide close timer ...
-				m_LeftUnpinnedDockAreaCount = 0;
+				m_TicksOutsideUnpinnedDock = 0;
 				//Force redraw of control to appear on all
 				//platforms correctly.
 				m_UnpinnedDock.Width = m_UnpinnedDock.Width + 1;					
@@ -743,7 +743,7 @@ namespace TeldaLix.Managers
 		private bool SwapWithinSameSplitContainer(Control DockControl)
 		{
 			DockableEntry SwapWith = (DockableEntry)m_DockableControls[m_LastDockEntryIndex];
-			if ((DockControl.Parent != (Control)m_MainApplicationForm) && (DockControl.Parent.GetType().Name != "FloatingDock") && (SwapWith.Control.Parent.Parent == DockControl.Parent.Parent))
+			if ((DockControl.Parent != m_MainApplicationForm) && (DockControl.Parent.GetType().Name != "FloatingDock") && (SwapWith.Control.Parent.Parent == DockControl.Parent.Parent))
 			{
 				SplitContainer SC = (SplitContainer)DockControl.Parent.Parent;
 				if (((SC.Orientation == Orientation.Horizontal) && (m_CurrentDockStatus == DockStatus.Top || m_CurrentDockStatus == DockStatus.Bottom)) || ((SC.Orientation == Orientation.Vertical) && (m_CurrentDockStatus == DockStatus.Left || m_CurrentDockStatus == DockStatus.Right)))
@@ -776,9 +776,6 @@ namespace TeldaLix.Managers
 				Form TempFloatingDock = (Form)DockControl.Parent;
 				TempFloatingDock.Controls.Remove(DockControl);
 				TempFloatingDock.Close();
-				DockableEntry TempEntry;
-				TempEntry = new DockableEntry();
-				TempEntry.Control = (DockableControl)DockControl;
 				ChangeUndockedStatus(DockControl, false);
 			}
 			else if ((DockControl.Parent.Parent != null) && (DockControl.Parent.Parent.Parent != null) && (DockControl.Parent.Parent.Parent.GetType().Name == "SplitterPanel"))
@@ -1107,7 +1104,6 @@ namespace TeldaLix.Managers
 		/// </summary>
 		private Control RetrieveMainControl()
 		{
-			Control MainCtrl;
 			foreach (Control C in m_MainApplicationForm.Controls)
 			{
 				if ((C.Name != "UnpinnedDock")  && 
@@ -1118,8 +1114,7 @@ namespace TeldaLix.Managers
 					(C.GetType().Name != "ToolBar") &&
 					(C.GetType().Name != "StatusBar"))
 				{
-					MainCtrl = C;
-					return MainCtrl;
+					return C;
 				}
 			}
 			return null;
@@ -1232,7 +1227,7 @@ namespace TeldaLix.Managers
 				m_UnpinnedDock.Top = m_AccumulatedOffset;
 				// CancelDockSlide is called on every resize.
 				CancelDockSlide();
-				TempCodeCompletionManagementMember(MainControl);
+				PlaceCodeCompletionAboveMainControl(MainControl);
 
 				if (m_MainApplicationForm.WindowState == FormWindowState.Normal)
 				{
@@ -1248,7 +1243,7 @@ namespace TeldaLix.Managers
 		/// Moves the code completion label and list just in front of the main control in z-order,
 		/// so they draw above the editor.
 		/// </summary>
-		private void TempCodeCompletionManagementMember(Control MainControl)
+		private void PlaceCodeCompletionAboveMainControl(Control MainControl)
 		{
 			try
 			{
@@ -1324,7 +1319,7 @@ namespace TeldaLix.Managers
 						StopSlideTimer();
 						m_UnpinnedDockIndicatorSelected = UnpinnedDockIndicatorSelected.Right;
 						m_WaitForDockClose = true;
-						m_SlidingIncrement = SLIDING_SPEED;
+						m_SlidingIncrement = m_SlidingSpeed;
 						StartSlideTimer();
 					}
 					else
@@ -1341,7 +1336,7 @@ namespace TeldaLix.Managers
 						StopSlideTimer();
 						m_UnpinnedDockIndicatorSelected = UnpinnedDockIndicatorSelected.Left;
 						m_WaitForDockClose = true;
-						m_SlidingIncrement = -SLIDING_SPEED;
+						m_SlidingIncrement = -m_SlidingSpeed;
 						StartSlideTimer();
 					}
 					else
@@ -1365,7 +1360,7 @@ namespace TeldaLix.Managers
 			if ((!m_UnpinnedSlideTimer.Enabled) &&
 				(!m_DockSlideFullyExtended))
 			{
-				m_SlidingIncrement = SLIDING_SPEED;
+				m_SlidingIncrement = m_SlidingSpeed;
 				m_UnpinnedDock.Height = m_MainApplicationFormScreenArea.Height - m_AccumulatedOffset - m_StatusBarHeight;
 				m_UnpinnedDock.UnpinnedDockStatus = UnpinnedDockIndicatorSelected.Left;
 				m_LeftUnpinnedDockIndicator.SetNewSelection();
@@ -1374,12 +1369,12 @@ namespace TeldaLix.Managers
 			}
 			else if ((!m_UnpinnedSlideTimer.Enabled) && (m_DockSlideFullyExtended))
 			{
-				m_SlidingIncrement = -SLIDING_SPEED;
+				m_SlidingIncrement = -m_SlidingSpeed;
 				StartSlideTimer();
 			}
 			else if (m_UnpinnedSlideTimer.Enabled)
 			{
-				m_SlidingIncrement = -SLIDING_SPEED;
+				m_SlidingIncrement = -m_SlidingSpeed;
 				m_DockSlideInterrupted = true;
 				m_DockSlideFullyExtended = false;
 			}
@@ -1394,7 +1389,7 @@ namespace TeldaLix.Managers
 			if ((!m_UnpinnedSlideTimer.Enabled) &&
 				(!m_DockSlideFullyExtended))
 			{
-				m_SlidingIncrement = -SLIDING_SPEED;
+				m_SlidingIncrement = -m_SlidingSpeed;
 				// The right panel is reset to a third of the form width each time it opens, for
 				// example 400 px on a 1200 px form. It starts just inside the strip's left edge.
 				m_UnpinnedDock.Width = m_MainApplicationForm.Width / 3;
@@ -1407,12 +1402,12 @@ namespace TeldaLix.Managers
 			}
 			else if ((!m_UnpinnedSlideTimer.Enabled) && (m_DockSlideFullyExtended))
 			{
-				m_SlidingIncrement = SLIDING_SPEED;
+				m_SlidingIncrement = m_SlidingSpeed;
 				StartSlideTimer();
 			}
 			else if (m_UnpinnedSlideTimer.Enabled)
 			{
-				m_SlidingIncrement = SLIDING_SPEED;
+				m_SlidingIncrement = m_SlidingSpeed;
 				m_DockSlideInterrupted = true;
 				m_DockSlideFullyExtended = false;
 			}
@@ -1686,7 +1681,6 @@ namespace TeldaLix.Managers
 					for (int j = 0; j < m_SplitContainers.Count; j++)
 					{
 						SplitContainer CheckSC = (SplitContainer)m_SplitContainers[j];
-						RestoreSplitContainerExtraInfo NewRestoreInfo = (RestoreSplitContainerExtraInfo)CheckSC.Tag;
 						if (RestoreInfo.ParentName == CheckSC.Name)
 						{
 							// A panel value other than 1 or 2 leaves the container unattached.
@@ -1753,7 +1747,6 @@ namespace TeldaLix.Managers
 					for (int j = 0; j < m_SplitContainers.Count; j++)
 					{
 						SplitContainer CheckSC = (SplitContainer)m_SplitContainers[j];
-						RestoreSplitContainerExtraInfo NewRestoreInfo = (RestoreSplitContainerExtraInfo)CheckSC.Tag;
 						if (RestoreInfo.ParentName == CheckSC.Name)
 						{
 							if (RestoreInfo.Panel == 1)
@@ -1785,8 +1778,8 @@ namespace TeldaLix.Managers
 			// The three passes below remove entries from m_SplitContainers as they go. This
 			// copy is added back at the end so the list is complete again for saving and later
 			// drags.
-			SplitContainer [] Temp = new SplitContainer[m_SplitContainers.Count];
-			m_SplitContainers.CopyTo(Temp);
+			SplitContainer [] AllSplitContainers = new SplitContainer[m_SplitContainers.Count];
+			m_SplitContainers.CopyTo(AllSplitContainers);
 			try
 			{
 				// Setting SplitterDistance fires SizeChanged on the dock controls. While this flag
@@ -1831,12 +1824,12 @@ namespace TeldaLix.Managers
 					SC.SplitterDistance = SavedInfo.Distance;
 					m_SplitContainers.Remove(SC);
 				}
-				m_SplitContainers.AddRange(Temp);
+				m_SplitContainers.AddRange(AllSplitContainers);
 			}
 			catch
 			{
 				m_SplitContainers.Clear();
-				m_SplitContainers.AddRange(Temp);
+				m_SplitContainers.AddRange(AllSplitContainers);
 				MessageBox.Show("A critical error has occurred when attempting to set split container distance.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			}
 			m_RestoringState = false;
@@ -2216,42 +2209,42 @@ namespace TeldaLix.Managers
 			this.MainApplicationForm = MainApplicationForm;
 			try
 			{
-				string TempString = "";
+				string Value = "";
 				// Discards the "START OF MAIN FORM" tag line.
-				string TempString_Temp = DockState.ReadLineOfText();
+				string Line = DockState.ReadLineOfText();
 				// Parse out the left location of main form ...
-				TempString_Temp = DockState.ReadLineOfText();
+				Line = DockState.ReadLineOfText();
 				// Takes the text after the last colon and skips the colon and the following space,
 				// so "Left  : 120" gives "120". Every field line must keep the "label: value" form
 				// that SaveState writes.
-				TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-				m_MainApplicationForm.Left = Convert.ToInt32(TempString);
+				Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+				m_MainApplicationForm.Left = Convert.ToInt32(Value);
 				
 				// Parse out the top location of the main form ...
-				TempString_Temp = DockState.ReadLineOfText();
-				TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-				m_MainApplicationForm.Top = Convert.ToInt32(TempString);
+				Line = DockState.ReadLineOfText();
+				Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+				m_MainApplicationForm.Top = Convert.ToInt32(Value);
 				
 				// Parse out the width of the main form ...
-				TempString_Temp = DockState.ReadLineOfText();
-				TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-				m_MainApplicationForm.Width = Convert.ToInt32(TempString);
+				Line = DockState.ReadLineOfText();
+				Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+				m_MainApplicationForm.Width = Convert.ToInt32(Value);
 
 				// Parse out the height of main form ...
-				TempString_Temp = DockState.ReadLineOfText();
-				TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-				m_MainApplicationForm.Height = Convert.ToInt32(TempString);
+				Line = DockState.ReadLineOfText();
+				Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+				m_MainApplicationForm.Height = Convert.ToInt32(Value);
 				m_LastMainFormLocation = m_MainApplicationForm.Location;
 				m_LastMainFormSize = m_MainApplicationForm.Size;
 
 				// Parse out window state (maximized, normal, minimized) of main form ...
-				TempString_Temp = DockState.ReadLineOfText();
-				TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-				if (TempString == "Maximized")
+				Line = DockState.ReadLineOfText();
+				Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+				if (Value == "Maximized")
 				{
 					m_InitialMainFormWindowState = FormWindowState.Maximized;
 				}
-				else if (TempString == "Minimized")
+				else if (Value == "Minimized")
 				{
 					m_InitialMainFormWindowState = FormWindowState.Minimized;
 				}
@@ -2261,8 +2254,8 @@ namespace TeldaLix.Managers
 				}
 
 				//Closing main form tag and start of dockable controls tag ...
-				TempString_Temp = DockState.ReadLineOfText();
-				TempString_Temp = DockState.ReadLineOfText();
+				Line = DockState.ReadLineOfText();
+				Line = DockState.ReadLineOfText();
 				
 				while (true)
 				{
@@ -2271,46 +2264,46 @@ namespace TeldaLix.Managers
 					RestoreInfo = new RestoreDockControlExtraInfo();
 
 					//Name of the docking control or ending tag ...
-					TempString_Temp = DockState.ReadLineOfText();
-					if (TempString_Temp == "END OF DOCKABLE CONTROLS")
+					Line = DockState.ReadLineOfText();
+					if (Line == "END OF DOCKABLE CONTROLS")
 					{
 						break;
 					}
 					
 					// The control's Name and Title both take the saved name.
 					// AddControlsToDockControls later matches content by this Name.
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-					DockCtrl.Name = TempString;
-					DockCtrl.Title = TempString;
-					TempString_Temp = DockState.ReadLineOfText();
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+					DockCtrl.Name = Value;
+					DockCtrl.Title = Value;
+					Line = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 
 					//Status for the dock control (docked (normal), undocked, or locked)
-					RestoreInfo.DockStatus = TempString;
-					TempString_Temp = DockState.ReadLineOfText();
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					RestoreInfo.DockStatus = Value;
+					Line = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 					//Parent for the docking control ...
-					RestoreInfo.ParentName = TempString;
-					TempString_Temp = DockState.ReadLineOfText();
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					RestoreInfo.ParentName = Value;
+					Line = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 					//Panel the Docking control is in ...
-					RestoreInfo.Panel = Convert.ToInt32(TempString);
-					TempString_Temp = DockState.ReadLineOfText();
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					RestoreInfo.Panel = Convert.ToInt32(Value);
+					Line = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 					//X-Coordinate of the Dock Control (screen area) ...
-					DockCtrl.Left = Convert.ToInt32(TempString);
-					TempString_Temp = DockState.ReadLineOfText();
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					DockCtrl.Left = Convert.ToInt32(Value);
+					Line = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 					//Y-Coordinate of the Dock Control (screen area) ...
-					DockCtrl.Top = Convert.ToInt32(TempString);
-					TempString_Temp = DockState.ReadLineOfText();
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					DockCtrl.Top = Convert.ToInt32(Value);
+					Line = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 					//Dock Control's Width ...
-					DockCtrl.Width = Convert.ToInt32(TempString);
-					TempString_Temp = DockState.ReadLineOfText();
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					DockCtrl.Width = Convert.ToInt32(Value);
+					Line = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 					//Dock Controls's Height ...
-					DockCtrl.Height = Convert.ToInt32(TempString);
+					DockCtrl.Height = Convert.ToInt32(Value);
 					// Now set the extra info value and add the docking control to the dockable entry ...
 					DockCtrl.Tag = RestoreInfo;
 					// Tag must be set before the entry is added, because
@@ -2323,7 +2316,7 @@ namespace TeldaLix.Managers
 				}
 
 				//Now read start of split containers tag ...
-				TempString_Temp = DockState.ReadLineOfText();
+				Line = DockState.ReadLineOfText();
 
 				while (true)
 				{
@@ -2333,20 +2326,20 @@ namespace TeldaLix.Managers
 					RestoreInfo = new RestoreSplitContainerExtraInfo();
 
 					//Name of the split container or ending tag ...
-					TempString_Temp = DockState.ReadLineOfText();
-					if (TempString_Temp == "END OF SPLIT CONTAINERS")
+					Line = DockState.ReadLineOfText();
+					if (Line == "END OF SPLIT CONTAINERS")
 					{
 						//All split containers read, exit loop ...
 						break;
 					}
 					//Split container name ...
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-					SC.Name = TempString;
-					TempString_Temp = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+					SC.Name = Value;
+					Line = DockState.ReadLineOfText();
 					//Split container orientation ...
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 					// Any orientation text other than "Horizontal" is treated as Vertical.
-					if (TempString == "Horizontal")
+					if (Value == "Horizontal")
 					{
 						SC.Orientation = Orientation.Horizontal;
 					}
@@ -2354,20 +2347,20 @@ namespace TeldaLix.Managers
 					{
 						SC.Orientation = Orientation.Vertical;
 					}
-					TempString_Temp = DockState.ReadLineOfText();
+					Line = DockState.ReadLineOfText();
 					//Split container distance ...
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
 					// The distance is only stored here. SetCorrectSplitterDist applies it later,
 					// once the container has its real size.
-					RestoreInfo.Distance = Convert.ToInt32(TempString);
-					TempString_Temp = DockState.ReadLineOfText();
+					RestoreInfo.Distance = Convert.ToInt32(Value);
+					Line = DockState.ReadLineOfText();
 					//Split container parent ...
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-					RestoreInfo.ParentName = TempString;
-					TempString_Temp = DockState.ReadLineOfText();
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+					RestoreInfo.ParentName = Value;
+					Line = DockState.ReadLineOfText();
 					//Split container panel (1 or 2) exists in parent ...
-					TempString = TempString_Temp.Substring(TempString_Temp.LastIndexOf(":") + 2, TempString_Temp.Length - (TempString_Temp.LastIndexOf(":") + 2));
-					RestoreInfo.Panel = Convert.ToInt32(TempString);
+					Value = Line.Substring(Line.LastIndexOf(":") + 2, Line.Length - (Line.LastIndexOf(":") + 2));
+					RestoreInfo.Panel = Convert.ToInt32(Value);
 					SC.Tag = RestoreInfo;
 					
 					//Done with the split container restoration info. Save it to

@@ -36,7 +36,7 @@ namespace TeldaLix.Managers
 		private const string MENU_EVENTS_START = "//<MENU_EVENTS_START";
 		private const string MENU_EVENTS_END = "//>MENU_EVENTS_END";
 
-		private bool m_ResourceManager = false;
+		private bool m_ResourceManagerLineWritten = false;
 		private bool m_CreateMenuClickEvents;
 		private bool m_GenerateMenuStrip;
 
@@ -240,36 +240,36 @@ namespace TeldaLix.Managers
             ProcessFormControlsSubComponents();
 			ProcessFormComponents();
 
-			m_ResourceManager = false;
+			m_ResourceManagerLineWritten = false;
             
 		}
 
         //This routine reads the new form namespace from the designer form and updates the text area.
 		private void ProcessFormNamespace()
 		{
-		    PropertyDescriptor  nMethod;
+		    PropertyDescriptor  NamespaceProperty;
             
 			//Get the namespace
-			nMethod = TypeDescriptor.GetProperties(m_FDesignerForm).Find("Namespace", false);
+			NamespaceProperty = TypeDescriptor.GetProperties(m_FDesignerForm).Find("Namespace", false);
 
 			//Update the Form namespace if any changes were made via the form designer
-			m_CEditBox.FindReplace("namespace " + m_FormNamespace, "namespace " + (string) nMethod.GetValue(m_FDesignerForm));
-			m_FormNamespace = (string) nMethod.GetValue(m_FDesignerForm);
+			m_CEditBox.FindReplace("namespace " + m_FormNamespace, "namespace " + (string) NamespaceProperty.GetValue(m_FDesignerForm));
+			m_FormNamespace = (string) NamespaceProperty.GetValue(m_FDesignerForm);
 		}
 
         //This routine reads the new form name to process from the selected text in the text area.
 		private void ProcessFormName()
 		{
-		    PropertyDescriptor  nMethod;
+		    PropertyDescriptor  FormNameProperty;
             
 			//Get the new form name
-			nMethod = TypeDescriptor.GetProperties(m_FDesignerForm).Find("FormName", false);
+			FormNameProperty = TypeDescriptor.GetProperties(m_FDesignerForm).Find("FormName", false);
 
 			//Update the Form Name if any changes where made via the form designer
-			m_CEditBox.FindReplace("public class " + m_FormName, "public class " + (string) nMethod.GetValue(m_FDesignerForm));
-			m_CEditBox.FindReplace(m_FormConstructor, "public " + (string) nMethod.GetValue(m_FDesignerForm));
-			m_CEditBox.FindReplace("Application.Run(new " + m_FormName, "Application.Run(new " + (string) nMethod.GetValue(m_FDesignerForm));
-			m_FormName = (string) nMethod.GetValue(m_FDesignerForm);
+			m_CEditBox.FindReplace("public class " + m_FormName, "public class " + (string) FormNameProperty.GetValue(m_FDesignerForm));
+			m_CEditBox.FindReplace(m_FormConstructor, "public " + (string) FormNameProperty.GetValue(m_FDesignerForm));
+			m_CEditBox.FindReplace("Application.Run(new " + m_FormName, "Application.Run(new " + (string) FormNameProperty.GetValue(m_FDesignerForm));
+			m_FormName = (string) FormNameProperty.GetValue(m_FDesignerForm);
 			m_FormConstructor = "public " + m_FormName;
 		}
 
@@ -291,11 +291,11 @@ namespace TeldaLix.Managers
 		{
 			string ReturnString = "";
 
-			if((int) Shortcut > 0 && (int) Shortcut < 27)
+			if((int) Shortcut > 0 && Shortcut < MenuShortcut.ShiftCtrlA)
 			{
 				ReturnString = "(Keys) (Keys.Control | Keys." + (char) ((int) Shortcut + 64) + ")";
 			}
-			else if((int) Shortcut >= 27)
+			else if(Shortcut >= MenuShortcut.ShiftCtrlA)
 			{
 				ReturnString = "(Keys) (Keys.Control | Keys.Shift | Keys." + (char) ((int) Shortcut + 38) + ")";
 			}
@@ -315,8 +315,8 @@ namespace TeldaLix.Managers
 				if(Position < MyControlCollection.Count)
 				{
 					//Check to see if this control is a composite
-					PropertyDescriptor nMethod = TypeDescriptor.GetProperties(MyControlCollection[Position]).Find("CompositeControl", false);
-					bool CompositeFlag = (bool) nMethod.GetValue(MyControlCollection[Position]);
+					PropertyDescriptor CompositeProperty = TypeDescriptor.GetProperties(MyControlCollection[Position]).Find("CompositeControl", false);
+					bool CompositeFlag = (bool) CompositeProperty.GetValue(MyControlCollection[Position]);
 
 					if(MyControlCollection[Position].Controls.Count == 0 || CompositeFlag)
 					{
@@ -409,8 +409,8 @@ namespace TeldaLix.Managers
 					if(Position < ArrayCount)
 					{
 						//Check to see if this control is a composite
-						PropertyDescriptor nMethod = TypeDescriptor.GetProperties(MyControlCollection[Position]).Find("CompositeControl", false);
-						bool CompositeFlag = (bool) nMethod.GetValue(MyControlCollection[Position]);
+						PropertyDescriptor CompositeProperty = TypeDescriptor.GetProperties(MyControlCollection[Position]).Find("CompositeControl", false);
+						bool CompositeFlag = (bool) CompositeProperty.GetValue(MyControlCollection[Position]);
 
 						if(MyControlCollection[Position].Controls.Count == 0 || CompositeFlag)
 						{
@@ -555,19 +555,19 @@ namespace TeldaLix.Managers
         private void ProcessMenuStrip()
         {
             StringCollection imageTransparentColorLines = new StringCollection();
-            bool handlerToggled = false;        //inidicates whether menu item handlers were added
-            bool handlerAdded = false;          //indicates whether a valid location exists in which to add menu click event handlers
+            bool handlerToggled = false;        //indicates whether a valid location exists in which to add menu click event handlers
+            bool handlerAdded = false;          //inidicates whether menu item handlers were added
             bool restoredPlaceholders = false;  //indicates whether we needed to restore menu item click event handler placeholders
 
             // The ResourceManager line goes first in the instantiation region, and only once per
             // run. Object properties sit below that region, so their insert point moves down by
             // one too.
-            if(!m_ResourceManager)
+            if(!m_ResourceManagerLineWritten)
             {
                 //Create the resource manager code
                 m_CEditBox.InsertLineAutoAdjust("System.Resources.ResourceManager Resources = new System.Resources.ResourceManager(" + '\u0022' + Path.GetFileNameWithoutExtension(m_ResourceFileNode.Text) + '\u0022' + ", System.Reflection.Assembly.GetExecutingAssembly());", m_StartOfObjectInstantiation++);
                 m_StartOfObjectProperties++;
-                m_ResourceManager = true;
+                m_ResourceManagerLineWritten = true;
             }
 
             m_StartOfMenuEvents = m_CEditBox.FindLineNumber(MENU_EVENTS_START, false) + 1;
@@ -607,7 +607,7 @@ namespace TeldaLix.Managers
             // leaving one line of gap between entries.
             m_tvMenuBrowser.GetNextNode(); //Skip the "Form1 Menu" node
             
-            TreeNode node = (TreeNode) m_tvMenuBrowser.GetNextNode();
+            TreeNode node = m_tvMenuBrowser.GetNextNode();
             while(node != null)
             {
                 //If an object exists
@@ -669,7 +669,7 @@ namespace TeldaLix.Managers
 
                         if(dropDownMenuItem.Shortcut != 0)
                         {
-                            dropDownMenuText += ConvertShortcut((MenuShortcut) dropDownMenuItem.Shortcut) + ");";
+                            dropDownMenuText += ConvertShortcut(dropDownMenuItem.Shortcut) + ");";
                         }
                         else
                         {
@@ -706,7 +706,7 @@ namespace TeldaLix.Managers
                     }
                 }
 
-                node = (TreeNode) m_tvMenuBrowser.GetNextNode();
+                node = m_tvMenuBrowser.GetNextNode();
             }
 
             //Eliminates having an empty line at the beginning of the menu event handlers
@@ -723,7 +723,7 @@ namespace TeldaLix.Managers
             //Process the rest of the menu properties
             m_tvMenuBrowser.ResetNodeCollation();
             m_tvMenuBrowser.GetNextNode(); //Skip the "Form1 Menu" node
-            node = (TreeNode) m_tvMenuBrowser.GetNextNode(); //Move to the next item after retrieving images
+            node = m_tvMenuBrowser.GetNextNode(); //Move to the next item after retrieving images
 
             m_StartOfMenuProperties = m_CEditBox.FindLineNumber(MENU_PROPERTIES_START, false) + 1;
 
@@ -745,7 +745,7 @@ namespace TeldaLix.Managers
                     {
                         string dropDownAddRange = toplevelMenu.Name + ".DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {";
 
-                        node = (TreeNode) m_tvMenuBrowser.GetNextNode();
+                        node = m_tvMenuBrowser.GetNextNode();
 
                         while(node != null && node.Parent.Parent != null)
                         {
@@ -790,7 +790,7 @@ namespace TeldaLix.Managers
                     }
                     else
                     {
-                        node = (TreeNode) m_tvMenuBrowser.GetNextNode();
+                        node = m_tvMenuBrowser.GetNextNode();
                     }
                 }
 
@@ -844,13 +844,13 @@ namespace TeldaLix.Managers
 			//Add the control instantiation
 			if(ToolItem.ToString() == "System.Windows.Forms.ListViewItem")
 			{
-				ListViewItem List = (ListViewItem) ToolItem;
+				ListViewItem ListItem = (ListViewItem) ToolItem;
 
-				if(List.SubItems.Count > 0)
+				if(ListItem.SubItems.Count > 0)
 				{
-					string ListViewString = ObjectName + " = new " + ToolItem.ToString() + "(new string[] {" + '\u0022' + List.Text + '\u0022' + ", ";
-					for(int i = 1; i < List.SubItems.Count; i++)
-						ListViewString += '\u0022' + List.SubItems[i].Text + '\u0022' + ", ";
+					string ListViewString = ObjectName + " = new " + ToolItem.ToString() + "(new string[] {" + '\u0022' + ListItem.Text + '\u0022' + ", ";
+					for(int i = 1; i < ListItem.SubItems.Count; i++)
+						ListViewString += '\u0022' + ListItem.SubItems[i].Text + '\u0022' + ", ";
 
 					ListViewString = ListViewString.TrimEnd(new char[] {',', ' '}) + "});";
 
@@ -1002,7 +1002,7 @@ namespace TeldaLix.Managers
 			bool ImageFromImageList = false;
 
 			//Create an instance of this object to check property values against
-			object MyObject = Activator.CreateInstance(Obj.GetType());
+			object DefaultObject = Activator.CreateInstance(Obj.GetType());
 
 			PropertyDescriptor MyImageProperty = TypeDescriptor.GetProperties(Obj).Find("ImageIndex", false);
 			// A set ImageIndex means the image comes from the form's image list. ProcessTypes then
@@ -1012,16 +1012,16 @@ namespace TeldaLix.Managers
 				ImageFromImageList = true;
 			}
 
-			PropertyDescriptor MyNameProperty= TypeDescriptor.GetProperties(MyObject).Find("Name", false);
+			PropertyDescriptor MyNameProperty= TypeDescriptor.GetProperties(DefaultObject).Find("Name", false);
 			if(MyNameProperty != null)
-				MyNameProperty.SetValue(MyObject, "");
+				MyNameProperty.SetValue(DefaultObject, "");
 
-			MyNameProperty= TypeDescriptor.GetProperties(MyObject).Find("Text", false);
+			MyNameProperty= TypeDescriptor.GetProperties(DefaultObject).Find("Text", false);
 			if(MyNameProperty != null)
-				MyNameProperty.SetValue(MyObject, "");
+				MyNameProperty.SetValue(DefaultObject, "");
 
 			PropertyDescriptorCollection MyObjectProperties = TypeDescriptor.GetProperties(Obj);
-			PropertyDescriptorCollection MyDefaultObjectProperties = TypeDescriptor.GetProperties(MyObject);
+			PropertyDescriptorCollection MyDefaultObjectProperties = TypeDescriptor.GetProperties(DefaultObject);
 
 			for(int i = 0; i < MyObjectProperties.Count; i++)
 			{
@@ -1036,7 +1036,7 @@ namespace TeldaLix.Managers
 						Type ObjectType = CurrentObjectProperty.PropertyType;
 
 						//Add the property contents if the value is different than the default
-						if(!(CurrentObjectValue.Equals(MyNameProperty.GetValue(MyObject))) || ObjectType.Name == "ImageCollection")
+						if(!(CurrentObjectValue.Equals(MyNameProperty.GetValue(DefaultObject))) || ObjectType.Name == "ImageCollection")
 						{
 							string PrefixString = "";
 							if(Obj == m_FDesignerForm)
@@ -1062,7 +1062,7 @@ namespace TeldaLix.Managers
 						Type ObjectType = CurrentObjectProperty.PropertyType;
 
 						//Add the property contents if the value is different than the default
-						if(!(CurrentObjectValue.Equals(MyNameProperty.GetValue(MyObject))) || ObjectType.Name == "ImageCollection")
+						if(!(CurrentObjectValue.Equals(MyNameProperty.GetValue(DefaultObject))) || ObjectType.Name == "ImageCollection")
 						{
 							string PrefixString = "";
 							if(Obj == m_FDesignerForm)
@@ -1081,7 +1081,7 @@ namespace TeldaLix.Managers
                 else if(CurrentObjectProperty.Name == "Location" )
                 {
                     object CurrentObjectValue = CurrentObjectProperty.GetValue(Obj);
-                    if (!(CurrentObjectValue.Equals(MyNameProperty.GetValue(MyObject))))
+                    if (!(CurrentObjectValue.Equals(MyNameProperty.GetValue(DefaultObject))))
                     {
                         string PrefixString = "";
                         if (Obj == m_FDesignerForm)
@@ -1113,7 +1113,7 @@ namespace TeldaLix.Managers
 		}
 
 		//This routine processes the specific property's value.
-		private void ProcessTypes(object Obj, Type ObjectType, object ObjectValue, PropertyDescriptor ObjectProperty, ref int LineNumber, string Name, bool ImageFromImageList)
+		private void ProcessTypes(object Obj, Type ObjectType, object ObjectValue, PropertyDescriptor ObjectProperty, ref int LineNumber, string Prefix, bool ImageFromImageList)
 		{
 			PropertyDescriptor ObjNameProp;
 			Size MySize;
@@ -1122,8 +1122,8 @@ namespace TeldaLix.Managers
 			string CursorValue;
 			Color MyColor;
 			int Position;
-			string ColorArgValue;
-			string ColorType;
+			string ColorText;
+			string ColorName;
 			Font MyFont;
 			ImageList.ImageCollection MyImageCollection;
 
@@ -1134,29 +1134,29 @@ namespace TeldaLix.Managers
 					//Deal with the fact that you can make something invisible in vb.net
 					if(!((bool) ObjectValue))
 					{
-						m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + ObjectValue.ToString().ToLower() + ";",LineNumber++);
+						m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + ObjectValue.ToString().ToLower() + ";",LineNumber++);
 					}
 				}
 				else
 				{
-					m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + ObjectValue.ToString().ToLower() + ";",LineNumber++);
+					m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + ObjectValue.ToString().ToLower() + ";",LineNumber++);
 				}
 			}
 
 			else if(ObjectType.Name == "Decimal")
 			{
-				m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + ObjectValue.ToString() + ";",LineNumber++);
+				m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + ObjectValue.ToString() + ";",LineNumber++);
 			}
 			else if(ObjectType.Name == "Double" || ObjectType.Name == "Single")
 			{
 				// Double values also get the F suffix, so the literal compiles for float
 				// properties.
-				m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + ObjectValue.ToString() + "F;",LineNumber++);
+				m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + ObjectValue.ToString() + "F;",LineNumber++);
 			}
 
 			else if(ObjectType.Name == "Int32")
 			{
-				m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + ObjectValue.ToString() + ";",LineNumber++);
+				m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + ObjectValue.ToString() + ";",LineNumber++);
 			}
 
 			else if(ObjectType.Name == "String")
@@ -1165,11 +1165,11 @@ namespace TeldaLix.Managers
 				{
 					ObjNameProp = TypeDescriptor.GetProperties(Obj).Find("Name", false);
 					if(ObjNameProp != null)
-						m_CEditBox.InsertLineAutoAdjust(Name + "Name = " + '\u0022' + ObjectValue.ToString() + '\u0022' + ";",LineNumber++);
+						m_CEditBox.InsertLineAutoAdjust(Prefix + "Name = " + '\u0022' + ObjectValue.ToString() + '\u0022' + ";",LineNumber++);
 				}
 				else if(ObjectProperty.Name != "Namespace")
 				{
-					m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + '\u0022' +  ObjectValue.ToString() + '\u0022' + ";",LineNumber++);
+					m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + '\u0022' +  ObjectValue.ToString() + '\u0022' + ";",LineNumber++);
 				}
 			}
 
@@ -1180,18 +1180,18 @@ namespace TeldaLix.Managers
 				{
 					// Anchor is a flags value: "Top, Left" becomes (AnchorStyles.Top |
 					// AnchorStyles.Left) in the emitted code.
-					m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + CalcBitwiseString(ObjectType, ObjectValue) + ";",LineNumber++);
+					m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + CalcBitwiseString(ObjectType, ObjectValue) + ";",LineNumber++);
 				}
 				else
 				{
-					m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + ObjectType.ToString() + "." + ObjectValue.ToString() + ";",LineNumber++);
+					m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + ObjectType.ToString() + "." + ObjectValue.ToString() + ";",LineNumber++);
 				}
 			}
 
 			else if(ObjectType.Name == "Size" && Obj.ToString() != "System.Windows.Forms.Splitter")
 			{
 				MySize = (Size) ObjectValue;
-                m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  MySize.Width + ", " + MySize.Height + ");",LineNumber++);
+                m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  MySize.Width + ", " + MySize.Height + ");",LineNumber++);
             }
 
 			else if(ObjectType.Name == "Point")
@@ -1207,12 +1207,12 @@ namespace TeldaLix.Managers
 					// written only for undocked controls.
 					if(MyControl.Dock == DockStyle.None)
 					{
-                        m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  MyPoint.X + ", " + MyPoint.Y + ");",LineNumber++);
+                        m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  MyPoint.X + ", " + MyPoint.Y + ");",LineNumber++);
 					}
 				}
 				else
 				{
-                    m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  MyPoint.X + ", " + MyPoint.Y + ");",LineNumber++);
+                    m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  MyPoint.X + ", " + MyPoint.Y + ");",LineNumber++);
 				}
 			}
 
@@ -1220,30 +1220,30 @@ namespace TeldaLix.Managers
 			{
 				if(ObjectType.Name == "Icon" || (ObjectType.Name == "Image" && ImageFromImageList == false))
 				{
-					if(!m_ResourceManager)
+					if(!m_ResourceManagerLineWritten)
 					{
 						//Create the resource manager code
 						m_CEditBox.InsertLineAutoAdjust("System.Resources.ResourceManager Resources = new System.Resources.ResourceManager(" + '\u0022' + Path.GetFileNameWithoutExtension(m_ResourceFileNode.Text) + '\u0022' + ", System.Reflection.Assembly.GetExecutingAssembly());", m_StartOfObjectInstantiation++);
 						m_StartOfObjectProperties++;
-						m_ResourceManager = true;
+						m_ResourceManagerLineWritten = true;
 					}
 
 					try
 					{
-						m_ResourceWriter.AddResource("$" + Name + ObjectProperty.Name, ObjectValue);
+						m_ResourceWriter.AddResource("$" + Prefix + ObjectProperty.Name, ObjectValue);
 					}
 					catch
 					{
 						MessageBox.Show("Cannot add resource to resource file.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 
-					m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = ((" + ObjectType.ToString() + ")(Resources.GetObject(" + '\u0022' + "$" + Name + ObjectProperty.Name + '\u0022' + ")));",LineNumber++);
+					m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = ((" + ObjectType.ToString() + ")(Resources.GetObject(" + '\u0022' + "$" + Prefix + ObjectProperty.Name + '\u0022' + ")));",LineNumber++);
 				}
 				else
 				{
 					if(ImageFromImageList)
 					{
-						m_CEditBox.InsertLineAutoAdjust(Name + "ImageList = FormImageList;",LineNumber++);
+						m_CEditBox.InsertLineAutoAdjust(Prefix + "ImageList = FormImageList;",LineNumber++);
 					}
 				}
 			}
@@ -1251,7 +1251,7 @@ namespace TeldaLix.Managers
 			else if(ObjectType.Name == "Cursor")
 			{
 				CursorValue =  GetCursorInfo((Cursor) ObjectValue);
-				m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + ObjectType.ToString() + "s." + CursorValue+ ";",LineNumber++);
+				m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + ObjectType.ToString() + "s." + CursorValue+ ";",LineNumber++);
 			}
 
 			else if(ObjectType.Name == "Color")
@@ -1266,38 +1266,38 @@ namespace TeldaLix.Managers
 				//Get either Alpha Red Green Blue or Name value
 				if(Position == -1)
 				{
-					ColorArgValue = ObjectValue.ToString();
-					ColorType = ColorArgValue.Substring(ColorArgValue.IndexOf("[") + 1, ColorArgValue.IndexOf("]") - (ColorArgValue.IndexOf("[") + 1));
+					ColorText = ObjectValue.ToString();
+					ColorName = ColorText.Substring(ColorText.IndexOf("[") + 1, ColorText.IndexOf("]") - (ColorText.IndexOf("[") + 1));
 					if(MyColor.IsSystemColor)
 					{
-						m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = System.Drawing.SystemColors." + ColorType + ";",LineNumber++);
+						m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = System.Drawing.SystemColors." + ColorName + ";",LineNumber++);
 					}
 					else
 					{
-						m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + ObjectType.ToString() + "." + ColorType + ";",LineNumber++);
+						m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + ObjectType.ToString() + "." + ColorName + ";",LineNumber++);
 					}
 				}
 				else
 				{
-                    m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " +  ObjectType.ToString() + ".FromArgb(((System.Byte)(" + MyColor.A + ")), ((System.Byte)(" + MyColor.R + ")), ((System.Byte)(" + MyColor.G + ")), ((System.Byte)(" + MyColor.B + ")));",LineNumber++);
+                    m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " +  ObjectType.ToString() + ".FromArgb(((System.Byte)(" + MyColor.A + ")), ((System.Byte)(" + MyColor.R + ")), ((System.Byte)(" + MyColor.G + ")), ((System.Byte)(" + MyColor.B + ")));",LineNumber++);
 				}
 			}
 	
 			else if(ObjectType.Name == "Font")
 			{
 				MyFont = (Font) ObjectValue;
-                m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  '\u0022' + MyFont.Name + '\u0022' + ", " + MyFont.Size.ToString(System.Globalization.CultureInfo.InvariantCulture) + "F" + ", (System.Drawing.FontStyle) " + CalcBitwiseString(MyFont.Style.GetType(), MyFont.Style) + ", " + MyFont.Unit.GetType() + "." + MyFont.Unit +", (System.Byte)(" + MyFont.GdiCharSet + "), " + MyFont.GdiVerticalFont.ToString().ToLower() + ");",LineNumber++);
+                m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = new " + ObjectType.ToString() + "(" +  '\u0022' + MyFont.Name + '\u0022' + ", " + MyFont.Size.ToString(System.Globalization.CultureInfo.InvariantCulture) + "F" + ", (System.Drawing.FontStyle) " + CalcBitwiseString(MyFont.Style.GetType(), MyFont.Style) + ", " + MyFont.Unit.GetType() + "." + MyFont.Unit +", (System.Byte)(" + MyFont.GdiCharSet + "), " + MyFont.GdiVerticalFont.ToString().ToLower() + ");",LineNumber++);
 			}
 			else if(ObjectType.Name == "ImageCollection")
 			{
 				MyImageCollection = (ImageList.ImageCollection) ObjectValue;
 
 				//Create the resource manager code
-				if(!m_ResourceManager && MyImageCollection.Count > 0)
+				if(!m_ResourceManagerLineWritten && MyImageCollection.Count > 0)
 				{
 					m_CEditBox.InsertLineAutoAdjust("System.Resources.ResourceManager Resources = new System.Resources.ResourceManager(" + '\u0022' + Path.GetFileNameWithoutExtension(m_ResourceFileNode.Text) + '\u0022' + ", System.Reflection.Assembly.GetExecutingAssembly());", m_StartOfObjectInstantiation++);
 					m_StartOfObjectProperties++;
-					m_ResourceManager = true;
+					m_ResourceManagerLineWritten = true;
 				}
 
 				// Images are added in reverse at a fixed line that is never advanced. Each insert
@@ -1305,21 +1305,21 @@ namespace TeldaLix.Managers
 				// in order.
 				for(int i = MyImageCollection.Count - 1; i >= 0; i--)
 				{
-					m_ResourceWriter.AddResource("$" + Name + "Image" + (i + 1), MyImageCollection[i]);
-					m_CEditBox.InsertLineAutoAdjust(Name + "Images.Add((Image) Resources.GetObject(" + '\u0022' + "$" + Name + "Image" + (i + 1) + '\u0022' + "));", m_StartOfObjectProperties);
+					m_ResourceWriter.AddResource("$" + Prefix + "Image" + (i + 1), MyImageCollection[i]);
+					m_CEditBox.InsertLineAutoAdjust(Prefix + "Images.Add((Image) Resources.GetObject(" + '\u0022' + "$" + Prefix + "Image" + (i + 1) + '\u0022' + "));", m_StartOfObjectProperties);
 				}
 			}
 			else if(ObjectType.Name == "Object")
 			{
-				m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + '\u0022' + ObjectValue.ToString() + '\u0022' + ";",LineNumber++);
+				m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + '\u0022' + ObjectValue.ToString() + '\u0022' + ";",LineNumber++);
 			}
 			else if(ObjectType.Name == "Char")
 			{
-				m_CEditBox.InsertLineAutoAdjust(Name + ObjectProperty.Name + " = " + '\u0027' + ObjectValue.ToString() + '\u0027' + ";",LineNumber++);
+				m_CEditBox.InsertLineAutoAdjust(Prefix + ObjectProperty.Name + " = " + '\u0027' + ObjectValue.ToString() + '\u0027' + ";",LineNumber++);
 			}
 			else if(ObjectProperty.Name == "Items" || ObjectProperty.Name == "Panels" || ObjectProperty.Name == "Buttons" || ObjectProperty.Name == "Columns" || ObjectProperty.Name == "TableStyles" || ObjectProperty.Name == "TabPages")
 			{
-				CreateAddRangeCollections(Name, ObjectProperty.Name, ObjectValue, ref m_StartOfObjectProperties);
+				CreateAddRangeCollections(Prefix, ObjectProperty.Name, ObjectValue, ref m_StartOfObjectProperties);
 			}
 
 		}
@@ -1355,20 +1355,20 @@ namespace TeldaLix.Managers
 		}
 
 		//This routine creates the add range routine for the control sub components found on the form, and components connected to the form.
-		private void CreateAddRangeCollections(string Name, string PropertyName, object Obj, ref int LineNumber)
+		private void CreateAddRangeCollections(string Prefix, string PropertyName, object Obj, ref int LineNumber)
 		{
-			Type CurrentObject = Obj.GetType();
-			int CollectionCount = (int) CurrentObject.InvokeMember("Count", BindingFlags.GetProperty, null, Obj, null);
+			Type CollectionType = Obj.GetType();
+			int CollectionCount = (int) CollectionType.InvokeMember("Count", BindingFlags.GetProperty, null, Obj, null);
 
 			if(CollectionCount > 0)
 			{
-				IEnumerator MyEnumerator = (IEnumerator) CurrentObject.InvokeMember("GetEnumerator", BindingFlags.InvokeMethod, null, Obj, null);
-				string AddRange = Name + PropertyName + ".AddRange(new ";
+				IEnumerator MyEnumerator = (IEnumerator) CollectionType.InvokeMember("GetEnumerator", BindingFlags.InvokeMethod, null, Obj, null);
+				string AddRange = Prefix + PropertyName + ".AddRange(new ";
 
 				MyEnumerator.MoveNext();
 
 				//Support the get enumeartion for strings
-				if(CurrentObject.Name.StartsWith("Object") || CurrentObject.Name.StartsWith("Domain"))
+				if(CollectionType.Name.StartsWith("Object") || CollectionType.Name.StartsWith("Domain"))
 				{
 					AddRange = AddRange + " Object[] {";
 
@@ -1640,8 +1640,6 @@ namespace TeldaLix.Managers
 		{
 			//Create the Form relationships
 			m_FDesignerForm = FMyForm;
-			// nMethod is looked up here but never used in this method.
-			PropertyDescriptor nMethod = TypeDescriptor.GetProperties(m_FDesignerForm).Find("FormName", false); 
 			m_CComponentListView = CComponentListView;
 			m_CEditBox = CEditBox;
 

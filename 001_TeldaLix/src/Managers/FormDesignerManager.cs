@@ -134,8 +134,8 @@ namespace TeldaLix.Managers
 				string[] Split = Line.Split(' ');
 				// The first character of the access modifier is upper-cased, so "private" becomes
 				// "Private". This is the string form passed to the Modifier property's converter.
-				string Modifier = Split[0].Substring(0,1);
-				string Qualifier = Split[0].Substring(1,Split[0].Length-1);
+				string ModifierFirstLetter = Split[0].Substring(0,1);
+				string ModifierRest = Split[0].Substring(1,Split[0].Length-1);
 				
 				
 				// The first ToolStripMenuItem declaration hands control to the menu parser and
@@ -161,7 +161,7 @@ namespace TeldaLix.Managers
 					m_FMenuStripEditDialog.BuildMenuStrip();
 					return;
 				}
-				Obj.Modifier = Modifier.ToUpper()+Qualifier;		
+				Obj.Modifier = ModifierFirstLetter.ToUpper()+ModifierRest;		
 				Obj.Type = Split[1];
 				Obj.Name = Split[2];
 				object MyTool = m_ToolBoxControl.GetToolTypeFromBase(Obj.Type);
@@ -269,7 +269,7 @@ namespace TeldaLix.Managers
 				if(Split.Length>4)
 				{					
 					Image MenuImage = null;
-					int MenuImageIndex = 0;
+					int ShortcutIndex = 0;
 					foreach (string Word in Split)
 					{
 						if (Word.IndexOf("Resources.GetObject")!=-1)
@@ -306,16 +306,16 @@ namespace TeldaLix.Managers
 								// line, read as an upper-case letter: with Shift, 'A' (65) maps to
 								// 27 and 'C' (67) to 29; without Shift, 'A' maps to 1 and 'C' to
 								// 3. Index 0 means no shortcut.
-								MenuImageIndex = Convert.ToInt32(Line[Line.LastIndexOf('.')+1])-65+27;
+								ShortcutIndex = Convert.ToInt32(Line[Line.LastIndexOf('.')+1])-'A'+(int)TeldaLix.Enumerations.MenuShortcut.ShiftCtrlA;
 							}
 							else
 							{
-								MenuImageIndex = Convert.ToInt32(Line[Line.LastIndexOf('.')+1])-65+1;
+								ShortcutIndex = Convert.ToInt32(Line[Line.LastIndexOf('.')+1])-'A'+(int)TeldaLix.Enumerations.MenuShortcut.CtrlA;
 							}
 						}
 					}
 					int i = Line.IndexOf('"')+1;
-					m_FMenuStripEditDialog.AddDropDownMenuItem(Split[0],Line.Substring(i,Line.IndexOf('"',i)-i),MenuImage,MenuImageIndex);
+					m_FMenuStripEditDialog.AddDropDownMenuItem(Split[0],Line.Substring(i,Line.IndexOf('"',i)-i),MenuImage,ShortcutIndex);
 				}
 				else
 				{
@@ -772,8 +772,7 @@ namespace TeldaLix.Managers
 				return;
 			}
 
-			string Items1 = Line.Substring(Line.IndexOf("{")+1,Line.LastIndexOf("}")-Line.IndexOf("{")-1);
-			string[] Items = Items1.Split(',');
+			string[] Items = Line.Substring(Line.IndexOf("{")+1,Line.LastIndexOf("}")-Line.IndexOf("{")-1).Split(',');
 			// Other collections store the names of their members after a "COLLECTION" marker. They
 			// are added once every object has been created.
 			ThisFormObject.FormObjectsCollections.Add("COLLECTION"+ObjProperty.Name);
