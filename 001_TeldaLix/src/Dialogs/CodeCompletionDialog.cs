@@ -291,19 +291,19 @@ namespace TeldaLix.Dialogs
               {
                 // The flag stays true only when the name holds no lowercase ASCII letter, e.g.
                 // "IO" or "UTF8"; such types are written only if they are enums.
-                Boolean IsDelegateOrValueType = true;
+                Boolean NameHasNoLowercase = true;
                 for (int Count = 0; Count < CurrentAssemblyType.Name.Length; Count++)
                 {
                   if ((CurrentAssemblyType.Name[Count] >= 'a') && (CurrentAssemblyType.Name[Count] <= 'z'))
                   {
-                    IsDelegateOrValueType = false;
+                    NameHasNoLowercase = false;
                     break;
                   }
                 }
 
                 // The else branch below therefore receives enums only, whatever the casing of
                 // their names.
-                if ((!CurrentAssemblyType.IsInterface) && (!IsDelegateOrValueType) && (!CurrentAssemblyType.IsEnum))
+                if ((!CurrentAssemblyType.IsInterface) && (!NameHasNoLowercase) && (!CurrentAssemblyType.IsEnum))
                 {
                   System.IO.Directory.CreateDirectory(m_AutoCompleteDirectory + CurrentAssemblyType.Namespace + "");
 

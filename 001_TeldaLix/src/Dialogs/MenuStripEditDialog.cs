@@ -931,11 +931,11 @@ namespace TeldaLix.Dialogs
 
 		/// <summary>
 		/// Checks the form's other tools first, and then every tagged menu node. If
-		/// IncludeExistingNode is true, a match on SelectedNode itself is ignored.
+		/// ExcludeSelectedNode is true, a match on SelectedNode itself is ignored.
 		/// m_CDesignerControl must be set through DesignerControl before this is called.
 		/// </summary>
 		public bool CheckForNameDuplication(string Name, TreeNode SelectedNode,
-			bool IncludeExistingNode)
+			bool ExcludeSelectedNode)
 		{
 			// Check other tools first
 			if (m_CDesignerControl.FDesignerForm.CheckForToolNameDuplication(Name, null) == true)
@@ -961,7 +961,7 @@ namespace TeldaLix.Dialogs
 					{
 						TopLevelMenuItemDesigner mid = (TopLevelMenuItemDesigner) t.Tag;
 
-						if (IncludeExistingNode)
+						if (ExcludeSelectedNode)
 						{
 							if (mid.Name == Name && t != SelectedNode)
 								{
@@ -981,7 +981,7 @@ namespace TeldaLix.Dialogs
 					{
 						DropDownMenuItemDesigner ddmd = (DropDownMenuItemDesigner) t.Tag;
 
-						if (IncludeExistingNode)
+						if (ExcludeSelectedNode)
 						{
 							if (ddmd.Name == Name && t != SelectedNode)
 								{

@@ -519,8 +519,8 @@ namespace TeldaLix.Dialogs
 								else if (this.m_FileType == FileType.Resource)
 								{
 									//Create file and close
-									ResourceWriter ResourceMgr = new ResourceWriter(this.m_CDirTextBox.Text  + @"\" + this.m_NewFileName);
-									ResourceMgr.Close();
+									ResourceWriter ResourceFileWriter = new ResourceWriter(this.m_CDirTextBox.Text  + @"\" + this.m_NewFileName);
+									ResourceFileWriter.Close();
 								}
 								else
 								{
@@ -603,8 +603,8 @@ namespace TeldaLix.Dialogs
 									// Closing a ResourceWriter with no resources still writes a
 									// valid, empty .resources file. In this branch file stays
 									// null.
-									ResourceWriter ResourceMgr = new ResourceWriter(this.m_CDirTextBox.Text  + @"\" + this.m_NewFileName);
-									ResourceMgr.Close();
+									ResourceWriter ResourceFileWriter = new ResourceWriter(this.m_CDirTextBox.Text  + @"\" + this.m_NewFileName);
+									ResourceFileWriter.Close();
 								}
 								else
 								{

@@ -16,7 +16,7 @@ namespace TeldaLix.Dialogs
 		private GroupBox m_CEditorOptionsGroupBox			= new GroupBox();
 		private GroupBox m_CPrintingOptionsGroupBox			= new GroupBox();
 		private GroupBox m_CCompilerOptionsGroupBox			= new GroupBox();
-		private CheckBox m_CAutoIndentCheckBox				= new CheckBox();
+		private CheckBox m_CCodeCompletionCheckBox				= new CheckBox();
 		private CheckBox m_CLineNumbersCheckBox				= new CheckBox();
 		private CheckBox m_CSyntaxHighlightCheckBox			= new CheckBox();
 		private CheckBox m_CTipsOfTheDayCheckBox			= new CheckBox();
@@ -63,17 +63,17 @@ namespace TeldaLix.Dialogs
 		}
 
 		/// <summary>
-		/// Backed by m_CAutoIndentCheckBox, whose caption reads "Code Completion".
+		/// Backed by m_CCodeCompletionCheckBox, whose caption reads "Code Completion".
 		/// </summary>
 		public bool CodeCompletion
 		{
 			get
 			{
-				return m_CAutoIndentCheckBox.Checked;
+				return m_CCodeCompletionCheckBox.Checked;
 			}
 			set
 			{
-				m_CAutoIndentCheckBox.Checked = value;
+				m_CCodeCompletionCheckBox.Checked = value;
 			}
 		}
 
@@ -193,10 +193,10 @@ namespace TeldaLix.Dialogs
 			m_CTipsOfTheDayCheckBox.Text = "Display Tips";
 			m_CTipsOfTheDayCheckBox.Checked = true;
 
-			m_CAutoIndentCheckBox.Location = new Point(10,50);
-			m_CAutoIndentCheckBox.Size = new Size(200,20);
-			m_CAutoIndentCheckBox.Text = "Code Completion";
-			m_CAutoIndentCheckBox.Checked = true;
+			m_CCodeCompletionCheckBox.Location = new Point(10,50);
+			m_CCodeCompletionCheckBox.Size = new Size(200,20);
+			m_CCodeCompletionCheckBox.Text = "Code Completion";
+			m_CCodeCompletionCheckBox.Checked = true;
 
 			m_CLineNumbersCheckBox.Location = new Point(10,20);
 			m_CLineNumbersCheckBox.Size = new Size(200,20);
@@ -224,7 +224,7 @@ namespace TeldaLix.Dialogs
 			m_CFontSizeLabel.Location = new Point(25,51);
 
 
-			m_CEditorOptionsGroupBox.Controls.AddRange(new Control[] {m_CSyntaxHighlightCheckBox,m_CAutoIndentCheckBox
+			m_CEditorOptionsGroupBox.Controls.AddRange(new Control[] {m_CSyntaxHighlightCheckBox,m_CCodeCompletionCheckBox
 																	 ,m_CTabSizeTextBox,m_CTabSizeLabel});
 			m_CPrintingOptionsGroupBox.Controls.AddRange(new Control[] {
 																		m_CLineNumbersCheckBox,m_CFontSizeTextBox,m_CFontSizeLabel

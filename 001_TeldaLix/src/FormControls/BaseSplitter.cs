@@ -53,18 +53,18 @@ namespace TeldaLix.FormControls
 				switch(this.Dock)
 				{
 					case DockStyle.Left:
-						this.m_LocationPercentage = (float)((float)this.Left / ((float)this.Parent.Width * 0.01f));
+						this.m_LocationPercentage = (float)this.Left / ((float)this.Parent.Width * 0.01f);
 						break;
 					case DockStyle.Right:
 						// Right and Bottom measure from the far edge. For example, a parent 800
 						// wide with Left = 600 gives 25.0.
-						this.m_LocationPercentage = (float)((float)(this.Parent.Width - this.Left) / ((float)this.Parent.Width * 0.01f));
+						this.m_LocationPercentage = (float)(this.Parent.Width - this.Left) / ((float)this.Parent.Width * 0.01f);
 						break;
 					case DockStyle.Top:
-						this.m_LocationPercentage = (float)((float)this.Top / ((float)this.Parent.Height * 0.01f));
+						this.m_LocationPercentage = (float)this.Top / ((float)this.Parent.Height * 0.01f);
 						break;
 					case DockStyle.Bottom:
-						this.m_LocationPercentage = (float)((float)(this.Parent.Height - this.Top) / ((float)this.Parent.Height * 0.01f));
+						this.m_LocationPercentage = (float)(this.Parent.Height - this.Top) / ((float)this.Parent.Height * 0.01f);
 						break;
 				}
 			}

@@ -53,10 +53,9 @@ namespace TeldaLix.FormControls
 				if(StackItem.Nodes.Count > 0)
 				{
 					// then push the first child node of this item
-					TreeNode StackEntry = StackItem.Nodes[0];
 					// Depth-first, pre-order: a node's first child is returned next, before any of
 					// its siblings.
-					m_NodeStack.Push(StackEntry);
+					m_NodeStack.Push(StackItem.Nodes[0]);
 				}
 				else		// no children exist so move onto the siblings of this node
 				{
@@ -75,8 +74,7 @@ namespace TeldaLix.FormControls
 							if(ii < this.Nodes.Count)
 							{
 								// then get the next child node
-								TreeNode CurrentNode = this.Nodes[ii];
-								m_NodeStack.Push(CurrentNode);
+								m_NodeStack.Push(this.Nodes[ii]);
 								break;
 							}
 							else		// no more entries so clear the stack
@@ -97,8 +95,7 @@ namespace TeldaLix.FormControls
 							// if another child of this parent
 							if(ii < StackItem.Parent.Nodes.Count)
 							{
-								TreeNode CurrentNode = StackItem.Parent.Nodes[ii];
-								m_NodeStack.Push(CurrentNode);
+								m_NodeStack.Push(StackItem.Parent.Nodes[ii]);
 								break;
 							}
 

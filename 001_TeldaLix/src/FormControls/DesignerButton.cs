@@ -495,9 +495,9 @@ namespace TeldaLix.FormControls
 			{
 				case WM_LMOUSEDOWN:
 					int lparam = (int)m.LParam;              
-					int x = (int)((lparam & 0xFFFF0000) >> 16);
-					int y = (int)(lparam & 0x0000FFFF);
-					this.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 0, y, x, 0));
+					int y = (int)((lparam & 0xFFFF0000) >> 16);
+					int x = lparam & 0x0000FFFF;
+					this.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 0, x, y, 0));
 					break;
 				case WM_LBUTTONDBLCLK:
 					// Double-clicks are dropped completely.

@@ -244,14 +244,14 @@ namespace TeldaLix.FormControls
 				case WM_LMOUSEDOWN:
 
 					// get x and y coordinates as 32bit IntPtr
-					Int32 xy = (Int32)(IntPtr)m.LParam;
+					Int32 xy = (Int32)m.LParam;
 
 					// convert IntPtr to x and y coordinates  
-					int x = (int)((xy & 0xFFFF0000) >> 16); 
-					int y = (int)(xy & 0xFFFF);
+					int y = (int)((xy & 0xFFFF0000) >> 16); 
+					int x = xy & 0xFFFF;
 
 					// fire onmousedown. This example assumes left button is pressed.
-					OnMouseDown(new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 0, y,x , 0));
+					OnMouseDown(new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 0, x, y, 0));
 					// Skipping base.WndProc stops the click from toggling an item's check state or
 					// moving the selection.
 					return;

@@ -378,7 +378,7 @@ namespace TeldaLix.FormControls
 				case WM_LMOUSEDOWN:
 					// LParam packs client coordinates: the low word is X and the high word is Y.
 					// For example, 0x00320014 gives X = 20 and Y = 50.
-					int Position = ((IntPtr)m.LParam).ToInt32( );
+					int Position = m.LParam.ToInt32( );
 					// The mask keeps the high 16 bits; Position is widened to long, so a negative
 					// value sign-extends before the mask and the result still fits in 0..65535.
 					int Y = (int)((Position & 4294901760L) >> 16);
@@ -416,7 +416,7 @@ namespace TeldaLix.FormControls
 			base.TableStyles.Clear();
 
 			foreach(object obj in m_DesignerDataGridTableStyleCollection) {
-				base.TableStyles.Add((System.Windows.Forms.DataGridTableStyle)((DesignerDataGridTableStyle)obj));
+				base.TableStyles.Add((DesignerDataGridTableStyle)obj);
 			}
 		}
 

@@ -315,9 +315,8 @@ namespace TeldaLix.FormControls
 					// Y is the high word and X the low word of LParam; 0x00140008 yields x 8, y
 					// 20.
 					int yPos = (int)((t_I & 0xffff0000)>>16);
-					int xPos = (int)(t_I & 0x0000ffff);
-					MouseEventArgs t_MouseEvents = new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0);
-					OnMouseDown(t_MouseEvents);
+					int xPos = t_I & 0x0000ffff;
+					OnMouseDown(new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0));
 					break;
 				}
 				case WM_LBUTTONDBLCLK:

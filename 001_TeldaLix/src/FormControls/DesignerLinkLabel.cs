@@ -183,15 +183,14 @@ namespace TeldaLix.FormControls
 					// Intercept the mouse down and double click so that we can handle them
 				case WM_LMOUSEDOWN:
 					// The low word of LParam is the client X and the high word is the client Y.
-					// For example, 0x00500020 gives X 32 and Y 80. The variable names are crossed,
-					// but the arguments below put the low word into X.
-					int wParam = (int) m.LParam;
-					int xPos = (int) ((wParam & 0xFFFF0000) >> 16);
-					int yPos = (int) (wParam & 0x0000FFFF);
+					// For example, 0x00500020 gives X 32 and Y 80.
+					int lParam = (int) m.LParam;
+					int yPos = (int) ((lParam & 0xFFFF0000) >> 16);
+					int xPos = lParam & 0x0000FFFF;
 					// The base handler never sees this left-button-down message, so the native
 					// link behaviour does not run. Only OnMouseDown is raised, with a click count
 					// of 0.
-					OnMouseDown(new MouseEventArgs(MouseButtons.Left, 0, yPos, xPos, 0));
+					OnMouseDown(new MouseEventArgs(MouseButtons.Left, 0, xPos, yPos, 0));
 					break;
 				
 				// Double clicks are swallowed and raise nothing.

@@ -353,9 +353,8 @@ namespace TeldaLix.FormControls
 					int t_I = (int)m.LParam;
 					// Y is the high word and X the low word; 0x00280004 gives x 4, y 40.
 					int yPos = (int)((t_I & 0xffff0000)>>16);
-					int xPos = (int)(t_I & 0x0000ffff);
-					MouseEventArgs t_MouseEvents = new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0);
-					OnMouseDown(t_MouseEvents);
+					int xPos = t_I & 0x0000ffff;
+					OnMouseDown(new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0));
 					break;
 				}
 				case WM_LBUTTONDBLCLK:

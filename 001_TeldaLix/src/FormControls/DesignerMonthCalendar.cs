@@ -367,9 +367,8 @@ namespace TeldaLix.FormControls
 					// Y from the high word, X from the low word; LParam 0x000A0005 gives x 5, y
 					// 10.
 					int yPos = (int)((t_I & 0xffff0000)>>16);
-					int xPos = (int)(t_I & 0x0000ffff);
-					MouseEventArgs t_MouseEvents = new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0);
-					OnMouseDown(t_MouseEvents);
+					int xPos = t_I & 0x0000ffff;
+					OnMouseDown(new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0));
 					break;
 				}
 				case WM_LBUTTONDBLCLK:

@@ -206,12 +206,12 @@ namespace TeldaLix.FormControls
 				case WM_LMOUSEDOWN:
 					// The low word of LParam goes into X and the high word into Y. For example,
 					// 0x00500020 gives X 32 and Y 80.
-					int wParam = (int) m.LParam;
-					int xPos = (int) ((wParam & 0xFFFF0000) >> 16);
-					int yPos = (int) (wParam & 0x0000FFFF);
+					int lParam = (int) m.LParam;
+					int yPos = (int) ((lParam & 0xFFFF0000) >> 16);
+					int xPos = lParam & 0x0000FFFF;
 					// The message does not reach the base handler. Only OnMouseDown fires, with a
 					// click count of 0.
-					OnMouseDown(new MouseEventArgs(MouseButtons.Left, 0, yPos, xPos, 0));
+					OnMouseDown(new MouseEventArgs(MouseButtons.Left, 0, xPos, yPos, 0));
 					break;
 				
 				// Double clicks are dropped without raising any event.

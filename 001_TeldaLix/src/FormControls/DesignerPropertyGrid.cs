@@ -354,9 +354,8 @@ namespace TeldaLix.FormControls
 					int t_I = (int)m.LParam;
 					// High word is Y and low word is X; 0x001E000C gives x 12, y 30.
 					int yPos = (int)((t_I & 0xffff0000)>>16);
-					int xPos = (int)(t_I & 0x0000ffff);
-					MouseEventArgs t_MouseEvents = new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0);
-					OnMouseDown(t_MouseEvents);
+					int xPos = t_I & 0x0000ffff;
+					OnMouseDown(new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0));
 					break;
 				}
 				case WM_LBUTTONDBLCLK:

@@ -218,14 +218,14 @@ namespace TeldaLix.FormControls
 				case WM_LMOUSEDOWN:
 
 					// get x and y coordinates as 32bit IntPtr
-					Int32 xy = (Int32)(IntPtr)m.LParam;
+					Int32 xy = (Int32)m.LParam;
 
 					// convert IntPtr to x and y coordinates  
-					int x = (int)((xy & 0xFFFF0000) >> 16); 
-					int y = (int)(xy & 0xFFFF);
+					int y = (int)((xy & 0xFFFF0000) >> 16); 
+					int x = xy & 0xFFFF;
 
 					// fire onmousedown. This example assumes left button is pressed.
-					OnMouseDown(new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 0, y,x , 0));
+					OnMouseDown(new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 0, x, y, 0));
 					return;
 				case WM_LBUTTONDBLCLK:
 					break;
@@ -258,11 +258,11 @@ namespace TeldaLix.FormControls
 			// leave three panels, not six.
 			base.Panels.Clear();
 			
-			foreach(Object ToolBarButton in m_DesignerStatusBarPanelCollection)
+			foreach(Object PanelEntry in m_DesignerStatusBarPanelCollection)
 			{
 				// The cast throws InvalidCastException if the collection holds anything other than
 				// DesignerStatusBarPanel.
-				base.Panels.Add((DesignerStatusBarPanel)ToolBarButton);
+				base.Panels.Add((DesignerStatusBarPanel)PanelEntry);
 			}
 		}
 

@@ -712,7 +712,7 @@ namespace TeldaLix.FormControls
 			m_TabControl.TabPages.Clear();
 
 			foreach(object obj in m_DesignerTabPagesCollection) {
-				m_TabControl.TabPages.Add((System.Windows.Forms.TabPage)((DesignerTabPage)obj));
+				m_TabControl.TabPages.Add((DesignerTabPage)obj);
 			}
 		}
 

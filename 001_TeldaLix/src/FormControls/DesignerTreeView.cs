@@ -298,7 +298,7 @@ namespace TeldaLix.FormControls
 			}
 			get
 			{
-				return (TreeNodeCollection)(base.Nodes);
+				return base.Nodes;
 			}
 		}
 		[Browsable(false)]
@@ -361,9 +361,8 @@ namespace TeldaLix.FormControls
 					// gives x 16, y 50. Neither word is sign-extended, so negative coordinates
 					// come out as large positive values.
 					int yPos = (int)((t_I & 0xffff0000)>>16);
-					int xPos = (int)(t_I & 0x0000ffff);
-					MouseEventArgs t_MouseEvents = new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0);
-					OnMouseDown(t_MouseEvents);
+					int xPos = t_I & 0x0000ffff;
+					OnMouseDown(new MouseEventArgs(MouseButtons.Left,0,xPos,yPos,0));
 					break;
 				}
 				case WM_LBUTTONDBLCLK:

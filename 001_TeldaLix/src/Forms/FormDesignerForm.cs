@@ -14,7 +14,7 @@ namespace TeldaLix.Forms
 		private const int WM_SETCURSOR = 0x20;
 		private const int WM_MOUSELEAVE = 0x2A3;
 		private const int WM_LBUTTONDBLCLK = 0x203;
-		private const int WM_TEST = 0xA1;
+		private const int WM_NCLBUTTONDOWN = 0xA1;
 		/// <summary>
 		/// Starts at 1 and grows by one per added control; it is never lowered on removal.
 		/// </summary>
@@ -38,7 +38,7 @@ namespace TeldaLix.Forms
 		/// <summary>
 		/// Hidden label that stores MaximumSize and MinimumSize for the same reason.
 		/// </summary>
-		private System.Windows.Forms.Label m_DockStyleLabel = new System.Windows.Forms.Label();
+		private System.Windows.Forms.Label m_SizeLimitsLabel = new System.Windows.Forms.Label();
 		/// <summary>
 		/// Every control placed on the surface, used for name checks and image list assignment.
 		/// </summary>
@@ -129,12 +129,12 @@ namespace TeldaLix.Forms
 		}
 
 		public new System.Drawing.Size MaximumSize {
-			get { return m_DockStyleLabel.MaximumSize; }
-			set { m_DockStyleLabel.MaximumSize = value; }
+			get { return m_SizeLimitsLabel.MaximumSize; }
+			set { m_SizeLimitsLabel.MaximumSize = value; }
 		}
 		public new System.Drawing.Size MinimumSize {
-			get { return m_DockStyleLabel.MinimumSize; }
-			set { m_DockStyleLabel.MinimumSize = value; }
+			get { return m_SizeLimitsLabel.MinimumSize; }
+			set { m_SizeLimitsLabel.MinimumSize = value; }
 		}
 		[System.ComponentModel.Browsable(false)]
 		public new Padding Padding {
@@ -364,7 +364,7 @@ namespace TeldaLix.Forms
 					break;
 				// A click on the frame either releases the selected tool or, if none was released,
 				// shows the form's own settings in the grid.
-				case WM_TEST:
+				case WM_NCLBUTTONDOWN:
 					try {
 						// The cast fails when the parent is not a ToolControl; the empty catch
 						// swallows that.
@@ -523,7 +523,7 @@ namespace TeldaLix.Forms
 			// duplicate.
 			if (C != null) {
 				foreach (Control S in m_AllTools) {
-					if (((object)S != (object)C) && (ToolName == S.Name)) {
+					if ((S != C) && (ToolName == S.Name)) {
 						return true;
 					}
 				}
