@@ -15,7 +15,7 @@ namespace GalsaVo
 		public static void Main(string[] Args)
 		{
 			// get the directory that holds this executable
-			string CurrentDirectory   = Application.StartupPath;
+			string InstallDirectory   = Application.StartupPath;
 			
 			// check whether the application's path was passed as an argument - as passed from the copied exe file
 			if(Args.Length == 0)
@@ -32,7 +32,7 @@ namespace GalsaVo
 					try
 					{
 						// copy the file to the windows directory
-                        File.Copy(CurrentDirectory + "\\Uninstall.exe" , Environment.ExpandEnvironmentVariables("%SystemRoot%") +
+                        File.Copy(InstallDirectory + "\\Uninstall.exe" , Environment.ExpandEnvironmentVariables("%SystemRoot%") +
 							"\\Uninxy123.exe" , true);
 				
 						// create a new process so that we can launch the file - (indepentantly)
@@ -41,9 +41,9 @@ namespace GalsaVo
 						// set the filename to be the newly copied exefile
                         newProcess.StartInfo.FileName  = Environment.ExpandEnvironmentVariables("%SystemRoot%") + "\\Uninxy123.exe";
 
-						// pass the current directory as an argument - for the previously copied exe file
+						// pass the install directory as an argument - for the previously copied exe file
 						// enclosed in double quotes
-						newProcess.StartInfo.Arguments = '"'.ToString() + CurrentDirectory + '"'.ToString();
+						newProcess.StartInfo.Arguments = '"'.ToString() + InstallDirectory + '"'.ToString();
 	
 						// start the process
 						newProcess.Start();
@@ -65,11 +65,8 @@ namespace GalsaVo
 				// removal and the completion message are reached only through this catch.
 				try
 				{
-                    // create a new delegate 
-                    ThreadStart ThreadFunction = new ThreadStart(MyDialog.StartForm);
-
-                    // create a new thread, and pass the delegate to it
-                    Thread NewThread = new Thread(ThreadFunction);
+                    // create a new thread, and pass it a delegate to the dialog's StartForm
+                    Thread NewThread = new Thread(new ThreadStart(MyDialog.StartForm));
                     
                     // start the dialog
                     NewThread.Start();

@@ -190,7 +190,7 @@ namespace IXREMEX.FileInputOutput
 			string[] ReturnValue = null;
 
 			// create a temporary collection to hold the strings
-			StringCollection Dummy = new StringCollection();
+			StringCollection Lines = new StringCollection();
 			
 			// read in a line of text
 			string Line = m_StreamReader.ReadLine();
@@ -199,17 +199,17 @@ namespace IXREMEX.FileInputOutput
 			while(Line != null)
 			{
 				// add the text to the collection
-				Dummy.Add(Line);
+				Lines.Add(Line);
 
 				// read in the next line of text
 				Line = m_StreamReader.ReadLine();
 			}
 
 			// create the exact array number
-			ReturnValue = new string[Dummy.Count];
+			ReturnValue = new string[Lines.Count];
 
 			// copy the collection to the array
-			Dummy.CopyTo(ReturnValue , 0);
+			Lines.CopyTo(ReturnValue , 0);
 
 			// return the array to the calling proc
 			return ReturnValue;
@@ -261,16 +261,7 @@ namespace IXREMEX.FileInputOutput
 		{
 			// At end of file ReadLine returns null and the Split below throws
 			// NullReferenceException.
-			string[] ReturnValue;
-
-			// read the current line
-			string Line = m_StreamReader.ReadLine();
-
-			// split the line into multiple tokens
-			ReturnValue = Line.Split(Separator);
-			
-			// return the array
-			return ReturnValue;
+			return m_StreamReader.ReadLine().Split(Separator);
 		}
 
 		//##################################################################
@@ -321,7 +312,7 @@ namespace IXREMEX.FileInputOutput
 		public TreeNode[] ReadCollectionFromTextFile(ItemInfo MyItemInfo , int ImageIndex , int SelectedImageIndex)
 		{
 			TreeNode RootNode = new TreeNode();
-			string Dummy = "";
+			string Line = "";
 
 			while(true)
 			{
@@ -329,15 +320,15 @@ namespace IXREMEX.FileInputOutput
 
 				if(MyItemInfo == ItemInfo.Both)
 				{
-					if((Dummy = m_StreamReader.ReadLine()) == null)
+					if((Line = m_StreamReader.ReadLine()) == null)
 					break;
 
-					NewNode.Text = Dummy;
+					NewNode.Text = Line;
 					
-					if((Dummy = m_StreamReader.ReadLine()) == null)
+					if((Line = m_StreamReader.ReadLine()) == null)
 					break;
 
-					NewNode.Tag = Dummy;
+					NewNode.Tag = Line;
 					NewNode.ImageIndex = ImageIndex;
 					NewNode.SelectedImageIndex = SelectedImageIndex;
 
@@ -345,10 +336,10 @@ namespace IXREMEX.FileInputOutput
 				}
 				else if(MyItemInfo == ItemInfo.Text)
 				{
-					if((Dummy = m_StreamReader.ReadLine()) == null)
+					if((Line = m_StreamReader.ReadLine()) == null)
 					break;
 
-					NewNode.Text = Dummy;
+					NewNode.Text = Line;
 					NewNode.ImageIndex = ImageIndex;
 					NewNode.SelectedImageIndex = SelectedImageIndex;
 				
@@ -356,10 +347,10 @@ namespace IXREMEX.FileInputOutput
 				}
 				else
 				{
-					if((Dummy = m_StreamReader.ReadLine()) == null)
+					if((Line = m_StreamReader.ReadLine()) == null)
 					break;
 
-					NewNode.Tag = Dummy;
+					NewNode.Tag = Line;
 					NewNode.ImageIndex = ImageIndex;
 					NewNode.SelectedImageIndex = SelectedImageIndex;
 
@@ -419,9 +410,7 @@ namespace IXREMEX.FileInputOutput
 		{
 			TreeNode RootNode = new TreeNode();
 
-			string Dummy = m_StreamReader.ReadLine();
-
-			string[] Items = Dummy.Split(Separator);
+			string[] Items = m_StreamReader.ReadLine().Split(Separator);
 
 			for(int i = 0;i < Items.Length - 1;)
 			{
@@ -477,9 +466,7 @@ namespace IXREMEX.FileInputOutput
 		/// <returns></returns>
 		public string ReadLineOfText()
 		{
-			string ReturnText = m_StreamReader.ReadLine();
-
-			return ReturnText;
+			return m_StreamReader.ReadLine();
 		}
 
 		/// <summary>
@@ -665,11 +652,11 @@ namespace IXREMEX.FileInputOutput
 							// increment the progress bar
 							ShowProgress(lblFileInfo , prbProgress , null);
 
-							foreach(FileInfo files1 in files)
+							foreach(FileInfo CurrentFile in files)
 							{
 								// show the file and increment the progress bar
-								ShowProgress(lblFileInfo , prbProgress , files1.FullName);
-								File.Delete(files1.FullName);
+								ShowProgress(lblFileInfo , prbProgress , CurrentFile.FullName);
+								File.Delete(CurrentFile.FullName);
 							}
 						} 
 					} 
