@@ -1403,13 +1403,10 @@ namespace TeldaLix.FormControls
 						//If i is beyond the count, the last control has been reached, move back to the top level
 						while (i >= Collection.Count && Collection != CNewTool.Controls)
 						{
-							if (Collection != CNewTool.Controls)
-							{
-								// Goes back up as many levels as needed, until a collection still
-								// has controls left or the top level is reached.
-								Collection = (Control.ControlCollection)AStack.Pop();
-								i = (int)AStack.Pop();
-							}
+							// Goes back up as many levels as needed, until a collection still
+							// has controls left or the top level is reached.
+							Collection = (Control.ControlCollection)AStack.Pop();
+							i = (int)AStack.Pop();
 						}
 					}
 					//Point is used because some controls don't return the type TabControl
