@@ -24,6 +24,12 @@ public class UninstallerTests
 		return Root;
 	}
 
+	// chattr Flag ("+i" or "-i") on Folder: while it is immutable nothing in it can be deleted, also by root
+	private static void Chattr(string Flag, string Folder)
+	{
+		Process.Start(new ProcessStartInfo("chattr", Flag + " \"" + Folder + "\"") { UseShellExecute = false }).WaitForExit();
+	}
+
 	// Runs Uninstall.exe's Main on this thread; while it shows a MessageBox, a timer notes the
 	// captions of the modal windows open (other tests may leave windows) and clicks the box's button named Answer (or closes it).
 	private static List<string> RunMain(string[] Args, string Answer)
@@ -106,6 +112,20 @@ public class UninstallerTests
 		// the progress window ("C#Studio") is closed before the message shows
 		Assert.Equal(new[] { "Information" }, RunMain(new[] { Root }, "OK"));
 		Assert.False(Directory.Exists(Root));
+
+		// a file that can't be deleted is reported, not passed over as removed
+		Root = MakeTree();
+		Chattr("+i", Path.Combine(Root, "c"));
+		try
+		{
+			Assert.Equal(new[] { "Error" }, RunMain(new[] { Root }, "OK"));
+			Assert.True(File.Exists(Path.Combine(Root, "c", "c.txt")));
+		}
+		finally
+		{
+			Chattr("-i", Path.Combine(Root, "c"));
+			Directory.Delete(Root, true);
+		}
 	}
 
 	[Fact]
@@ -121,15 +141,34 @@ public class UninstallerTests
 		while(!Dialog.IsHandleCreated) Thread.Sleep(10);
 		try
 		{
+			// Main sets the title from this thread; the label is changed on the dialog's
+			Control.CheckForIllegalCrossThreadCalls = true;
+			try
+			{
+				Dialog.Title = "Removing C#Studio";
+			}
+			finally
+			{
+				Control.CheckForIllegalCrossThreadCalls = false;
+			}
+			Assert.Equal("Removing C#Studio", Dialog.Controls.Find("m_lblTitle", true)[0].Text);
 			Dialog.ProgressValue.Maximum = Count;
 			// it always ends by throwing, also when everything went well
 			Assert.Equal("Finished", Assert.Throws<Exception>(() => FileIO.DeleteAllFiles(Root, Dialog.FileInfo, Dialog.ProgressValue)).Message);
 			Assert.Equal(Count, Dialog.ProgressValue.Value);
 			Assert.Equal(Path.Combine(Root, "root.txt"), Dialog.FileInfo.Text);
 			Assert.Empty(Directory.GetFiles(Root, "*", SearchOption.AllDirectories));
+
+			// a file that can't be deleted ends the walk with its own error, not "Finished"
+			Directory.CreateDirectory(Path.Combine(Root, "c"));
+			File.WriteAllText(Path.Combine(Root, "c", "c.txt"), "x");
+			Chattr("+i", Path.Combine(Root, "c"));
+			Dialog.ProgressValue.Value = 0;
+			Assert.IsType<UnauthorizedAccessException>(Record.Exception(() => FileIO.DeleteAllFiles(Root, Dialog.FileInfo, Dialog.ProgressValue)));
 		}
 		finally
 		{
+			Chattr("-i", Path.Combine(Root, "c"));
 			Dialog.KillForm();
 			Directory.Delete(Root, true);
 		}

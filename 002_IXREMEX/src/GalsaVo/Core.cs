@@ -73,10 +73,13 @@ namespace GalsaVo
 				
 					// get the number of files of the directory so that a progress bar
 					// can be generated
-					MyDialog.ProgressValue.Maximum = FileIO.GetNumberOfFiles(Args[0]);	
+					int NumberOfFiles = FileIO.GetNumberOfFiles(Args[0]);
 
-					// show the user what is being removed
+					// show the user what is being removed (this waits for the dialog's window)
 					MyDialog.Title = "Removing C#Studio";
+
+					// set the bar's maximum on the dialog's thread
+					MyDialog.Invoke(new MethodInvoker(delegate { MyDialog.ProgressValue.Maximum = NumberOfFiles; }));
 					
 					// delete the files in the application's program group
                     System.IO.Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu) + "\\Programs\\CSharpStudio" , true);
@@ -89,22 +92,34 @@ namespace GalsaVo
 				}
 				catch
 				{
+					bool Removed = true;
+
 					// make sure the directoy is deleted - last ditch effort
 					try
 					{
-						// Any failure above also lands here, so the same completion message is
-						// shown whether or not everything was removed.
+						// Any failure above also lands here; what could not be deleted then is
+						// still there, and the user is told so.
 						Directory.Delete(Args[0] , true);
 					}
 					catch
-					{}
+					{
+						Removed = false;
+					}
 				
 					// kill the current dialog so that we can display a message
 					MyDialog.KillForm();
 					
-					// tell the user that the the uninstall has finished
-					MessageBox.Show("C#Studio has been removed.", "Information" , 
-						MessageBoxButtons.OK, MessageBoxIcon.Information);
+					// tell the user that the the uninstall has finished, or that files remain
+					if(Removed)
+					{
+						MessageBox.Show("C#Studio has been removed.", "Information" ,
+							MessageBoxButtons.OK, MessageBoxIcon.Information);
+					}
+					else
+					{
+						MessageBox.Show("An error occurred when trying to remove C#Studio and it has not been removed completely.", "Error",
+							MessageBoxButtons.OK, MessageBoxIcon.Stop);
+					}
 				}
 			}
 		}

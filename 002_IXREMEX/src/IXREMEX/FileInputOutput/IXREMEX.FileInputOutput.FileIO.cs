@@ -608,7 +608,7 @@ namespace IXREMEX.FileInputOutput
 
 		/// <summary>
 		/// Walks the tree in the same order as GetNumberOfFiles and advances the bar the same way,
-		/// so the two totals match. It deletes files as it goes.
+		/// so the two totals match. It deletes files as it goes, and ends by throwing "Finished".
 		/// </summary>
 		public static void DeleteAllFiles(string Path , Label lblFileInfo , ProgressBar prbProgress)
 		{
@@ -702,9 +702,10 @@ namespace IXREMEX.FileInputOutput
 					}
 				}
 			}
-			catch
+			catch(InvalidOperationException)
 			{
-				// tell the caller that the deletion has finished
+				// the stack ran empty after the top folder's own files: tell the caller that the
+				// deletion has finished; any other error reaches the caller as it is
 				throw new Exception("Finished");
 			}
 		}

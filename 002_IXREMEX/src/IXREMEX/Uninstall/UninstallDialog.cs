@@ -8,8 +8,8 @@ using System.Reflection;
 namespace IXREMEX.Uninstall
 {
 	/// <summary>
-	/// Progress window shown by the relocated copy. Main sets the title, bar maximum and label from
-	/// another thread while StartForm's loop owns the form.
+	/// Progress window shown by the relocated copy. Main changes the title, bar maximum and label
+	/// from another thread, on the thread of StartForm's loop, which owns the form.
 	/// </summary>
 	public class UninstallDialog : System.Windows.Forms.Form
 	{
@@ -36,11 +36,19 @@ namespace IXREMEX.Uninstall
 
 		#region Public properties
 
+		/// <summary>
+		/// Waits until StartForm's thread has created the window, and changes the label on that
+		/// thread: the caller sets it from another one.
+		/// </summary>
 		public string Title
 		{
 			set
 			{
-				m_lblTitle.Text = value;
+				while(!IsHandleCreated)
+				{
+					System.Threading.Thread.Sleep(10);
+				}
+				EndInvoke(BeginInvoke(new MethodInvoker(delegate { m_lblTitle.Text = value; })));
 			}
 		}
 		
