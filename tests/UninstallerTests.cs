@@ -141,7 +141,7 @@ public class UninstallerTests
 		while(!Dialog.IsHandleCreated) Thread.Sleep(10);
 		try
 		{
-			// Main sets the title from this thread; the label is changed on the dialog's
+			// Main sets the title from this thread; the label is changed on the dialog's thread
 			Control.CheckForIllegalCrossThreadCalls = true;
 			try
 			{
@@ -160,7 +160,6 @@ public class UninstallerTests
 			Assert.Empty(Directory.GetFiles(Root, "*", SearchOption.AllDirectories));
 
 			// a file that can't be deleted ends the walk with its own error, not "Finished"
-			Directory.CreateDirectory(Path.Combine(Root, "c"));
 			File.WriteAllText(Path.Combine(Root, "c", "c.txt"), "x");
 			Chattr("+i", Path.Combine(Root, "c"));
 			Dialog.ProgressValue.Value = 0;
